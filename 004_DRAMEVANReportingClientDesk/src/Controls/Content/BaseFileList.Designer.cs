@@ -1,0 +1,105 @@
+namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
+{
+	partial class BaseFileList
+	{
+		/// <summary> 
+		/// Требуется переменная конструктора.
+		/// </summary>
+		private System.ComponentModel.IContainer components = null;
+
+		/// <summary> 
+		/// Освободить все используемые ресурсы.
+		/// </summary>
+		/// <param name="disposing">истинно, если управляемый ресурс должен быть удален; иначе ложно.</param>
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing && (components != null))
+			{
+				components.Dispose();
+			}
+			base.Dispose(disposing);
+		}
+
+		#region Код, автоматически созданный конструктором компонентов
+
+		/// <summary> 
+		/// Обязательный метод для поддержки конструктора - не изменяйте 
+		/// содержимое данного метода при помощи редактора кода.
+		/// </summary>
+		private void InitializeComponent()
+		{
+			this.m_groupFiles = new DevExpress.XtraEditors.GroupControl();
+			this.m_layout = new DevExpress.XtraLayout.LayoutControl();
+			this.m_layoutRoot = new DevExpress.XtraLayout.LayoutControlGroup();
+			((System.ComponentModel.ISupportInitialize)(this.m_groupFiles)).BeginInit();
+			this.m_groupFiles.SuspendLayout();
+			((System.ComponentModel.ISupportInitialize)(this.m_layout)).BeginInit();
+			((System.ComponentModel.ISupportInitialize)(this.m_layoutRoot)).BeginInit();
+			this.SuspendLayout();
+			// 
+			// m_groupFiles
+			// 
+			this.m_groupFiles.AppearanceCaption.Font = new System.Drawing.Font("Tahoma", 13F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel, ((byte)(204)));
+			this.m_groupFiles.AppearanceCaption.Options.UseFont = true;
+			this.m_groupFiles.Controls.Add(this.m_layout);
+			this.m_groupFiles.Dock = System.Windows.Forms.DockStyle.Fill;
+			this.m_groupFiles.Location = new System.Drawing.Point(0, 0);
+			this.m_groupFiles.Name = "m_groupFiles";
+			this.m_groupFiles.Size = new System.Drawing.Size(792, 236);
+			this.m_groupFiles.TabIndex = 2;
+			this.m_groupFiles.Text = "(текст заголовка группы)";
+			// 
+			// m_layout
+			// 
+			this.m_layout.AllowCustomization = false;
+			this.m_layout.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
+            | System.Windows.Forms.AnchorStyles.Left) 
+            | System.Windows.Forms.AnchorStyles.Right)));
+			this.m_layout.Location = new System.Drawing.Point(2, 24);
+			this.m_layout.Name = "m_layout";
+			this.m_layout.OptionsFocus.AllowFocusControlOnActivatedTabPage = true;
+			this.m_layout.OptionsFocus.AllowFocusTabbedGroups = false;
+			this.m_layout.OptionsItemText.TextAlignMode = DevExpress.XtraLayout.TextAlignMode.AlignInLayoutControl;
+			this.m_layout.OptionsView.UseSkinIndents = false;
+			this.m_layout.Root = this.m_layoutRoot;
+			this.m_layout.Size = new System.Drawing.Size(788, 208);
+			this.m_layout.TabIndex = 1;
+			this.m_layout.Text = "layoutControl1";
+			// 
+			// m_layoutRoot
+			// 
+			this.m_layoutRoot.AllowHide = false;
+			this.m_layoutRoot.AppearanceGroup.Font = new System.Drawing.Font("Tahoma", 13F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel, ((byte)(204)));
+			this.m_layoutRoot.AppearanceGroup.Options.UseFont = true;
+			this.m_layoutRoot.AppearanceItemCaption.Font = new System.Drawing.Font("Tahoma", 13F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel, ((byte)(204)));
+			this.m_layoutRoot.AppearanceItemCaption.Options.UseFont = true;
+			this.m_layoutRoot.CustomizationFormText = "m_layoutRoot";
+			this.m_layoutRoot.GroupBordersVisible = false;
+			this.m_layoutRoot.Location = new System.Drawing.Point(0, 0);
+			this.m_layoutRoot.Name = "m_layoutRoot";
+			this.m_layoutRoot.OptionsItemText.TextToControlDistance = 8;
+			this.m_layoutRoot.Padding = new DevExpress.XtraLayout.Utils.Padding(1, 1, 1, 1);
+			this.m_layoutRoot.Size = new System.Drawing.Size(788, 208);
+			this.m_layoutRoot.Spacing = new DevExpress.XtraLayout.Utils.Padding(1, 1, 1, 1);
+			this.m_layoutRoot.Text = "m_layoutRoot";
+			this.m_layoutRoot.TextVisible = false;
+			// 
+			// BaseFileList
+			// 
+			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+			this.Controls.Add(this.m_groupFiles);
+			this.Name = "BaseFileList";
+			this.Size = new System.Drawing.Size(792, 236);
+			((System.ComponentModel.ISupportInitialize)(this.m_groupFiles)).EndInit();
+			this.m_groupFiles.ResumeLayout(false);
+			((System.ComponentModel.ISupportInitialize)(this.m_layout)).EndInit();
+			((System.ComponentModel.ISupportInitialize)(this.m_layoutRoot)).EndInit();
+			this.ResumeLayout(false);
+
+		}
+
+		#endregion
+
+
+	}
+}

@@ -1,0 +1,12 @@
+namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
+{
+    /// <summary>
+    /// Kinds of data a response button can carry.
+    /// </summary>
+    enum ResponseButtonDataType
+    {
+        NewSingleResponse,
+        NewMultipleResponse,
+        Response
+    }
+}

@@ -1,0 +1,14 @@
+using System.Windows.Forms;
+
+using DRAMEVAN.Tools.Common.Helpers;
+using DRAMEVAN.Tools.Client.Controls;
+using DRAMEVAN.Tools.Client.Helpers;
+
+
+namespace DRAMEVAN.Tools.Client.Helpers
+{
+  /// <summary>
+  /// Signature shared by the background job and its completion handler.
+  /// </summary>
+  public delegate void AsyncTaskHandler(TaskData result);
+}

@@ -1,0 +1,23 @@
+using System;
+using RENMENO.Tools4.Common.Core.Helpers;
+
+
+namespace RENMENO.Tools4.Common.Core.Data
+{
+    /// <summary>
+    /// Keys that cannot be converted become 0, and 0 counts as empty.
+    /// </summary>
+    [Serializable]
+    public class SimpleLongItemColl : SimpleItemColl<long, SimpleLongItem>
+    {
+        protected override long ToKeyValue(object keyValue)
+        {
+            return SafeConvert.ToInt64(keyValue, 0);
+        }
+
+        protected override bool IsEmptyKey(long keyValue)
+        {
+            return keyValue == 0;
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+using RENMENO.Tools4.Common.Core.Helpers;
+
+
+namespace RENMENO.Tools4.Common.Core.Data
+{
+    /// <summary>
+    /// Keys that cannot be converted become "", which counts as empty for GetOrAdd.
+    /// </summary>
+    [Serializable]
+    public class SimpleStringItemColl : SimpleItemColl<string, SimpleStringItem>
+    {
+        protected override string ToKeyValue(object keyValue)
+        {
+            return SafeConvert.ToString(keyValue, "");
+        }
+
+        protected override bool IsEmptyKey(string keyValue)
+        {
+            return keyValue.IsEmpty();
+        }
+    }
+}
