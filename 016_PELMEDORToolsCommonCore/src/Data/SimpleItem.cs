@@ -1,9 +1,9 @@
 using System;
 using System.Data;
-using RENMENO.Tools4.Common.Core.Helpers;
+using PELMEDOR.Tools.Common.Core.Helpers;
 
 
-namespace RENMENO.Tools4.Common.Core.Data
+namespace PELMEDOR.Tools.Common.Core.Data
 {
     /// <summary>
     /// Holds an ID, a name, a description and a state. Equality and hashing depend only on ID.

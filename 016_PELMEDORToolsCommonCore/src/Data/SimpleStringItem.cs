@@ -1,7 +1,7 @@
 using System;
 
 
-namespace RENMENO.Tools4.Common.Core.Data
+namespace PELMEDOR.Tools.Common.Core.Data
 {
     /// <summary>
     /// An item whose ID is a string. It has no == operator, so == compares references.
