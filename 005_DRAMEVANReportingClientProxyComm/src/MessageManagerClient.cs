@@ -81,5 +81,21 @@ namespace DRAMEVAN.Reporting.Client.Proxy.CommonService {
         public void GetMessageFilePart(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.Ticket ticket, int partNumber, ref DRAMEVAN.Reporting.Client.Proxy.CommonService.TransferingData data) {
             base.Channel.GetMessageFilePart(sessionKey, ticket, partNumber, ref data);
         }
+        
+        /// <summary>
+        /// Releases the client after the caller's Close: a client that is not closed by then
+        /// (its Close failed) is aborted. Dispose itself does not throw (under Mono Abort throws
+        /// when the channel could never be made, e.g. the server was unreachable).
+        /// </summary>
+        public void Dispose() {
+            if (this.State != System.ServiceModel.CommunicationState.Closed) {
+                try {
+                    this.Abort();
+                }
+                catch (System.Exception) {
+                    this.ChannelFactory.Abort();
+                }
+            }
+        }
     }
 }

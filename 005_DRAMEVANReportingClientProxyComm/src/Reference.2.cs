@@ -18,6 +18,12 @@ namespace DRAMEVAN.Reporting.Client.Proxy.CommonService {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ReloginRequired = 3,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ERR_SERVER_AUTHENTICATE_REQUEST_NOT_FOUND_TICKET = 4,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ERR_SERVER_AUTHENTICATE_REQUEST_TICKET_COMMITTED = 5,
     }
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

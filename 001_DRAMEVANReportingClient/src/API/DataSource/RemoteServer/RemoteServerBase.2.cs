@@ -636,7 +636,7 @@ namespace DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer
                             if (UseTcpTransport)
                             {
                                 var url = string.Format("net.tcp://{0}:{1}/smaservices/reporting", ServerAddress, ServerPort);
-                                _localFileManagerService = new LocalFileManagerClient("NetTcpBinding_IMessageManager", new EndpointAddress(url));
+                                _localFileManagerService = new LocalFileManagerClient("NetTcpBinding_ILocalFileManager", new EndpointAddress(url));
                                 _localFileManagerService.ChannelFactory.Faulted += OnChannelClosed;
                                 _localFileManagerService.ChannelFactory.Closed += OnChannelClosed;
                             }
@@ -650,7 +650,7 @@ namespace DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer
                                 }
                                 else
                                 {
-                                    _localFileManagerService = new LocalFileManagerClient("WSHttpBinding_IMessageManager1", new EndpointAddress(new Uri(url), new DnsEndpointIdentity("DramevanReportingServerSecuredChannelTest")));
+                                    _localFileManagerService = new LocalFileManagerClient("WSHttpBinding_ILocalFileManagerSecured", new EndpointAddress(new Uri(url), new DnsEndpointIdentity("DramevanReportingServerSecuredChannelTest")));
                                     _SetUsingOfDefaultProxy(_localFileManagerService.Endpoint.Binding);
                                 }
                             }
@@ -727,7 +727,7 @@ namespace DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer
                             if (UseTcpTransport)
                             {
                                 var url = string.Format("net.tcp://{0}:{1}/smaservices/reporting", ServerAddress, ServerPort);
-                                _reserveFileManagerService = new ReserveFileManagerClient("NetTcpBinding_IMessageManager", new EndpointAddress(url));
+                                _reserveFileManagerService = new ReserveFileManagerClient("NetTcpBinding_IReserveFileManager", new EndpointAddress(url));
                                 _reserveFileManagerService.ChannelFactory.Faulted += OnChannelClosed;
                                 _reserveFileManagerService.ChannelFactory.Closed += OnChannelClosed;
                             }
@@ -741,7 +741,7 @@ namespace DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer
                                 }
                                 else
                                 {
-                                    _reserveFileManagerService = new ReserveFileManagerClient("WSHttpBinding_IMessageManager1", new EndpointAddress(new Uri(url), new DnsEndpointIdentity("DramevanReportingServerSecuredChannelTest")));
+                                    _reserveFileManagerService = new ReserveFileManagerClient("WSHttpBinding_IReserveFileManagerSecured", new EndpointAddress(new Uri(url), new DnsEndpointIdentity("DramevanReportingServerSecuredChannelTest")));
                                     _SetUsingOfDefaultProxy(_reserveFileManagerService.Endpoint.Binding);
                                 }
                             }
