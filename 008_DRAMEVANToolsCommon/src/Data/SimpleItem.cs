@@ -1,4 +1,5 @@
 using System;
+using ItemState = PELMEDOR.Tools.Common.Core.Data.ItemState;
 
 namespace DRAMEVAN.Tools.Common.Data {
     /// <summary>

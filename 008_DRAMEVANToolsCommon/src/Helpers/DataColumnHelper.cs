@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using ColumnHidden = PELMEDOR.Tools.Common.Core.Helpers.ColumnHidden;
 
 namespace DRAMEVAN.Tools.Common.Helpers
 {

@@ -22,7 +22,7 @@ namespace DRAMEVAN.Tools.Common.Helpers
             return String.Format(ErrorEntryTemplateUserId, "Исключение неизвестно", userId, "Нет стека");
         }
 
-        public static string FormatError(Exception ex, string userName="Application")
+        public static string FormatError(this Exception ex, string userName="Application")
         {
             if (ex == null)
                 return String.Format(ErrorEntryTemplateUserName, "Исключение неизвестно", userName, "Нет стека");

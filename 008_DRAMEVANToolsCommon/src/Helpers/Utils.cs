@@ -62,7 +62,7 @@ namespace DRAMEVAN.Tools.Common.Helpers
         /// </summary>
         /// <param name="val"></param>
         /// <returns></returns>
-        public static bool IsEmpty(string val)
+        public static bool IsEmpty(this string val)
         {
             // A string of only whitespace also counts as empty.
             return val == null || val.Trim().Length == 0;

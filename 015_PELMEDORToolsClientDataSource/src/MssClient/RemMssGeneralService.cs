@@ -7,8 +7,8 @@ using System.Xml;
 using PELMEDOR.Tools.Common.Core;
 using PELMEDOR.Tools.Common.Core.Helpers;
 using PELMEDOR.Tools.Common.DataSource.Configuration;
-using PELMEDOR.Tools.Common.DataSource.Contracts;
-using PELMEDOR.Tools.Common.DataSource.Misc;
+using PELMEDOR.Tools.Server.Core.Service;
+using PELMEDOR.Tools.Server.Core.Service.Misc;
 using PELMEDOR.Tools.Common.DataSource.MssClient;
 using PELMEDOR.Tools.Client.DataSource.Providers;
 using ISedUniServer = PELMEDOR.Tools.Common.DataSource.Contracts.ISedUniServer;
@@ -118,7 +118,7 @@ namespace PELMEDOR.Tools.Client.DataSource.MssClient
                     }
                     catch
                     {
-                        channel.Dispose();
+                        ((IDisposable)channel).Dispose();
                         throw;
                     }
 

@@ -5,9 +5,9 @@ using System.Data.Common;
 using PELMEDOR.Tools.Common.Core.Helpers;
 using PELMEDOR.Tools.Common.DataSource.Configuration;
 using PELMEDOR.Tools.Common.DataSource.Contracts;
-using PELMEDOR.Tools.Common.DataSource.Messages;
+using PELMEDOR.Tools.Server.Core.Service;
 using PELMEDOR.Tools.Common.DataSource.MssClient;
-using PELMEDOR.Tools.Common.DataSource.Misc;
+using PELMEDOR.Tools.Server.Core.Service.Misc;
 using PELMEDOR.Tools.Common.Core.Data;
 
 namespace PELMEDOR.Tools.Client.DataSource.MssClient
@@ -365,28 +365,28 @@ namespace PELMEDOR.Tools.Client.DataSource.MssClient
                 case SqlDbType.Decimal:
                 case SqlDbType.Money:
                 case SqlDbType.SmallMoney:
-                    paramNode.AddAttribute("Value", parameter.Value.ToDecimal(0));
+                    paramNode.AddAttribute("Value", SafeConvert.ToDecimal(parameter.Value, 0));
                     break;
                 case SqlDbType.BigInt:
-                    paramNode.AddAttribute("Value", parameter.Value.ToInt64(0));
+                    paramNode.AddAttribute("Value", SafeConvert.ToInt64(parameter.Value, 0));
                     break;
                 case SqlDbType.Int:
-                    paramNode.AddAttribute("Value", parameter.Value.ToInt32(0));
+                    paramNode.AddAttribute("Value", SafeConvert.ToInt32(parameter.Value, 0));
                     break;
                 case SqlDbType.SmallInt:
-                    paramNode.AddAttribute("Value", parameter.Value.ToInt16(0));
+                    paramNode.AddAttribute("Value", SafeConvert.ToInt16(parameter.Value, 0));
                     break;
                 case SqlDbType.TinyInt:
-                    paramNode.AddAttribute("Value", (short)parameter.Value.ToByte(0));
+                    paramNode.AddAttribute("Value", (short)SafeConvert.ToByte(parameter.Value, 0));
                     break;
                 case SqlDbType.Float:
-                    paramNode.AddAttribute("Value", parameter.Value.ToDouble(0));
+                    paramNode.AddAttribute("Value", SafeConvert.ToDouble(parameter.Value, 0));
                     break;
                 case SqlDbType.Real:
-                    paramNode.AddAttribute("Value", parameter.Value.ToSingle(0));
+                    paramNode.AddAttribute("Value", SafeConvert.ToSingle(parameter.Value, 0));
                     break;
                 case SqlDbType.Bit:
-                    paramNode.AddAttribute("Value", parameter.Value.ToBoolean());
+                    paramNode.AddAttribute("Value", SafeConvert.ToBoolean(parameter.Value));
                     break;
                 case SqlDbType.Binary:
                 case SqlDbType.Image:
@@ -411,25 +411,25 @@ namespace PELMEDOR.Tools.Client.DataSource.MssClient
                 case SqlDbType.Text:
                 case SqlDbType.VarChar:
                 case SqlDbType.Xml:
-                    paramNode.AddAttribute("Value", parameter.Value.ToString(""));
+                    paramNode.AddAttribute("Value", SafeConvert.ToString(parameter.Value, ""));
                     break;
                 case SqlDbType.UniqueIdentifier:
-                    paramNode.AddAttribute("Value", parameter.Value.ToGuid());
+                    paramNode.AddAttribute("Value", SafeConvert.ToGuid(parameter.Value));
                     break;
                 case SqlDbType.DateTime:
                 case SqlDbType.SmallDateTime:
                 case SqlDbType.Date:
                 case SqlDbType.DateTime2:
-                    paramNode.AddAttribute("Value", parameter.Value.ToDateTime());
+                    paramNode.AddAttribute("Value", SafeConvert.ToDateTime(parameter.Value));
                     break;
                 case SqlDbType.Time:
-                    paramNode.AddAttribute("Value", parameter.Value.ToTimeSpan());
+                    paramNode.AddAttribute("Value", SafeConvert.ToTimeSpan(parameter.Value));
                     break;
                 case SqlDbType.DateTimeOffset:
-                    paramNode.AddAttribute("Value", parameter.Value.ToDateTimeOffset());
+                    paramNode.AddAttribute("Value", SafeConvert.ToDateTimeOffset(parameter.Value));
                     break;
                 case SqlDbType.Timestamp:
-                    paramNode.AddAttribute("Value", parameter.Value.ToByteArray());
+                    paramNode.AddAttribute("Value", SafeConvert.ToByteArray(parameter.Value));
                     break;
                 default:
                     // Any type not listed here, such as Variant or Structured, is rejected before

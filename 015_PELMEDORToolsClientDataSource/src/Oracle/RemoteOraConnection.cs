@@ -9,7 +9,7 @@ using Devart.Data.Oracle;
 using PELMEDOR.Tools.Client.DataSource.Providers;
 using PELMEDOR.Tools.Common.Core.Helpers;
 using PELMEDOR.Tools.Common.DataSource.Oracle;
-using RENMENO.Tools4.Server.Core.Service;
+using PELMEDOR.Tools.Server.Core.Service;
 using PELMEDOR.Tools.Server.Core.Service.Misc;
 using PELMEDOR.Tools.Common.Core.Data;
 

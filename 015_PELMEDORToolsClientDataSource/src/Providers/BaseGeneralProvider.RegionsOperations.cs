@@ -64,7 +64,7 @@ namespace PELMEDOR.Tools.Client.DataSource.Providers
             {
                 SafeDataRow dr = new SafeDataRow(drs[0]);
                 // The item is always created in the New state, with an empty third field.
-                return new SimpleIntItem(dr.ToInt32("id", 0), dr.ToString("name", ""), "", ItemState.New);
+                return new SimpleIntItem(dr.ToInt32("id", 0), dr.ToString("name", ""), "", ItemState.Added);
             }
             else
             {
@@ -93,7 +93,7 @@ namespace PELMEDOR.Tools.Client.DataSource.Providers
                                 da.Fill(ds);
                                 // The regions cursor must return an ID column, because it becomes
                                 // the key that later merges match on.
-                                ds.Tables[0].SetPrimaryKey(new string[] { "ID" });
+                                DataColumnHelper.SetPrimaryKey(ds.Tables[0], new string[] { "ID" });
                                 MergeDataTable("regions", ds.Tables[0]);
                             }
                         }

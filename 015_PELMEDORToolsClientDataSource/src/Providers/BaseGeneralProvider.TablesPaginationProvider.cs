@@ -6,7 +6,6 @@ using PELMEDOR.Tools.Common.DataSource.Oracle;
 using PELMEDOR.Tools.Common.DataSource.Providers;
 using PELMEDOR.Tools.Client.DataSource.Helpers;
 using PELMEDOR.Tools.Server.Core.Service;
-using PELMEDOR.Tools.Common.DataSource.Schema;
 
 namespace PELMEDOR.Tools.Client.DataSource.Providers
 {
@@ -185,7 +184,7 @@ namespace PELMEDOR.Tools.Client.DataSource.Providers
                 // keyColumnNames is ignored, and the template's own keys are used.
                 if (keyColumnNames.Length > 0)
                 {
-                    resultTable.SetPrimaryKey(keyColumnNames);
+                    DataColumnHelper.SetPrimaryKey(resultTable, keyColumnNames);
                 }
             }
             else
@@ -315,7 +314,7 @@ namespace PELMEDOR.Tools.Client.DataSource.Providers
                     {
                         if (taskData != null)
                         {
-                            taskData.SetCurrentConnection(null);
+                            taskData.SetCurrentConnection((OraConnection)null);
                         }
                     }
                 }

@@ -14,7 +14,6 @@ using PELMEDOR.Tools.Common.Core.Helpers;
 using PELMEDOR.Tools.Common.DataSource.Configuration;
 using PELMEDOR.Tools.Common.DataSource.Oracle;
 using PELMEDOR.Tools.Common.DataSource.Providers;
-using PELMEDOR.Tools.Common.DataSource.Schema;
 using PELMEDOR.Tools.Client.DataSource.Helpers;
 using PELMEDOR.Tools.Server.Core.Service;
 
@@ -572,7 +571,7 @@ namespace PELMEDOR.Tools.Client.DataSource.Providers
                         cm.Parameters.Add("p_user_login", OraDbType.VarChar).Value = login;
                         // NullIf is applied to the hash before it is bound to the RAW parameter,
                         // as it is for the other nullable parameters in this class.
-                        cm.Parameters.Add("p_user_password", OraDbType.Raw).Value = passwordHash.NullIf();
+                        cm.Parameters.Add("p_user_password", OraDbType.Raw).Value = SqlParam.NullIf(passwordHash);
 
                         cm.Parameters.Add("p_cur_out", OraDbType.RefCursor).Direction = ParameterDirection.Output;
 
@@ -625,7 +624,7 @@ namespace PELMEDOR.Tools.Client.DataSource.Providers
                 using (var cm = new OraCommand(cn, GetCommandText(GetUserLastLoginInfoStoredProc)))
                 {
                     cm.Parameters.Add("p_user_login", OraDbType.VarChar).Value = login;
-                    cm.Parameters.Add("p_user_password", OraDbType.Raw).Value = passwordHash.NullIf();
+                    cm.Parameters.Add("p_user_password", OraDbType.Raw).Value = SqlParam.NullIf(passwordHash);
                     cm.Parameters.Add("p_cur_out", OraDbType.RefCursor).Direction = ParameterDirection.Output;
 
                     using (var da = new OraDataAdapter(cm))
@@ -656,7 +655,7 @@ namespace PELMEDOR.Tools.Client.DataSource.Providers
                     using (var cm = CreateCommand(cn, GetCommandText(CheckUserCtrlSignStoredProc)))
                     {
                         cm.Parameters.Add("p_user_login", OraDbType.VarChar).Value = login;
-                        cm.Parameters.Add("p_user_password", OraDbType.Raw).Value = passwordHash.NullIf();
+                        cm.Parameters.Add("p_user_password", OraDbType.Raw).Value = SqlParam.NullIf(passwordHash);
                         cm.Parameters.Add("p_login_ctrl_sign", OraDbType.Int32).Value = loginCtrlSign;
 
                         cm.Parameters.Add("p_cur_out", OraDbType.RefCursor).Direction = ParameterDirection.Output;
@@ -730,9 +729,9 @@ namespace PELMEDOR.Tools.Client.DataSource.Providers
                             // User must already be set, because User.ID is read without a null
                             // check. Call this only after a successful login.
                             cm.Parameters.Add("p_cur_user", OraDbType.Int32).Value = User.ID;
-                            cm.Parameters.Add("p_ip_address", OraDbType.VarChar).Value = ipAddress.NullIf();
-                            cm.Parameters.Add("p_host", OraDbType.VarChar).Value = host.NullIf();
-                            cm.Parameters.Add("p_photo", OraDbType.Blob).Value = photo.NullIf();
+                            cm.Parameters.Add("p_ip_address", OraDbType.VarChar).Value = SqlParam.NullIf(ipAddress);
+                            cm.Parameters.Add("p_host", OraDbType.VarChar).Value = SqlParam.NullIf(host);
+                            cm.Parameters.Add("p_photo", OraDbType.Blob).Value = SqlParam.NullIf(photo);
 
                             cm.ExecuteNonQuery();
                         }
@@ -854,7 +853,7 @@ namespace PELMEDOR.Tools.Client.DataSource.Providers
                                 // one, Merge appends rows instead of matching them.
                                 if (keyColumnNames.Length > 0)
                                 {
-                                    ds.Tables[0].SetPrimaryKey(keyColumnNames);
+                                    DataColumnHelper.SetPrimaryKey(ds.Tables[0], keyColumnNames);
                                 }
                                 // The first cursor result replaces the rows of the shared table
                                 // with this name, or creates the table if it does not exist yet.
@@ -963,7 +962,7 @@ namespace PELMEDOR.Tools.Client.DataSource.Providers
         {
             // Oracle error 1013 is turned into AsyncTaskCancelledException with the message
             // "operation cancelled by user". All other errors are wrapped with the given text.
-            if (ex is RENMENO.Tools4.Common.DataSource.Oracle.OraException && ((RENMENO.Tools4.Common.DataSource.Oracle.OraException)ex).Code == 1013)
+            if (ex is PELMEDOR.Tools.Common.DataSource.Oracle.OraException && ((PELMEDOR.Tools.Common.DataSource.Oracle.OraException)ex).Code == 1013)
             {
                 return new AsyncTaskCancelledException("Операция прервана пользователем.");
             }
@@ -980,7 +979,7 @@ namespace PELMEDOR.Tools.Client.DataSource.Providers
         {
             // Same mapping as ProcessException, but non-cancellation errors are wrapped in
             // CommonException.
-            if (ex is RENMENO.Tools4.Common.DataSource.Oracle.OraException && ((RENMENO.Tools4.Common.DataSource.Oracle.OraException)ex).Code == 1013)
+            if (ex is PELMEDOR.Tools.Common.DataSource.Oracle.OraException && ((PELMEDOR.Tools.Common.DataSource.Oracle.OraException)ex).Code == 1013)
             {
                 return new AsyncTaskCancelledException("Операция прервана пользователем.");
             }

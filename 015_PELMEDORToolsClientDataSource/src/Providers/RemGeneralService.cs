@@ -12,7 +12,7 @@ using PELMEDOR.Tools.Common.DataSource.Configuration;
 using PELMEDOR.Tools.Common.DataSource.Oracle;
 using PELMEDOR.Tools.Common.DataSource.Providers;
 using PELMEDOR.Tools.Server.Core.Service.Misc;
-using RENMENO.Tools4.Server.Core.Service;
+using PELMEDOR.Tools.Server.Core.Service;
 using PELMEDOR.Tools.Client.DataSource.Oracle;
 
 namespace PELMEDOR.Tools.Client.DataSource.Providers
@@ -709,7 +709,7 @@ namespace PELMEDOR.Tools.Client.DataSource.Providers
       if (ex is FaultException<DatabaseFault>)
       {
         var fault = ((FaultException<DatabaseFault>)ex).Detail;
-        throw new RENMENO.Tools4.Common.DataSource.Oracle.OraException(fault.Code, fault.Message, null);
+        throw new PELMEDOR.Tools.Common.DataSource.Oracle.OraException(fault.Code, fault.Message, null);
       }
 
       if (ex is FaultException<SecurityFault>)

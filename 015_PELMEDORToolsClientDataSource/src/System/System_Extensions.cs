@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using RENMENO.Tools4.Common.DataSource.Oracle;
+using PELMEDOR.Tools.Common.DataSource.Oracle;
 using PELMEDOR.Tools.Common.Core.Helpers;
 using Devart.Data.Oracle;
 

@@ -28,7 +28,7 @@ namespace PELMEDOR.Tools.Common.Core.Helpers
 		#endregion
 
 		#region IsEmpty
-		public static bool IsEmpty(string val)
+		public static bool IsEmpty(this string val)
 		{
 			return val == null || val.Trim().Length == 0;
 		}

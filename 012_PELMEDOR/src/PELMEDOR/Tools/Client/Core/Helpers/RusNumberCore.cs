@@ -298,3 +298,92 @@ namespace PELMEDOR.Tools.Client.Core.Helpers
         }
     }
 }
+
+namespace PELMEDOR.Tools.Client.Core.Helpers
+{
+    /// <summary>
+    /// Пропись числа от 0 до 999 с формой слова, согласованной с числом.
+    /// </summary>
+    public static class RusNumberCore
+    {
+        private static readonly string[] _hundreds =
+        {
+            "", "сто", "двести", "триста", "четыреста", "пятьсот", "шестьсот", "семьсот", "восемьсот", "девятьсот"
+        };
+
+        private static readonly string[] _tens =
+        {
+            "", "десять", "двадцать", "тридцать", "сорок", "пятьдесят", "шестьдесят", "семьдесят", "восемьдесят", "девяносто"
+        };
+
+        private static readonly string[] _units =
+        {
+            "", "один", "два", "три", "четыре", "пять", "шесть", "семь", "восемь", "девять", "десять",
+            "одиннадцать", "двенадцать", "тринадцать", "четырнадцать", "пятнадцать", "шестнадцать",
+            "семнадцать", "восемнадцать", "девятнадцать"
+        };
+
+        /// <summary>
+        /// Пропись числа (берутся три младших разряда) и форма слова; каждое слово с пробелом в конце,
+        /// для нуля - пустая строка.
+        /// </summary>
+        /// <param name="val">Число</param>
+        /// <param name="male">Мужской род ("один", "два"), иначе женский ("одна", "две")</param>
+        /// <param name="one">Форма для 1, 21, ...</param>
+        /// <param name="two">Форма для 2-4, 22-24, ...</param>
+        /// <param name="five">Форма для 0, 5-20, 25-30, ...</param>
+        public static string ToString(int val, bool male, string one, string two, string five)
+        {
+            int num = Math.Abs(val) % 1000;
+            if (num == 0)
+                return string.Empty;
+
+            var sb = new StringBuilder();
+            _Append(sb, _hundreds[num / 100]);
+            int rest = num % 100;
+            if (rest < 20)
+                _Append(sb, _Unit(rest, male));
+            else
+            {
+                _Append(sb, _tens[rest / 10]);
+                _Append(sb, _Unit(rest % 10, male));
+            }
+            _Append(sb, Case(num, one, two, five));
+            return sb.ToString();
+        }
+
+        /// <summary>
+        /// Форма слова, согласованная с числом: 1 файл, 2 файла, 5 файлов, 11 файлов, 21 файл.
+        /// </summary>
+        public static string Case(int val, string one, string two, string five)
+        {
+            int rest = Math.Abs(val) % 100;
+            if (rest >= 11 && rest <= 19)
+                return five;
+            switch (rest % 10)
+            {
+                case 1:
+                    return one;
+                case 2:
+                case 3:
+                case 4:
+                    return two;
+                default:
+                    return five;
+            }
+        }
+
+        private static string _Unit(int unit, bool male)
+        {
+            if (!male && unit == 1) return "одна";
+            if (!male && unit == 2) return "две";
+            return _units[unit];
+        }
+
+        private static void _Append(StringBuilder sb, string word)
+        {
+            if (!string.IsNullOrEmpty(word))
+                sb.Append(word).Append(' ');
+        }
+    }
+}

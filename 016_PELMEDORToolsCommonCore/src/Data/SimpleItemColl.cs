@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using RENMENO.Tools4.Common.Core.Helpers;
+using PELMEDOR.Tools.Common.Core.Helpers;
 
 
-namespace RENMENO.Tools4.Common.Core.Data
+namespace PELMEDOR.Tools.Common.Core.Data
 {
     /// <summary>
     /// Keeps items both in a dictionary by ID and in a list. The list sets the enumeration, index

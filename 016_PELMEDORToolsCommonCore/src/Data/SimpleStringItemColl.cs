@@ -1,8 +1,8 @@
 using System;
-using RENMENO.Tools4.Common.Core.Helpers;
+using PELMEDOR.Tools.Common.Core.Helpers;
 
 
-namespace RENMENO.Tools4.Common.Core.Data
+namespace PELMEDOR.Tools.Common.Core.Data
 {
     /// <summary>
     /// Keys that cannot be converted become "", which counts as empty for GetOrAdd.
