@@ -8,6 +8,7 @@ using DevExpress.XtraEditors;
 
 using DRAMEVAN.Tools.Common.Helpers;
 using DRAMEVAN.Tools.Client.Helpers;
+using TaskData = PELMEDOR.Tools.Client.CoreForms.Helpers.TaskData;
 
 
 namespace DRAMEVAN.Tools.Client.Controls
