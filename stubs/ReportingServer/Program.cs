@@ -1,0 +1,112 @@
+// Stand-in for the reporting server that the desk (001/004) and the updater (006) talk to: a console
+// program self-hosting the WCF contracts of DRAMEVAN.Reporting.Client.Proxy (005) on 127.0.0.1. It
+// stores what clients send in memory and serves it back; its starting data comes from seed.xml.
+//
+//   mono DRAMEVAN.ReportingServer.Stub.exe [--port 8080] [--tcp-port 8081] [--seed seed.xml]
+//
+// HTTP (WSHttpBinding, no security): http://127.0.0.1:<port>/smaservices/reporting,
+//   .../reporting/basic (BasicHttpBinding: service and updater) and .../reporting/filetransferingproxy;
+// net.tcp (no security): net.tcp://127.0.0.1:<tcp-port>/smaservices/reporting and .../filetransferingproxy;
+// sign-in page standing in for ESIA: http://127.0.0.1:<port>/smaservices/esia/login.
+using System;
+using System.IO;
+using System.Linq;
+using System.ServiceModel;
+using System.ServiceModel.Channels;
+using System.Threading;
+using System.Xml.Linq;
+using DRAMEVAN.Reporting.Client.Proxy.CommonService;
+
+namespace DRAMEVAN.ReportingServer.Stub
+{
+    internal static class Program
+    {
+        static int Main(string[] args)
+        {
+            int port = 8080, tcpPort = 0;
+            var seed = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "seed.xml");
+            for (int i = 0; i + 1 < args.Length; i += 2)
+            {
+                switch (args[i])
+                {
+                    case "--port": port = int.Parse(args[i + 1]); break;
+                    case "--tcp-port": tcpPort = int.Parse(args[i + 1]); break;
+                    case "--seed": seed = args[i + 1]; break;
+                    default:
+                        Console.Error.WriteLine("usage: DRAMEVAN.ReportingServer.Stub.exe [--port N] [--tcp-port N] [--seed FILE]");
+                        return 2;
+                }
+            }
+            if (tcpPort == 0) tcpPort = port + 1;
+
+            var store = new Store(seed);
+            var receipts = new Receipts("DRAMEVAN Reporting Server Stand-in");
+            AddServerCertificate(store, receipts);
+            var service = new ReportingService(store, receipts);
+
+            var host = new ServiceHost(service,
+                new Uri(string.Format("http://127.0.0.1:{0}/smaservices/reporting", port)),
+                new Uri(string.Format("net.tcp://127.0.0.1:{0}/smaservices/reporting", tcpPort)));
+            var ws = Quotas(new WSHttpBinding(SecurityMode.None) { MaxReceivedMessageSize = int.MaxValue });
+            var basic = Quotas(new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue });
+            var tcp = Quotas(new NetTcpBinding(SecurityMode.None) { MaxReceivedMessageSize = int.MaxValue });
+            // Mono hands a request to the first HTTP listener whose path is a prefix of it: longer paths go first.
+            host.AddServiceEndpoint(typeof(IServiceManager), basic, "basic");
+            host.AddServiceEndpoint(typeof(IUpdater), basic, "basic");
+            host.AddServiceEndpoint(typeof(IFileTransferingProxy), FileTransferBinding(), "filetransferingproxy");
+            host.AddServiceEndpoint(typeof(IFileTransferingProxy), tcp, "filetransferingproxy");
+            foreach (var contract in new[] { typeof(IServiceManager), typeof(ITemplateManager), typeof(IMessageManager), typeof(IGeneralManager),
+                typeof(ILocalFileManager), typeof(IStoreFileManager), typeof(IReserveFileManager), typeof(IUpdater) })
+            {
+                host.AddServiceEndpoint(contract, ws, "");
+                host.AddServiceEndpoint(contract, tcp, "");
+            }
+            host.Open();
+            var esia = new EsiaPage(store, service, port);
+            esia.Start();
+
+            Console.WriteLine("Reporting server stand-in: http://127.0.0.1:{0}/smaservices/reporting, net.tcp://127.0.0.1:{1}/smaservices/reporting", port, tcpPort);
+            Console.WriteLine("Seed: {0} ({1} users). Stop with Ctrl+C.", seed, store.Users.Count());
+            var stop = new ManualResetEvent(false);
+            Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
+            stop.WaitOne();
+            esia.Stop();
+            host.Close();
+            return 0;
+        }
+
+        static T Quotas<T>(T binding) where T : Binding
+        {
+            var quotas = binding.GetType().GetProperty("ReaderQuotas").GetValue(binding) as System.Xml.XmlDictionaryReaderQuotas;
+            quotas.MaxArrayLength = int.MaxValue;
+            quotas.MaxStringContentLength = int.MaxValue;
+            quotas.MaxBytesPerRead = int.MaxValue;
+            quotas.MaxDepth = 256;
+            return binding;
+        }
+
+        static Binding FileTransferBinding()
+        {
+            // The desk sends its file parts over HTTP as MTOM (see XopEncodingBindingElement).
+            return new CustomBinding(new XopEncodingBindingElement(), new HttpTransportBindingElement { MaxReceivedMessageSize = int.MaxValue, MaxBufferSize = int.MaxValue });
+        }
+
+        /// <summary>The receipts' certificate, offered to clients like the seed's certificates (root store).</summary>
+        static void AddServerCertificate(Store store, Receipts receipts)
+        {
+            var cert = receipts.Certificate;
+            var id = Guid.NewGuid().ToString("D");
+            store.Section("certificates").Add(new XElement("certificate",
+                new XAttribute("id", id),
+                new XAttribute("status", "ACTI"),
+                new XAttribute("timestamp", store.Next()),
+                new XAttribute("name", cert.SubjectDN.GetValueList(Org.BouncyCastle.Asn1.X509.X509Name.CN).Cast<object>().First().ToString()),
+                new XAttribute("issuer", cert.IssuerDN.ToString()),
+                new XAttribute("serial", cert.SerialNumber.ToString(16).ToUpperInvariant()),
+                new XAttribute("notBefore", Store.Date(cert.NotBefore.ToLocalTime())),
+                new XAttribute("notAfter", Store.Date(cert.NotAfter.ToLocalTime())),
+                new XAttribute("store", "ROOT")));
+            store.Blobs[id] = Blob.FromRaw(receipts.CertificateData);
+        }
+    }
+}
