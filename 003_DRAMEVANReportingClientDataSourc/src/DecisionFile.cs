@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using DevExpress.Xpo;
 
 namespace DRAMEVAN.Reporting.Client.DataSource

@@ -10,14 +10,15 @@ using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Contexts;
 
 using DRAMEVAN.Tools.Common.Helpers;
-using DRAMEVAN.Tools.Crypto.General;
 using DRAMEVAN.Tools.Client.Helpers;
 using DRAMEVAN.Reporting.Client.Proxy;
 using DRAMEVAN.Reporting.Client.API.Misc;
 using DRAMEVAN.Reporting.Client.DataSource;
-using DRAMEVAN.Reporting.Client.API.Misc.CryptoHelper;
+using static DRAMEVAN.Reporting.Client.API.Misc.CryptoHelper;
 using DRAMEVAN.Reporting.Client.API.DataSource;
 using DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer;
+using Region = DRAMEVAN.Reporting.Client.DataSource.Region;
+using TaskData = PELMEDOR.Tools.Client.CoreForms.Helpers.TaskData;
 
 namespace DRAMEVAN.Reporting.Client.API
 {

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DRAMEVAN.Reporting.Client.API.Auth;
-using DRAMEVAN.Reporting.Client.API.Bll;
 using DRAMEVAN.Reporting.Client.API.DataSource;
 using DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer;
 using DRAMEVAN.Reporting.Client.DataSource;
@@ -57,7 +55,7 @@ namespace DRAMEVAN.Reporting.Client.API
             // The timestamp comes from the server's clock, not the local machine, and is stored as
             // UTC ticks; GetXmlDescription turns these ticks back into a date with
             // Utils.FromTicks.
-            long timeStamp = server.SysTime.ToUtcTicks();
+            long timeStamp = Utils.ToUtcTicks(server.SysTime);
 
             using (var uow = DataAccess.GetUserSettingsUnitOfWork())
             {

@@ -213,7 +213,7 @@ namespace DRAMEVAN.Reporting.Client.API.Misc
             }
 
             // Проверка подписи
-            CryptoCore.VerifyDetached(signature, decryptedFile, Store, verifyCertEnabled:true);
+            CryptoCore.VerifyDetached(signature, decryptedFile, Store, checkSignatureOnly:true);
 
             return decryptedFile;
         }
@@ -228,7 +228,7 @@ namespace DRAMEVAN.Reporting.Client.API.Misc
         {
             // Unlike the other verify methods, passes no store, so the check does not use the user
             // store held by this class.
-            CryptoCore.VerifyDetached(signature, data, null, verifyCertEnabled:true);
+            CryptoCore.VerifyDetached(signature, data, null, checkSignatureOnly:true);
         }
 
         /// <summary>

@@ -106,7 +106,7 @@ namespace DRAMEVAN.Reporting.Client.API.DataSource.HistoryDataEngine
         {
             // Messages are read from the message database. Requests and responses are read from
             // the main database.
-            if (hi.HistoryItemType == HistoryItemTypes.MESG_GOT)
+            if (hi.HistoryItemType == HistoryItemTypes.MessageGot)
             {
                 using (var session = Data.GetMessagesDataUnitOfWork())
                 {
@@ -122,7 +122,7 @@ namespace DRAMEVAN.Reporting.Client.API.DataSource.HistoryDataEngine
             }
 
             if (
-                hi.HistoryItemType == HistoryItemTypes.RQST_GOT
+                hi.HistoryItemType == HistoryItemTypes.RequestGot
             )
             {
                 using (var session = Data.CreateUnitOfWork())
@@ -134,9 +134,9 @@ namespace DRAMEVAN.Reporting.Client.API.DataSource.HistoryDataEngine
             }
 
             if (
-                hi.HistoryItemType == HistoryItemTypes.RESP_ACPT ||
-                hi.HistoryItemType == HistoryItemTypes.RESP_ERRS ||
-                hi.HistoryItemType == HistoryItemTypes.RESP_RJCT
+                hi.HistoryItemType == HistoryItemTypes.ResponseAccepted ||
+                hi.HistoryItemType == HistoryItemTypes.ResponseErrors ||
+                hi.HistoryItemType == HistoryItemTypes.ResponseRejected
             )
             {
                 using (var session = Data.CreateUnitOfWork())

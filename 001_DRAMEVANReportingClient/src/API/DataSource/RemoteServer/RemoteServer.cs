@@ -1,5 +1,4 @@
 using DevExpress.Xpo;
-using DRAMEVAN.Reporting.Client.API.DataSource.DataAccess;
 
 using DRAMEVAN.Reporting.Client.API.Misc;
 using DRAMEVAN.Reporting.Client.DataSource;

@@ -20,6 +20,7 @@ namespace DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer
     using System.Net.Sockets;
     using DRAMEVAN.Tools.Crypto;
     using DRAMEVAN.Tools;
+    using TaskData = PELMEDOR.Tools.Client.CoreForms.Helpers.TaskData;
 
 
     /// <summary>

@@ -18,6 +18,7 @@ namespace DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer
     using FaultException = FaultException<DRAMEVAN.Reporting.Client.Proxy.CommonService.SecurityFault>;
     using TimeoutException = System.TimeoutException;
     using Timer = System.Timers.Timer;
+    using TaskData = PELMEDOR.Tools.Client.CoreForms.Helpers.TaskData;
 
     public abstract partial class RemoteServerBase
     {
@@ -775,7 +776,7 @@ namespace DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer
             catch (Exception)
             {
             }
-            _serviceManagerService.Dispose();
+            ((IDisposable)_serviceManagerService).Dispose();
         }
 
         #endregion Код для синхронного доступа к сервису удалённых процедур
@@ -869,7 +870,7 @@ namespace DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer
             catch (Exception)
             {
             }
-            _generalManagerService.Dispose();
+            ((IDisposable)_generalManagerService).Dispose();
         }
 
         private void _CloseMessageManagerService()
@@ -884,7 +885,7 @@ namespace DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer
             catch (Exception)
             {
             }
-            _messageManagerService.Dispose();
+            ((IDisposable)_messageManagerService).Dispose();
         }
 
         private void _CloseTemplateManagerService()
@@ -899,7 +900,7 @@ namespace DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer
             catch (Exception)
             {
             }
-            _templateManagerService.Dispose();
+            ((IDisposable)_templateManagerService).Dispose();
         }
 
         private WSHttpBinding _GetHttpBinding(string configName)

@@ -14,6 +14,7 @@ using System;
 using DRAMEVAN.Reporting.Client.Proxy.CommonService;
 using DevExpress.Xpo;
 using System.Linq;
+using TaskData = PELMEDOR.Tools.Client.CoreForms.Helpers.TaskData;
 
 namespace DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer
 {

@@ -27,6 +27,8 @@ using DRAMEVAN.Tools.Crypto.API;
 /// </summary>
 namespace DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer
 {
+    using Proxy = DRAMEVAN.Reporting.Client.Proxy;
+    using TaskData = PELMEDOR.Tools.Client.CoreForms.Helpers.TaskData;
     public abstract partial class RemoteServerBase
     {
         #region Общие процедуры

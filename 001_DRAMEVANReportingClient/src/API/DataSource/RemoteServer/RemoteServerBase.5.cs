@@ -5,7 +5,6 @@ using System.ServiceModel;
 using System.Globalization;
 using System.Xml;
 using System.Net.NetworkInformation;
-using System.Windows.Forms;
 
 using DevExpress.Xpo;
 using DevExpress.Xpo.DB.Exceptions;
@@ -18,14 +17,12 @@ using DRAMEVAN.Tools.Crypto.API;
 using DRAMEVAN.Tools.Client.Helpers;
 using DRAMEVAN.Reporting.Client.DataSource;
 using DRAMEVAN.Reporting.Client.API.DataSource.HistoryDataEngine;
-using DRAMEVAN.Reporting.Client.API.DataSource.ReportUpdateEngine;
-using DRAMEVAN.Reporting.Client.API.Helpers;
 using DRAMEVAN.Reporting.Client.API.Misc;
-using DRAMEVAN.Reporting.Client.API.ReportBookkeeper;
 using DevExpress.XtraBars.Alerter;
 using System.Drawing;
 using DRAMEVAN.Reporting.Client.API.Properties;
 using System.Diagnostics;
+using TaskData = PELMEDOR.Tools.Client.CoreForms.Helpers.TaskData;
 
 namespace DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer
 {
@@ -121,7 +118,7 @@ namespace DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer
                 // File parts go through a pre-authenticated transfer proxy rather than
                 // MessageManagerService, yet afterwards the MessageManagerService channel is the
                 // one that gets closed.
-                InvokeWithProxyPreAuthentificate<FileTransferingProxyClient>(service =>
+                InvokeWithProxyPreAuthentificate(service =>
                 {
                     service.IMessageManager_AppendMessageFilePart(_sessionKey, ticket, data);
                 });
@@ -201,7 +198,7 @@ namespace DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer
                 // The part is passed by ref and filled by the proxy call. Null data counts as a
                 // failure, and that exception is not one of the caught fault types, so it reaches
                 // the caller.
-                InvokeWithProxyPreAuthentificate<FileTransferingProxyClient>(service =>
+                InvokeWithProxyPreAuthentificate(service =>
                 {
                     service.IMessageManager_GetMessageFilePart(_sessionKey, ticket, partNumber, ref part);
                 });

@@ -11,6 +11,7 @@ using DRAMEVAN.Reporting.Client.DataSource;
 using DRAMEVAN.Reporting.Client.Proxy.CommonService;
 using DRAMEVAN.Tools.Client.Helpers;
 using DRAMEVAN.Tools.Common.Helpers;
+using TaskData = PELMEDOR.Tools.Client.CoreForms.Helpers.TaskData;
 
 #endregion
 namespace DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer
@@ -139,7 +140,7 @@ namespace DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer
         {
             _getServerSettingsUpdatesAsyncTask = null;
 
-            var TaskData = result as TaskData;
+            var TaskData = result as PELMEDOR.Tools.Client.CoreForms.Helpers.TaskData;
             if (TaskData.ResultException == null)
             {
                 var templateAnyUpdates = SafeConvert.ToBoolean(TaskData.Result);
@@ -292,7 +293,7 @@ namespace DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer
         {
             _getTemplateBlankUpdatesAsyncTask = null;
 
-            var TaskData = result as TaskData;
+            var TaskData = result as PELMEDOR.Tools.Client.CoreForms.Helpers.TaskData;
             if (TaskData.ResultException == null)
             {
                 var templateAnyUpdates = SafeConvert.ToBoolean(TaskData.Result);

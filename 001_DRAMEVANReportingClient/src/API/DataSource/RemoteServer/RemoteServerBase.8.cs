@@ -4,12 +4,9 @@ using System.Linq;
 using System.Globalization;
 using DevExpress.Xpo;
 using DRAMEVAN.Reporting.Client.API.Misc;
-using DRAMEVAN.Reporting.Client.API.Helpers;
 using DRAMEVAN.Reporting.Client.Proxy.CommonService;
 using DRAMEVAN.Reporting.Client.DataSource;
 using DRAMEVAN.Tools.Client.Helpers;
-using DRAMEVAN.Tools.Crypto.API.Compression;
-using DRAMEVAN.Tools.Crypto.API.Utility;
 using DRAMEVAN.Tools.Common.Helpers;
 using System.Collections.Generic;
 using System.Xml.Linq;
@@ -18,6 +15,7 @@ using dsRequest = DRAMEVAN.Reporting.Client.DataSource.Request;
 using dsRequestParticipantLink = DRAMEVAN.Reporting.Client.DataSource.RequestParticipantLink;
 using dsParticipant = DRAMEVAN.Reporting.Client.DataSource.Participant;
 using dsUser = DRAMEVAN.Reporting.Client.DataSource.User;
+using TaskData = PELMEDOR.Tools.Client.CoreForms.Helpers.TaskData;
 
 namespace DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer
 {
@@ -277,9 +275,9 @@ namespace DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer
                     // the last child timestamp.
                     var initialTimestamp = (long)p[1];
 
-                    var xml = TemplateManagerService.GetUpdatesChild((Guid) p[0], initialTimestamp).XmlUpdatesCompressedStream;
+                    var compressedXml = TemplateManagerService.GetUpdatesChild((Guid) p[0], initialTimestamp).XmlUpdatesCompressedStream;
 
-                    xml = DRAMEVAN.Tools.Common.Helpers.Utils.DecompressString(xml);
+                    var xml = DRAMEVAN.Tools.Common.Helpers.Utils.DecompressString(compressedXml);
                     taskData.Result = _ProcessChildUpdates(xml, initialTimestamp);
                     taskData.Done();
                 }
@@ -586,8 +584,8 @@ namespace DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer
 
                 var response = GeneralManagerService.GeneralGetUpdates((Guid)p[0], (Dictionary<string, string>)p[1]);
 
-                string xml = response.XmlUpdatesCompressedStream;
-                xml = DRAMEVAN.Tools.Common.Helpers.Utils.DecompressString(xml);
+                var compressedXml = response.XmlUpdatesCompressedStream;
+                string xml = DRAMEVAN.Tools.Common.Helpers.Utils.DecompressString(compressedXml);
 
                 taskData.Result = _ProcessGenericUpdates(xml);
 
@@ -667,9 +665,9 @@ namespace DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer
                     var response =
                         GeneralManagerService.GeneralGetUpdates((Guid)p[0], (Dictionary<string, string>)p[1]);
 
-                    string xml = response.XmlUpdatesCompressedStream;
+                    var compressedXml = response.XmlUpdatesCompressedStream;
 
-                    xml = DRAMEVAN.Tools.Common.Helpers.Utils.DecompressString(xml);
+                    string xml = DRAMEVAN.Tools.Common.Helpers.Utils.DecompressString(compressedXml);
 
                     Logger.Users.Info(UserSessionInfo + ", " + ServerName + " : Обновление получено, длина : " + xml.Length);
 

@@ -3,9 +3,7 @@ using System;
 using DevExpress.Xpo;
 
 using DRAMEVAN.Reporting.Client.DataSource;
-using DRAMEVAN.Reporting.Client.DataSource.ServerData;
 
-using DRAMEVAN.Reporting.Client.API.DataSource.DataAccess;
 
 using DRAMEVAN.Reporting.Client.API.DataSource.HistoryDataEngine;
 

@@ -10,6 +10,7 @@ using DRAMEVAN.Reporting.Client.Proxy.CommonService;
 using DRAMEVAN.Tools.Client.Helpers;
 using DRAMEVAN.Tools.Common.Helpers;
 using DevExpress.Xpo;
+using TaskData = PELMEDOR.Tools.Client.CoreForms.Helpers.TaskData;
 
 namespace DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer
 {

@@ -272,7 +272,7 @@ namespace DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer
             }
         }
 
-        public StartTransferInfo StarReserveFileUpload(ReserveTemplateFileInfo rtf, byte[] fileHash)
+        public StartTransferInfo StartReserveFileUpload(ReserveTemplateFileInfo rtf, byte[] fileHash)
         {
             try
             {
@@ -315,7 +315,7 @@ namespace DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer
             {
                 // The chunk goes through the proxy pre-authenticating client, but it is the
                 // reserve file service channel that gets closed afterwards.
-                this.InvokeWithProxyPreAuthentificate<FileTransferingProxyClient>(service => service.IStoreFileManager_AppendReserveFilePart(this._sessionKey, ticket, data));
+                this.InvokeWithProxyPreAuthentificate(service => service.IStoreFileManager_AppendReserveFilePart(this._sessionKey, ticket, data));
                 this._CloseChannel(this.ReserveFileManagerService.InnerChannel);
                 return true;
             }
