@@ -1,0 +1,65 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using Microsoft.VisualStudio.TestTools.UnitTesting;
+
+namespace DRAMEVAN.Tests
+{
+    /// <summary>
+    /// The reporting server stand-in (stubs/ReportingServer), started once on free loopback ports for the tests that
+    /// talk to a server, and stopped when the run ends.
+    /// </summary>
+    [TestClass]
+    public static class ServerFixture
+    {
+        private static Process _server;
+
+        public static int HttpPort { get; private set; }
+
+        public static int TcpPort { get; private set; }
+
+        public static void Start()
+        {
+            if (_server != null)
+                return;
+            HttpPort = _FreePort();
+            TcpPort = _FreePort();
+            var dir = AppDomain.CurrentDomain.BaseDirectory;
+            var exe = Path.Combine(dir, "DRAMEVAN.ReportingServer.Stub.exe");
+            var args = string.Format("--port {0} --tcp-port {1} --seed \"{2}\"", HttpPort, TcpPort, Path.Combine(dir, "seed.xml"));
+            var psi = Type.GetType("Mono.Runtime") != null
+                ? new ProcessStartInfo("mono", "\"" + exe + "\" " + args)
+                : new ProcessStartInfo(exe, args);
+            psi.UseShellExecute = false;
+            psi.RedirectStandardOutput = true;
+            _server = Process.Start(psi);
+            string line;
+            while ((line = _server.StandardOutput.ReadLine()) != null && !line.StartsWith("Reporting server stand-in"))
+            {
+            }
+            if (line == null)
+                throw new InvalidOperationException("The server stand-in did not start.");
+        }
+
+        [AssemblyCleanup]
+        public static void Stop()
+        {
+            if (_server == null)
+                return;
+            try { _server.Kill(); } catch (InvalidOperationException) { }
+            _server.Dispose();
+            _server = null;
+        }
+
+        private static int _FreePort()
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            var port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+    }
+}
