@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using PELMEDOR.Tools.Client.CoreForms.Forms;
 using PELMEDOR.Tools.Client.CoreForms.Helpers;
 using PELMEDOR.Tools.Common.Core.Helpers;
-using PELMEDOR.Tools.Common.Core.Logs;
 using SafeConvert = PELMEDOR.Tools.Common.Core.Helpers.SafeConvert;
 
 namespace PELMEDOR.Tools.Client.CoreForms.Controls

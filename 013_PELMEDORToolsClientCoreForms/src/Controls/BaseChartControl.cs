@@ -8,7 +8,6 @@ using DevExpress.XtraEditors;
 using PELMEDOR.Tools.Client.CoreForms.Helpers;
 using PELMEDOR.Tools.Client.CoreForms.Properties;
 using PELMEDOR.Tools.Common.Core.Helpers;
-using PELMEDOR.Tools.Common.Core.Logs;
 
 namespace PELMEDOR.Tools.Client.CoreForms.Controls
 {

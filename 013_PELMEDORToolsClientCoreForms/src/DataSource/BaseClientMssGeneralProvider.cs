@@ -6,6 +6,7 @@ using PELMEDOR.Tools.Client.DataSource.MssClient;
 using PELMEDOR.Tools.Common.DataSource.Configuration;
 using PELMEDOR.Tools.Common.DataSource.Contracts;
 using PELMEDOR.Tools.Common.DataSource.MssClient;
+using PELMEDOR.Tools.Server.Core.Service;
 
 
 namespace PELMEDOR.Tools.Client.CoreForms.DataSource
@@ -77,9 +78,9 @@ namespace PELMEDOR.Tools.Client.CoreForms.DataSource
       {
         MsgBox.ShowErrorBox(owner, ((System.ServiceModel.FaultException<SecurityFault>)ex).Detail.Message);
       }
-      else if (ex is System.ServiceModel.FaultException<PELMEDOR.Tools.Common.DataSource.Contracts.VersionViolationFault>)
+      else if (ex is System.ServiceModel.FaultException<VersionViolationFault>)
       {
-        MsgBox.ShowInfoBox(owner, ((System.ServiceModel.FaultException<PELMEDOR.Tools.Common.DataSource.Contracts.VersionViolationFault>)ex).Detail.Message);
+        MsgBox.ShowInfoBox(owner, ((System.ServiceModel.FaultException<VersionViolationFault>)ex).Detail.Message);
       }
       else
       {

@@ -8,6 +8,7 @@ using System.Windows.Forms;
 
 using DevExpress.Data.Filtering;
 
+using PELMEDOR.Tools.Client.DataSource.Pagination;
 using PELMEDOR.Tools.Client.DataSource.Providers;
 
 

@@ -22,6 +22,8 @@ namespace PELMEDOR.Tools.Client.Core.Helpers
 		public const int WM_NCACTIVATE = 0x0086;
 		public const int RDW_FRAME = 0x0400;
 		public const int RDW_INVALIDATE = 0x0001;
+		public const int TRUE = 1;
+		public const int FALSE = 0;
 
 		/// <summary>
 		/// Shared empty handle for RedrawWindow calls that pass no update region.

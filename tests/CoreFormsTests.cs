@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using PELMEDOR.Tools.Client.CoreForms.Helpers;
+using PELMEDOR.Tools.Common.Core.Helpers;
+using Microsoft.VisualStudio.TestTools.UnitTesting;
+
+namespace DRAMEVAN.Tests
+{
+    /// <summary>
+    /// 013 PELMEDOR.Tools.Client.CoreForms: TaskData, what the desk's waiting tasks report progress and cancel through.
+    /// </summary>
+    [TestClass]
+    public class CoreFormsTests
+    {
+        /// <summary>Keeps the posts so the test runs them as the UI thread would, after the task.</summary>
+        private sealed class QueueContext : SynchronizationContext
+        {
+            private readonly Queue<KeyValuePair<SendOrPostCallback, object>> _posts = new Queue<KeyValuePair<SendOrPostCallback, object>>();
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                _posts.Enqueue(new KeyValuePair<SendOrPostCallback, object>(d, state));
+            }
+
+            public void RunAll()
+            {
+                while (_posts.Count > 0)
+                {
+                    var post = _posts.Dequeue();
+                    post.Key(post.Value);
+                }
+            }
+        }
+
+        [TestMethod]
+        public void TaskData_PostsStatusAndDoneOnceToTheCreatingContext_AndCancelStopsTheTask()
+        {
+            var previous = SynchronizationContext.Current;
+            var context = new QueueContext();
+            SynchronizationContext.SetSynchronizationContext(context);
+            try
+            {
+                var statuses = new List<string>();
+                var done = new List<TaskData>();
+                var task = new TaskData("params", state => done.Add((TaskData)state), status => statuses.Add((string)status));
+
+                // The task runs on another thread: it reports, is cancelled from the UI, notices it and finishes.
+                var worker = new Thread(() =>
+                {
+                    task.SetStatus("Загрузка {0} из {1}", 1, 2);
+                    task.Cancel();
+                    try
+                    {
+                        task.ThrowIfCancelled();
+                    }
+                    catch (Exception ex)
+                    {
+                        task.ResultException = ex;
+                    }
+                    task.Done();
+                    task.Done();
+                    task.SetStatus("после завершения");
+                });
+                worker.Start();
+                worker.Join();
+
+                Assert.AreEqual(0, statuses.Count + done.Count, "nothing runs before the creating context pumps its posts");
+                context.RunAll();
+
+                CollectionAssert.AreEqual(new[] { "Загрузка 1 из 2" }, statuses);
+                Assert.AreEqual(1, done.Count);
+                Assert.AreSame(task, done[0]);
+                Assert.IsTrue(task.IsCancelled);
+                Assert.IsInstanceOfType(task.ResultException, typeof(AsyncTaskCancelledException));
+                var thrown = Assert.ThrowsException<Exception>(() => task.ToObject<string>());
+                Assert.AreSame(task.ResultException, thrown.InnerException);
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(previous);
+            }
+        }
+    }
+}
