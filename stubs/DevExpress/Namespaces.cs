@@ -6,3 +6,4 @@ namespace DevExpress.XtraPivotGrid { internal static class NamespaceMarker { } }
 namespace DevExpress.XtraPivotGrid.Data { internal static class NamespaceMarker { } }
 namespace DevExpress.XtraEditors.DXErrorProvider { internal static class NamespaceMarker { } }
 namespace DevExpress.Office.Utils { internal static class NamespaceMarker { } }
+namespace DevExpress.Utils.Menu { internal static class NamespaceMarker { } }

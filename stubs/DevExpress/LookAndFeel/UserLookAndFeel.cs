@@ -52,12 +52,4 @@ namespace DevExpress.LookAndFeel
             OnStyleChanged();
         }
     }
-
-    /// <summary>A component that holds the application's default look and feel.</summary>
-    public class DefaultLookAndFeel : System.ComponentModel.Component
-    {
-        public DefaultLookAndFeel() { }
-        public DefaultLookAndFeel(System.ComponentModel.IContainer container) { container?.Add(this); }
-        public UserLookAndFeel LookAndFeel => UserLookAndFeel.Default;
-    }
 }

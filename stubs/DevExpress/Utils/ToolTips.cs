@@ -159,20 +159,40 @@ namespace DevExpress.Utils
             if (string.IsNullOrEmpty(text)) texts.Remove(control); else { texts[control] = text; AddClientControl(control); }
         }
 
-        /// <summary>Starts watching the mouse over a control.</summary>
+        /// <summary>Starts watching the mouse over a control and the controls inside it.</summary>
         public void AddClientControl(Control control)
         {
             if (control == null || !clients.Add(control)) return;
-            control.MouseMove += Client_MouseMove;
-            control.MouseLeave += Client_MouseLeave;
-            control.MouseDown += Client_MouseDown;
+            Hook(control);
         }
         public void RemoveClientControl(Control control)
         {
             if (control == null || !clients.Remove(control)) return;
-            control.MouseMove -= Client_MouseMove;
-            control.MouseLeave -= Client_MouseLeave;
-            control.MouseDown -= Client_MouseDown;
+            Unhook(control);
+        }
+        void Hook(Control c)
+        {
+            c.MouseMove += Client_MouseMove;
+            c.MouseLeave += Client_MouseLeave;
+            c.MouseDown += Client_MouseDown;
+            c.ControlAdded += Client_ControlAdded;
+            foreach (Control child in c.Controls) Hook(child);
+        }
+        void Unhook(Control c)
+        {
+            c.MouseMove -= Client_MouseMove;
+            c.MouseLeave -= Client_MouseLeave;
+            c.MouseDown -= Client_MouseDown;
+            c.ControlAdded -= Client_ControlAdded;
+            foreach (Control child in c.Controls) Unhook(child);
+        }
+        void Client_ControlAdded(object sender, ControlEventArgs e) => Hook(e.Control);
+
+        /// <summary>The watched control a mouse event came through (the sender or the nearest watched parent).</summary>
+        Control ClientOf(Control c)
+        {
+            for (var p = c; p != null; p = p.Parent) if (clients.Contains(p)) return p;
+            return null;
         }
 
         void Client_MouseLeave(object sender, EventArgs e) => HideHint();
@@ -181,7 +201,10 @@ namespace DevExpress.Utils
         void Client_MouseMove(object sender, MouseEventArgs e)
         {
             if (!Active) return;
-            var control = (Control)sender;
+            var source = (Control)sender;
+            var control = ClientOf(source);
+            if (control == null) return;
+            if (source != control) e = new MouseEventArgs(e.Button, e.Clicks, control.PointToClient(source.PointToScreen(e.Location)).X, control.PointToClient(source.PointToScreen(e.Location)).Y, e.Delta);
             ToolTipControlInfo info = null;
             if (superTips.TryGetValue(control, out var st)) info = new ToolTipControlInfo(control, null) { SuperTip = st, ToolTipType = ToolTipType.SuperTip };
             else if (texts.TryGetValue(control, out var text)) info = new ToolTipControlInfo(control, text);

@@ -145,6 +145,12 @@ namespace DevExpress.Xpo
             }
         }
 
+        /// <summary>Ends the session's work with the store: what was not committed is dropped, as on Dispose.</summary>
+        public void Disconnect()
+        {
+            Dispose();
+        }
+
         #region Object tracking
 
         internal XPClassInfo GetClassInfo(Type type)

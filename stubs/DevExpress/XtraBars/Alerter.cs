@@ -13,8 +13,6 @@ using DevExpress.Utils.Text;
 namespace DevExpress.XtraBars.Alerter
 {
     public enum AlertFormDisplaySpeed { Slow, Moderate, Fast }
-    public enum AlertFormLocation { TopLeft, TopRight, BottomLeft, BottomRight }
-    public enum AlertButtonStyle { Button, CheckButton }
 
     /// <summary>What an alert shows.</summary>
     public class AlertInfo
@@ -35,11 +33,9 @@ namespace DevExpress.XtraBars.Alerter
     {
         public AlertButton() { }
         public AlertButton(Image image) { Image = image; }
-        public AlertButton(Image image, AlertButtonStyle style) : this(image) { Style = style; }
         public Image Image { get; set; }
         public string Name { get; set; }
         public string Hint { get; set; }
-        public AlertButtonStyle Style { get; set; }
         public bool Down { get; set; }
         public bool Visible { get; set; } = true;
         public bool Enabled { get; set; } = true;
@@ -58,7 +54,7 @@ namespace DevExpress.XtraBars.Alerter
         internal AlertFormButtons(IEnumerable<AlertButton> custom)
         {
             CloseButton = new AlertButton { Name = "Close", IsCustom = false };
-            PinButton = new AlertButton { Name = "Pin", IsCustom = false, Style = AlertButtonStyle.CheckButton };
+            PinButton = new AlertButton { Name = "Pin", IsCustom = false };
             Custom = custom.ToList();
         }
         public AlertButton CloseButton { get; }
@@ -97,7 +93,7 @@ namespace DevExpress.XtraBars.Alerter
     {
         readonly AlertControl control;
         readonly Timer closeTimer = new Timer();
-        readonly FlowLayoutPanel buttonsPanel = new FlowLayoutPanel { Dock = DockStyle.Top, FlowDirection = FlowDirection.RightToLeft, Height = 26, Padding = new Padding(0) };
+        readonly FlowLayoutPanel buttonsPanel = new FlowLayoutPanel { FlowDirection = FlowDirection.RightToLeft, Height = 26, Padding = new Padding(0), Anchor = AnchorStyles.Top | AnchorStyles.Right };
         bool hot;
 
         internal AlertForm(AlertControl control, AlertInfo info)
@@ -139,12 +135,14 @@ namespace DevExpress.XtraBars.Alerter
                 btn.Click += (s, e) =>
                 {
                     var button = (AlertButton)((Button)s).Tag;
-                    if (button.Style == AlertButtonStyle.CheckButton) button.Down = !button.Down;
+                    if (button == Buttons.PinButton) button.Down = !button.Down;
                     control.OnButtonClick(this, button);
                     if (button == Buttons.CloseButton && !IsDisposed) Close();
                 };
                 buttonsPanel.Controls.Add(btn);
             }
+            buttonsPanel.Width = all.Count * 26 + 2;
+            buttonsPanel.Location = new Point(ClientSize.Width - buttonsPanel.Width - 2, 2);
         }
 
         Rectangle ImageBounds => Info.Image == null ? Rectangle.Empty : new Rectangle(8, buttonsPanel.Bottom + 4, Math.Min(48, Info.Image.Width), Math.Min(48, Info.Image.Height));
@@ -181,7 +179,7 @@ namespace DevExpress.XtraBars.Alerter
             if (!string.IsNullOrEmpty(Info.Caption))
             {
                 var capFont = control.AppearanceCaption.Options.UseFont ? control.AppearanceCaption.Font : new Font(Font, FontStyle.Bold);
-                TextPainter.Draw(g, Info.Caption, capFont, SystemColors.InfoText, new Rectangle(8, 4, buttonsPanel.Left + buttonsPanel.Width - buttonsPanel.PreferredSize.Width - 8, 22), HorzAlignment.Near, VertAlignment.Center, false, control.AllowHtmlText);
+                TextPainter.Draw(g, Info.Caption, capFont, SystemColors.InfoText, new Rectangle(8, 4, buttonsPanel.Left - 12, 22), HorzAlignment.Near, VertAlignment.Center, false, control.AllowHtmlText);
             }
             if (Info.Image != null) g.DrawImage(Info.Image, ImageBounds);
             var textFont = control.AppearanceText.Options.UseFont ? control.AppearanceText.Font : Font;
@@ -225,7 +223,6 @@ namespace DevExpress.XtraBars.Alerter
         public bool AutoHeight { get; set; }
         public int AutoFormDelay { get; set; } = 7000;
         public AlertFormDisplaySpeed FormDisplaySpeed { get; set; }
-        public AlertFormLocation FormLocation { get; set; } = AlertFormLocation.BottomRight;
         public int FormMaxCount { get; set; }
         public bool ShowCloseButton { get; set; } = true;
         public bool ShowPinButton { get; set; } = true;
@@ -251,9 +248,7 @@ namespace DevExpress.XtraBars.Alerter
             if (AutoHeight) form.Height = form.PreferredHeight();
             var area = owner != null && owner.IsHandleCreated ? Screen.FromControl(owner).WorkingArea : Screen.PrimaryScreen.WorkingArea;
             int stack = AlertFormList.Sum(f => f.Height + 4);
-            int x = FormLocation == AlertFormLocation.BottomLeft || FormLocation == AlertFormLocation.TopLeft ? area.Left + 4 : area.Right - form.Width - 4;
-            int y = FormLocation == AlertFormLocation.TopLeft || FormLocation == AlertFormLocation.TopRight ? area.Top + 4 + stack : area.Bottom - form.Height - 4 - stack;
-            form.Location = new Point(x, y);
+            form.Location = new Point(area.Right - form.Width - 4, area.Bottom - form.Height - 4 - stack);
             AlertFormList.Add(form);
             FormLoad?.Invoke(this, new AlertFormLoadEventArgs(form));
             if (owner != null && !owner.IsDisposed) form.Show(owner); else form.Show();

@@ -15,7 +15,6 @@ using DevExpress.XtraEditors.Repository;
 namespace DevExpress.XtraBars
 {
     public enum BarItemPaintStyle { Standard, Caption, CaptionInMenu, CaptionGlyph }
-    public enum BarItemVisibility { Always, Never, OnlyInCustomizing, OnlyInRuntime }
 
     public class ItemClickEventArgs : EventArgs
     {
@@ -28,7 +27,7 @@ namespace DevExpress.XtraBars
     /// <summary>A command shown by bars and ribbons through its links.</summary>
     public class BarItem : Component
     {
-        string caption = string.Empty; Image glyph, largeGlyph; bool enabled = true; BarItemVisibility visibility;
+        string caption = string.Empty; Image glyph, largeGlyph; bool enabled = true;
         internal event EventHandler Changed;
         protected void OnChanged() => Changed?.Invoke(this, EventArgs.Empty);
 
@@ -39,7 +38,6 @@ namespace DevExpress.XtraBars
         public Image Glyph { get => glyph; set { glyph = value; OnChanged(); } }
         public Image LargeGlyph { get => largeGlyph; set { largeGlyph = value; OnChanged(); } }
         public bool Enabled { get => enabled; set { enabled = value; OnChanged(); } }
-        public BarItemVisibility Visibility { get => visibility; set { visibility = value; OnChanged(); } }
         public BarItemPaintStyle PaintStyle { get; set; }
         public RibbonItemStyles RibbonStyle { get; set; } = RibbonItemStyles.All;
         public string Hint { get; set; }
@@ -52,12 +50,7 @@ namespace DevExpress.XtraBars
         protected internal virtual void OnClick(BarItemLink link) => ItemClick?.Invoke(this, new ItemClickEventArgs(this, link));
     }
 
-    public class BarButtonItem : BarItem
-    {
-        public BarButtonStyle ButtonStyle { get; set; }
-        public bool Down { get; set; }
-    }
-    public enum BarButtonStyle { Default, Check, DropDown, CheckDropDown }
+    public class BarButtonItem : BarItem { }
 
     /// <summary>A button that stays pressed while Checked.</summary>
     public class BarCheckItem : BarItem
@@ -298,7 +291,7 @@ namespace DevExpress.XtraBars.Ribbon
                 this.group = group;
                 Margin = new Padding(0, 0, 4, 0);
                 int x = 2, h = 0;
-                foreach (var link in group.ItemLinks.Where(l => l.Item.Visibility == BarItemVisibility.Always || l.Item.Visibility == BarItemVisibility.OnlyInRuntime))
+                foreach (var link in group.ItemLinks)
                 {
                     var b = new ItemButton(link);
                     if (link.BeginGroup && x > 2) x += 6;
@@ -343,7 +336,7 @@ namespace DevExpress.XtraBars.Ribbon
                              : new Size(text.Width + (img != null ? 20 : 0) + 8, 22);
             }
             void Item_Changed(object sender, EventArgs e) { if (IsDisposed) return; Enabled = link.Item.Enabled; CalcSize(); Invalidate(); }
-            bool Pressed => link.Item is BarCheckItem c && c.Checked || link.Item is BarButtonItem b && b.Down;
+            bool Pressed => link.Item is BarCheckItem c && c.Checked;
             protected override void OnMouseEnter(EventArgs e) { hot = true; Invalidate(); base.OnMouseEnter(e); }
             protected override void OnMouseLeave(EventArgs e) { hot = false; Invalidate(); base.OnMouseLeave(e); }
             protected override void OnClick(EventArgs e) { base.OnClick(e); if (link.Item.Enabled) link.Item.OnClick(link); }
@@ -371,11 +364,6 @@ namespace DevExpress.XtraBars.Ribbon
             }
             protected override void Dispose(bool disposing) { link.Item.Changed -= Item_Changed; base.Dispose(disposing); }
         }
-    }
-
-    public class RibbonForm : DevExpress.XtraEditors.XtraForm
-    {
-        public RibbonControl Ribbon { get; set; }
     }
 }
 

@@ -25,9 +25,7 @@ namespace DevExpress.XtraCharts
     public class PointOptions
     {
         public string Pattern { get; set; } = string.Empty;
-        public PointView PointView { get; set; }
     }
-    public enum PointView { Argument, Values, ArgumentAndValues, SeriesName }
 
     public class SeriesLabelBase
     {

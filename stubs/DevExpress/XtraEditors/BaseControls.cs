@@ -137,12 +137,4 @@ namespace DevExpress.XtraEditors
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public bool AllowFormSkin { get; set; } = true;
     }
-
-    /// <summary>A scrollable panel of the suite.</summary>
-    public class XtraScrollableControl : ScrollableControl
-    {
-        public XtraScrollableControl() { AutoScroll = true; LookAndFeel = new UserLookAndFeel(this); }
-        public UserLookAndFeel LookAndFeel { get; }
-        public AppearanceObject Appearance { get; } = new AppearanceObject();
-    }
 }

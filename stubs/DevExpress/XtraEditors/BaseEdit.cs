@@ -38,12 +38,12 @@ namespace DevExpress.XtraEditors
         }
 
         public virtual string EditorTypeName => "BaseEdit";
+        protected override Size DefaultSize => new Size(100, 20);
 
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public RepositoryItem Properties => properties;
 
-        /// <summary>Makes the editor use another repository item (an in-place editor of a grid column).</summary>
-        public void SetProperties(RepositoryItem item)
+        void SetProperties(RepositoryItem item)
         {
             if (item == null || item == properties) return;
             if (properties != null) properties.PropertiesChanged -= Properties_Changed;
@@ -89,8 +89,11 @@ namespace DevExpress.XtraEditors
         /// <summary>Turns a value into the type this editor keeps (e.g. decimal for a spin edit).</summary>
         protected virtual object ConvertEditValue(object value) => value;
 
-        /// <summary>Sets the value: EditValueChanging may cancel it, EditValueChanged follows.</summary>
-        protected internal void SetEditValue(object value, bool byUser)
+        /// <summary>
+        /// Sets the value: EditValueChanging may cancel it, EditValueChanged follows. The hosted
+        /// control shows the new value unless the value came from its own text.
+        /// </summary>
+        protected internal void SetEditValue(object value, bool byUser, bool fromInner = false)
         {
             value = ConvertEditValue(value);
             if (Equals(value, editValue) && (value == null || value.GetType() == editValue?.GetType())) { if (!byUser) UpdateInnerFromValue(); return; }
@@ -99,7 +102,7 @@ namespace DevExpress.XtraEditors
             oldEditValue = editValue;
             editValue = args.NewValue;
             if (byUser) IsModified = true;
-            if (!byUser || !Equals(args.NewValue, value)) UpdateInnerFromValue();
+            if (!fromInner || !Equals(args.NewValue, value)) UpdateInnerFromValue();
             OnEditValueChanged();
         }
 
@@ -190,6 +193,7 @@ namespace DevExpress.XtraEditors
         }
 
         protected override void OnEnabledChanged(EventArgs e) { base.OnEnabledChanged(e); ApplyProperties(); }
+        protected override void OnTabStopChanged(EventArgs e) { base.OnTabStopChanged(e); if (inner != null) inner.TabStop = TabStop; }
         protected override void OnFontChanged(EventArgs e) { base.OnFontChanged(e); PerformLayout(); }
         protected bool HasBorder
         {

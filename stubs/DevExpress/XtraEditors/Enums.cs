@@ -113,13 +113,6 @@ namespace DevExpress.XtraEditors.Controls
     }
     public delegate void CloseUpEventHandler(object sender, CloseUpEventArgs e);
 
-    public class ConvertEditValueEventArgs : EventArgs
-    {
-        public ConvertEditValueEventArgs(object value) { Value = value; }
-        public object Value { get; set; }
-        public bool Handled { get; set; }
-    }
-
     public class CustomDisplayTextEventArgs : EventArgs
     {
         public CustomDisplayTextEventArgs(object value, string displayText) { Value = value; DisplayText = displayText; }
@@ -143,15 +136,6 @@ namespace DevExpress.XtraEditors.Controls
         public CheckState State { get; }
     }
     public delegate void ItemCheckEventHandler(object sender, ItemCheckEventArgs e);
-
-    public class ItemCheckingEventArgs : CancelEventArgs
-    {
-        public ItemCheckingEventArgs(int index, CheckState newValue, CheckState oldValue) { Index = index; NewValue = newValue; OldValue = oldValue; }
-        public int Index { get; }
-        public CheckState NewValue { get; set; }
-        public CheckState OldValue { get; }
-    }
-    public delegate void ItemCheckingEventHandler(object sender, ItemCheckingEventArgs e);
 
     public class SpinEventArgs : HandledEventArgs
     {

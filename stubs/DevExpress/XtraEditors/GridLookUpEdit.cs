@@ -90,7 +90,13 @@ namespace DevExpress.XtraEditors.Popup
                 Controls.Add(grid);
                 View.Click += (s, e) => OwnerEdit.ClosePopup();
             }
-            grid.DataSource = OwnerEdit.Properties.DataSource;
+            if (grid.DataSource != OwnerEdit.Properties.DataSource) grid.DataSource = OwnerEdit.Properties.DataSource;
+            FocusValueRow();
+        }
+        public override void OnPopupShown() => FocusValueRow();
+
+        void FocusValueRow()
+        {
             var row = OwnerEdit.GetSelectedDataRow();
             for (int i = 0; i < View.RowCount; i++) if (Equals(View.GetRow(i), row)) { View.FocusedRowHandle = i; break; }
         }

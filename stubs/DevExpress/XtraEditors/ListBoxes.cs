@@ -228,7 +228,6 @@ namespace DevExpress.XtraEditors
         public CheckedListBoxItemCollection Items { get; } = new CheckedListBoxItemCollection();
         public bool CheckOnClick { get; set; }
         public event DevExpress.XtraEditors.Controls.ItemCheckEventHandler ItemCheck;
-        public event ItemCheckingEventHandler ItemChecking;
 
         public override int ItemCount => Items.Count;
         public override object GetItem(int index) => Items[index];
@@ -237,15 +236,8 @@ namespace DevExpress.XtraEditors
 
         public CheckState GetItemCheckState(int index) => Items[index].CheckState;
         public bool GetItemChecked(int index) => Items[index].CheckState == CheckState.Checked;
-        /// <summary>Changes a check state: ItemChecking may cancel it, ItemCheck follows.</summary>
-        public void SetItemCheckState(int index, CheckState state)
-        {
-            var item = Items[index];
-            if (item.CheckState == state) return;
-            var changing = new ItemCheckingEventArgs(index, state, item.CheckState);
-            ItemChecking?.Invoke(this, changing);
-            if (!changing.Cancel) item.CheckState = changing.NewValue;
-        }
+        /// <summary>Changes a check state; ItemCheck follows.</summary>
+        public void SetItemCheckState(int index, CheckState state) => Items[index].CheckState = state;
         public void SetItemChecked(int index, bool value) => SetItemCheckState(index, value ? CheckState.Checked : CheckState.Unchecked);
 
         int GlyphSize => Math.Min(13, ItemHeight - 2);

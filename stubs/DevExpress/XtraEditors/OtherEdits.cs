@@ -3,7 +3,6 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
-using System.IO;
 using System.Windows.Forms;
 using DevExpress.Utils;
 using DevExpress.Utils.Text;
@@ -123,7 +122,7 @@ namespace DevExpress.XtraEditors
         public SpinEdit()
         {
             box = new SpinBox { Owner = this, BorderStyle = System.Windows.Forms.BorderStyle.None, Minimum = decimal.MinValue, Maximum = decimal.MaxValue };
-            box.ValueChanged += (s, e) => { if (!IsUpdatingInner) SetEditValue(box.Value, true); };
+            box.ValueChanged += (s, e) => { if (!IsUpdatingInner) SetEditValue(box.Value, true, true); };
             SetInnerControl(box);
             EditValue = 0m;
         }
@@ -168,42 +167,6 @@ namespace DevExpress.XtraEditors
             box.InterceptArrowKeys = !p.ReadOnly;
             var h = p.Appearance.TextOptions.HAlignment;
             box.TextAlign = h == HorzAlignment.Center ? HorizontalAlignment.Center : h == HorzAlignment.Far ? HorizontalAlignment.Right : HorizontalAlignment.Left;
-        }
-    }
-
-    /// <summary>Shows an image (an Image or its bytes).</summary>
-    public class PictureEdit : BaseEdit
-    {
-        public PictureEdit() { SetStyle(ControlStyles.Selectable, true); }
-        public override string EditorTypeName => "PictureEdit";
-        [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-        public new RepositoryItemPictureEdit Properties => (RepositoryItemPictureEdit)base.Properties;
-        public Image Image { get => ToImage(EditValue); set => EditValue = value; }
-
-        internal static Image ToImage(object value)
-        {
-            if (value is Image img) return img;
-            if (value is byte[] bytes && bytes.Length > 0) try { return Image.FromStream(new MemoryStream(bytes)); } catch (ArgumentException) { }
-            return null;
-        }
-        protected override void OnEditValueChanged() { base.OnEditValueChanged(); Invalidate(); }
-        protected override void OnPaint(PaintEventArgs e)
-        {
-            base.OnPaint(e);
-            var img = Image;
-            if (img == null) return;
-            var r = Rectangle.Inflate(ClientRectangle, -1, -1);
-            switch (Properties.SizeMode)
-            {
-                case PictureSizeMode.Stretch: e.Graphics.DrawImage(img, r); break;
-                case PictureSizeMode.Zoom:
-                case PictureSizeMode.Squeeze:
-                    double k = Math.Min(r.Width / (double)img.Width, r.Height / (double)img.Height);
-                    if (Properties.SizeMode == PictureSizeMode.Squeeze) k = Math.Min(1, k);
-                    int w = (int)(img.Width * k), h = (int)(img.Height * k);
-                    e.Graphics.DrawImage(img, r.Left + (r.Width - w) / 2, r.Top + (r.Height - h) / 2, w, h); break;
-                default: e.Graphics.DrawImage(img, r.Left + (r.Width - img.Width) / 2, r.Top + (r.Height - img.Height) / 2, img.Width, img.Height); break;
-            }
         }
     }
 

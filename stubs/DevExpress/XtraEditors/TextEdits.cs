@@ -45,7 +45,7 @@ namespace DevExpress.XtraEditors
             OnTextEdited(box.Text);
         }
         /// <summary>The user changed the text: it becomes the value.</summary>
-        protected virtual void OnTextEdited(string text) => SetEditValue(text, true);
+        protected virtual void OnTextEdited(string text) => SetEditValue(text, true, true);
 
         /// <summary>The text shown while editing (the value in its edit format).</summary>
         protected virtual string EditText

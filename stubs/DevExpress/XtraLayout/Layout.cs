@@ -135,7 +135,7 @@ namespace DevExpress.XtraLayout
         internal void SetParent(LayoutGroup group) { Parent = group; OnParentChanged(); }
         protected virtual void OnParentChanged() { }
         /// <summary>The layout control the item is shown in.</summary>
-        public LayoutControl Owner => Parent?.Owner;
+        public virtual LayoutControl Owner => Parent?.Owner;
 
         public Point Location { get => location; set { location = value; OnChanged(); } }
         public Size Size { get => size; set { size = value; OnChanged(); } }
@@ -409,7 +409,7 @@ namespace DevExpress.XtraLayout
         public override bool IsGroup => true;
 
         internal void SetOwnerControl(LayoutControl owner) => ownerControl = owner;
-        public new LayoutControl Owner => ownerControl ?? Parent?.Owner;
+        public override LayoutControl Owner => ownerControl ?? Parent?.Owner;
 
         internal int ActiveTextToControlDistance => OptionsItemText.TextToControlDistance >= 0 ? OptionsItemText.TextToControlDistance
             : Parent?.ActiveTextToControlDistance ?? Owner?.OptionsItemText.TextToControlDistance ?? 5;
@@ -490,8 +490,8 @@ namespace DevExpress.XtraLayout
         /// <summary>
         /// One axis of the items: the designed cut lines (item edges) and, for each part between two
         /// cuts, the length it keeps and whether it may stretch. A part under a fixed-size item is
-        /// fixed (a fixed group there takes its natural length); a part under hidden items only
-        /// takes no room; a part under stretchable items only stretches.
+        /// fixed (a fixed group there takes its natural length); a part under no visible item takes
+        /// no room; a part under stretchable items only stretches.
         /// </summary>
         class Axis
         {
@@ -534,8 +534,9 @@ namespace DevExpress.XtraLayout
                 double length = b - a; bool isFixed;
                 if (covering.Count == 0)
                 {
+                    // Room of hidden or removed items only: it closes up.
                     isFixed = true;
-                    if (hidden.Any(h => Lo(h) <= a && Hi(h) >= b)) length = 0;
+                    length = 0;
                 }
                 else
                 {
@@ -711,8 +712,4 @@ namespace DevExpress.XtraLayout
     }
 }
 
-namespace DevExpress.XtraLayout.Customization
-{
-    /// <summary>The customization form of a layout control (run-time customization is not offered).</summary>
-    public class CustomizationForm : System.Windows.Forms.Form { }
-}
+namespace DevExpress.XtraLayout.Customization { internal static class NamespaceMarker { } }

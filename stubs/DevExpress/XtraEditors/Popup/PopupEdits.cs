@@ -27,6 +27,8 @@ namespace DevExpress.XtraEditors.Popup
         public virtual object ResultValue => OwnerEdit?.EditValue;
         /// <summary>Prepares the content before the drop-down opens.</summary>
         public virtual void ShowPopupForm() { }
+        /// <summary>Called once the drop-down is on screen.</summary>
+        public virtual void OnPopupShown() { }
         /// <summary>The size the content wants.</summary>
         public virtual Size CalcFormSize() => new Size(OwnerEdit?.Width ?? 150, 150);
         /// <summary>Keys typed in the editor while the drop-down is open.</summary>
@@ -188,6 +190,7 @@ namespace DevExpress.XtraEditors
             dropDown.Items.Add(host);
             dropDown.Size = new Size(size.Width + 2, size.Height + 2);
             dropDown.Show(this, new Point(0, Height));
+            popupForm.OnPopupShown();
             Properties.RaisePopup(this);
         }
 
@@ -296,8 +299,8 @@ namespace DevExpress.XtraEditors
         protected override void OnTextEdited(string text)
         {
             var items = Properties.Items;
-            for (int i = 0; i < items.Count; i++) if (Properties.GetDisplayText(items[i]) == text) { SetEditValue(items[i], true); return; }
-            SetEditValue(text, true);
+            for (int i = 0; i < items.Count; i++) if (Properties.GetDisplayText(items[i]) == text) { SetEditValue(items[i], true, true); return; }
+            SetEditValue(text, true, true);
         }
 
         protected override void OnPropertiesChanged()

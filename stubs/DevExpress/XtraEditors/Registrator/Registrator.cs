@@ -58,7 +58,6 @@ namespace DevExpress.XtraEditors.Registrator
             Reg("DateEdit", typeof(DateEdit), typeof(RepositoryItemDateEdit));
             Reg("SpinEdit", typeof(SpinEdit), typeof(RepositoryItemSpinEdit));
             Reg("CheckEdit", typeof(CheckEdit), typeof(RepositoryItemCheckEdit));
-            Reg("PictureEdit", typeof(PictureEdit), typeof(RepositoryItemPictureEdit));
             Reg("ProgressBarControl", typeof(ProgressBarControl), typeof(RepositoryItemProgressBar));
             Reg("GridLookUpEdit", typeof(GridLookUpEdit), typeof(RepositoryItemGridLookUpEdit));
         }

@@ -88,15 +88,6 @@ namespace DevExpress.XtraEditors.Repository
             finally { EndUpdate(); }
         }
 
-        /// <summary>A new editor of this kind that uses this item's settings and raises its events.</summary>
-        public virtual BaseEdit CreateEditor()
-        {
-            var info = EditorRegistrationInfo.Default.Editors[EditorTypeName];
-            var edit = info != null ? (BaseEdit)Activator.CreateInstance(info.EditorType) : new TextEdit();
-            edit.SetProperties(this);
-            return edit;
-        }
-
         /// <summary>The text shown for a value: the display format, then CustomDisplayText.</summary>
         public virtual string GetDisplayText(object editValue) => GetDisplayText(DisplayFormat, editValue);
         public virtual string GetDisplayText(FormatInfo format, object editValue)
