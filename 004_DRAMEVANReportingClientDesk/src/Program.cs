@@ -7,6 +7,7 @@ using DevExpress.UserSkins.DRAMEVAN;
 using DevExpress.XtraScheduler.Localization;
 using DRAMEVAN.Reporting.Client.API.Misc;
 using DRAMEVAN.Reporting.Client.Desk.Controls.Pages;
+using DRAMEVAN.Reporting.Client.Desk.Controls.Planner.Localization;
 using DRAMEVAN.Reporting.Client.Desk.Forms;
 using DRAMEVAN.Reporting.Client.Desk.Misc.Modules;
 using DRAMEVAN.Tools.Client.Helpers;

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using DevExpress.XtraLayout.Utils;
 using DRAMEVAN.Reporting.Client.Desk.Properties;
+using DRAMEVAN.Reporting.Client.Desk.Misc;
 
 namespace DRAMEVAN.Reporting.Client.Desk
 {

@@ -105,7 +105,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Forms
 					m_btnOK.Image = Properties.Resources.symbol_document_20_75;
 					m_btnOK.Enabled = true;
 					m_btnCancel.Text = "   Закрыть";
-					m_btnCancel.BackColor = Controls.Pages.PageHelper.DefaultButtonBackColor;
+					m_btnCancel.BackColor = Desk.Controls.Pages.PageHelper.DefaultButtonBackColor;
 					return;
 				}
 				else if (_fnd.Transfer.State == "NONE" || (_fnd.Transfer.State == "FAIL" && _fnd.Transfer.DonePartsCount == 0))
@@ -125,7 +125,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Forms
 				}
 				m_btnOK.Image = Properties.Resources.symbol_download_20_75;
 				m_btnCancel.Text = "   Закрыть";
-				m_btnCancel.BackColor = Controls.Pages.PageHelper.DefaultButtonBackColor;
+				m_btnCancel.BackColor = Desk.Controls.Pages.PageHelper.DefaultButtonBackColor;
 				m_btnOK.Enabled = true;
 			}
 		}

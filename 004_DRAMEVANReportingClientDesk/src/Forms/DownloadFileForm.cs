@@ -5,6 +5,7 @@ using System.Windows.Forms;
 
 using DRAMEVAN.Reporting.Client.DataSource;
 using DRAMEVAN.Reporting.Client.Proxy;
+using CommonService = DRAMEVAN.Reporting.Client.Proxy.CommonService;
 using DRAMEVAN.Reporting.Client.Desk.Controls.Misc;
 using DRAMEVAN.Reporting.Client.Desk.Controls.Pages;
 using DRAMEVAN.Tools.Client.Helpers;

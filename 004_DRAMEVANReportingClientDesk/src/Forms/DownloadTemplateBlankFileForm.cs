@@ -11,7 +11,6 @@ using DRAMEVAN.Reporting.Client.Desk.Controls.Pages;
 using DRAMEVAN.Tools.Client.Helpers;
 using DRAMEVAN.Tools.Common.Helpers;
 using DRAMEVAN.Tools.Common.Helpers.Logging;
-using DRAMEVAN.Reporting.Client.Desk.Controls.Forms;
 
 #endregion
 

@@ -20,6 +20,7 @@ using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraNavBar;
 using DevExpress.Xpo;
 using DRAMEVAN.Reporting.Client.API;
+using DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer;
 using DRAMEVAN.Reporting.Client.Desk.Forms;
 using DRAMEVAN.Reporting.Client.CommonData.Properties;
 using DRAMEVAN.Reporting.Client.DataSource;
@@ -170,7 +171,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Forms
                
 
                 // дочерние участники
-                List<String> parentGuids = _servers.ConvertAll(s => string.Format("{1}_{0}", s.ServerID, s.ParticipantGUID));
+                List<String> parentGuids = _servers.ConvertAll(s => string.Format("{1}_{0}", s.ServerId, s.ParticipantGUID));
                 
                 // добавили условие проверки ParentGuid через все возможные идентификаторы родителя через ServerID
                 XPCollection<Participant> children = new XPCollection<Participant>(_messagesDataUow, new InOperator("ParentGuid", parentGuids)); // всех дочерних
@@ -1101,7 +1102,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Forms
                 return;
             }
             _currentServer = server;
-            currentServerparentGuid = String.Format(@"{1}_{0}", server.ServerID, server.ParticipantGUID);
+            currentServerparentGuid = String.Format(@"{1}_{0}", server.ServerId, server.ParticipantGUID);
             _FillParticipantTemplatesState(new XPCollection<Participant>(_messagesDataUow, new BinaryOperator("ParentGuid", currentServerparentGuid)),
                 _currentPeriodicity, _currentYear);
         }

@@ -4,6 +4,7 @@ using DRAMEVAN.Reporting.Client.API.Misc;
 using DRAMEVAN.Reporting.Client.DataSource;
 using DRAMEVAN.Tools.Client.Helpers;
 using DRAMEVAN.Tools.Common.Helpers;
+using Logging = DRAMEVAN.Tools.Common.Helpers.Logging;
 using DevExpress.XtraEditors;
 
 namespace DRAMEVAN.Reporting.Client.Desk.Forms

@@ -13,7 +13,6 @@ using DRAMEVAN.Tools.Client.Helpers;
 using DRAMEVAN.Tools.Common.Helpers;
 using DRAMEVAN.Tools.Common.Helpers.Logging;
 
-using PELMEDOR.Tools.Client.CoreForms.Windows;
 
 using Application = System.Windows.Forms.Application;
 

@@ -13,7 +13,6 @@ using DRAMEVAN.Tools.Common.Forms;
 using PELMEDOR.Tools.Client.CoreForms;
 using DRAMEVAN.Reporting.Client.Desk.Misc;
 using DRAMEVAN.Reporting.Client.Desk.Controls.Misc;
-using DRAMEVAN.Reporting.Client.API.DataBinding;
 using DRAMEVAN.Reporting.Client.API.DataSource;
 using DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer;
 using DRAMEVAN.Reporting.Client.API.Misc;

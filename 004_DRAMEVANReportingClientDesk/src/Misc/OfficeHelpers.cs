@@ -6,6 +6,7 @@ using DocumentFormat.OpenXml.Packaging;
 using DRAMEVAN.Reporting.Client.API.Misc;
 using DRAMEVAN.Reporting.Client.DataSource;
 using DRAMEVAN.Tools.Client.Helpers;
+using DRAMEVAN.Tools.Common.Misc;
 using DSOFile;
 using Microsoft.Office.Interop.Excel;
 using Drawing = DocumentFormat.OpenXml.Drawing;
@@ -19,9 +20,6 @@ namespace DRAMEVAN.Reporting.Client.Desk.Misc
 {
     partial class OfficeHelpers
     {
-        static string _startCell;
-        static string _endCell;
-
         /// <summary>
         ///     Загружает значение свойства с именем <paramref name="propertyName" /> из xlsm-файла. 
         /// </summary>
@@ -156,10 +154,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Misc
 
         public static string GetCustomPropertyExcel(System.Windows.Forms.IWin32Window owner, string filePath, string propertyName)
         {
-            // Late-bound creation of Excel through its CLSID, so this needs Excel installed on the
-            // workstation.
-            Type officeType = Type.GetTypeFromCLSID(new Guid("00024500-0000-0000-C000-000000000046"));
-            Application excelApp = (Application) Activator.CreateInstance(officeType);
+            Application excelApp = new ApplicationClass();
             // Macros are force-disabled so opening a template cannot run its VBA.
             excelApp.AutomationSecurity = Microsoft.Office.Core.MsoAutomationSecurity.msoAutomationSecurityForceDisable;
 
@@ -180,8 +175,8 @@ namespace DRAMEVAN.Reporting.Client.Desk.Misc
                 // reached by reflection; a missing name throws from here to the caller.
                 dynamic item = x.InvokeMember("Item", System.Reflection.BindingFlags.GetProperty, null, p, new object[] { propertyName });
                 var result =  item.GetType().InvokeMember("Value", System.Reflection.BindingFlags.GetProperty, null, item, new object[] {}).ToString();
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(item);
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(p);
+                _ReleaseObject(item);
+                _ReleaseObject(p);
                 return result;
             }
             finally
@@ -191,7 +186,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Misc
                 if (wb != null)
                 {
                     wb.Close(false, Type.Missing, Type.Missing);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(wb);
+                    _ReleaseObject(wb);
                 }
                 try
                 {
@@ -205,7 +200,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Misc
                 }
                 finally
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(excelApp);
+                    _ReleaseObject(excelApp);
                 }
             }
         }
@@ -214,7 +209,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Misc
 
         private static void _ReleaseObject(object obj)
         {
-            if (obj == null) return;
+            if (obj == null || !System.Runtime.InteropServices.Marshal.IsComObject(obj)) return;
             try
             {
                 System.Runtime.InteropServices.Marshal.ReleaseComObject(obj);
@@ -229,6 +224,63 @@ namespace DRAMEVAN.Reporting.Client.Desk.Misc
         public static void MakeAllLines(Microsoft.Office.Interop.Excel.Range range)
         {
             range.Borders.LineStyle = XlLineStyle.xlContinuous;
+        }
+
+        public static void MakeOuterLines(Microsoft.Office.Interop.Excel.Range range, XlBorderWeight weight)
+        {
+            range.Borders[XlBordersIndex.xlEdgeBottom].Weight
+                = range.Borders[XlBordersIndex.xlEdgeLeft].Weight
+                = range.Borders[XlBordersIndex.xlEdgeRight].Weight
+                = range.Borders[XlBordersIndex.xlEdgeTop].Weight = weight;
+        }
+
+        public static void PutResponseHeader(Worksheet sheet, ref int line)
+        {
+            sheet["B" + line, "B" + line].Value = "Дата ответа";
+            sheet["C" + line, "C" + line].Value = "Статус ответа";
+            sheet["D" + line, "D" + line].Value = "Автор ответа";
+            sheet["E" + line, "F" + line].Merge();
+            sheet["E" + line, "E" + line].Value = "Комментарий";
+            sheet["B" + line, "F" + line].Font.Bold = true;
+            sheet["B" + line, "F" + line].Interior.ColorIndex = 37;
+            line++;
+        }
+
+        public static void PutResponseInfo(Worksheet sheet, Response response, ref int line)
+        {
+            sheet["B" + line, "B" + line].Value = response.StateDate;
+            sheet["C" + line, "C" + line].Value = response.DisplayStateName;
+            sheet["D" + line, "D" + line].Value = response.ResponderName;
+            sheet["E" + line, "F" + line].Merge();
+            sheet["E" + line, "E" + line].Value = response.Comments;
+            line++;
+        }
+
+        public static void PutResponseFileHeader(Worksheet sheet, ref int line)
+        {
+            sheet["B" + line, "B" + line].Value = "Имя файла";
+            sheet["C" + line, "C" + line].Value = "Тип файла";
+            sheet["D" + line, "D" + line].Value = "Размер";
+            sheet["E" + line, "E" + line].Value = "Версия";
+            sheet["F" + line, "F" + line].Value = "Состояние";
+            sheet["B" + line, "F" + line].Font.Bold = true;
+            sheet["B" + line, "F" + line].Interior.ColorIndex = 36;
+            line++;
+        }
+
+        // One row per response file, with its most recent version.
+        public static void PutResponseFilesInfo(Worksheet sheet, Response response, ref int line)
+        {
+            foreach (ResponseFile file in response.Files)
+            {
+                FileVersion version = file.RecentFileVersion;
+                sheet["B" + line, "B" + line].Value = version == null ? "" : version.FileName;
+                sheet["C" + line, "C" + line].Value = FileTypes.GetFileTypeName(file.FileType);
+                sheet["D" + line, "D" + line].Value = version == null ? "" : version.FileLengthName;
+                sheet["E" + line, "E" + line].Value = version == null ? "" : version.Version.ToString();
+                sheet["F" + line, "F" + line].Value = file.RecentFileVersionStateName;
+                line++;
+            }
         }
 
         public static void PutResponse(Worksheet sheet, Response response, ref int line)

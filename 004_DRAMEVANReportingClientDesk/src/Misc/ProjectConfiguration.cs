@@ -6,9 +6,9 @@ namespace DRAMEVAN.Reporting.Client.Desk.Misc
     public enum ProjectConfiguration
     {
         /// <summary>
-        /// ESIA takes the next value, 1.
+        /// ESIA takes the next value, 1, PELDERIA 2.
         /// </summary>
-        FAS = 0, ESIA
+        FAS = 0, ESIA, PELDERIA
     }
 
 }

@@ -410,6 +410,13 @@ namespace DRAMEVAN.Reporting.Client.Desk.Properties {
             }
         }
         
+        internal static System.Drawing.Bitmap flag_pelderia_32 {
+            get {
+                object obj = ResourceManager.GetObject("flag_pelderia_32", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
         internal static System.Drawing.Bitmap flag_yellow {
             get {
                 object obj = ResourceManager.GetObject("flag_yellow", resourceCulture);

@@ -9,12 +9,6 @@ using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraLayout.Utils;
 using DRAMEVAN.Reporting.Client.API;
-using DRAMEVAN.Reporting.Client.API.Modules;
-using DRAMEVAN.Reporting.Client.DataSources.Descriptors;
-using DRAMEVAN.Reporting.Client.Desk.Controls.Tools;
-using DRAMEVAN.Reporting.Client.Desk.Core;
-using DRAMEVAN.Reporting.Client.Desk.Forms.Standart.IO;
-using DRAMEVAN.Reporting.Client.Desk.PortalData;
 using DRAMEVAN.Reporting.Client.Proxy;
 using DRAMEVAN.Tools;
 using DRAMEVAN.Tools.Crypto.API;
@@ -24,7 +18,6 @@ using DRAMEVAN.Tools.Client.Messages;
 using DevExpress.XtraLayout;
 using PELMEDOR.Tools.Client;
 using DevExpress.XtraBars;
-using DRAMEVAN.Reporting.Client.Desk.Core.TemplateContent;
 using CheckEdit = DevExpress.XtraEditors.CheckEdit;
 
 namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content

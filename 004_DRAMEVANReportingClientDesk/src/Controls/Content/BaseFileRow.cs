@@ -8,7 +8,6 @@ using DevExpress.Utils.Controls;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraLayout;
-using DRAMEVAN.Reporting.Client.API.Modules;
 using DRAMEVAN.Reporting.Client.Desk.Controls.Pages;
 using DRAMEVAN.Tools.Common.Properties;
 

@@ -602,7 +602,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
                 // Words are split on spaces and joined with AND, so every word must match. For
                 // example, "ab cd" gives "(S ab) AND (N) AND (S cd) AND (N)", where S is the
                 // search format and N is the mandatory part.
-                string resFilter = string.Join(" AND ", parts.Select(part => string.Format(filterFormat, part.ToSqlMaskStringConstant())));
+                string resFilter = string.Join(" AND ", parts.Select(part => string.Format(filterFormat, Utils.ToSqlMaskStringConstant(part))));
                 m_gv.ActiveFilterString = resFilter;
             }
             else

@@ -12,7 +12,6 @@ using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Layout;
 using DevExpress.XtraGrid.Views.Layout.ViewInfo;
 using DevExpress.Xpo;
-using DRAMEVAN.Reporting.Client.API.DataSource.BaseManager;
 using DRAMEVAN.Tools.Common.Helpers.Logging;
 using DRAMEVAN.Reporting.Client.API.DataSource.HistoryDataEngine;
 using DRAMEVAN.Reporting.Client.Desk.Forms;
@@ -20,7 +19,6 @@ using DRAMEVAN.Reporting.Client.DataSource;
 using DevExpress.XtraGrid.Views.Layout.Events;
 using DevExpress.LookAndFeel;
 using UserLookAndFeel = DevExpress.LookAndFeel.UserLookAndFeel;
-using DRAMEVAN.Reporting.Client.Desk.Forms.HistoryForms;
 using DevExpress.XtraGrid.Views.Base;
 
 namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content

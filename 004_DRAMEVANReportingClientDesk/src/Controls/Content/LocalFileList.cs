@@ -16,7 +16,6 @@ using DevExpress.Xpo;
 using DevExpress.Xpo.Metadata;
 using DevExpress.Xpo.DB;
 using DevExpress.Xpo.DB.Helpers;
-using DevExpress.Xpo.Helpers;
 
 using DRAMEVAN.Tools;
 using DRAMEVAN.Tools.Common.Constants;

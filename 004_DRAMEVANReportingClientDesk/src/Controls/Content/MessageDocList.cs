@@ -11,8 +11,10 @@ using DevExpress.XtraGrid.Views.Layout;
 using DevExpress.XtraGrid.Views.Layout.Events;
 using DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer;
 using DRAMEVAN.Reporting.Client.Desk.Forms;
+using DRAMEVAN.Reporting.Client.Desk.Misc.Helpers;
 using DRAMEVAN.Reporting.Client.Desk.Properties;
 using DRAMEVAN.Reporting.Client.DataSource;
+using Message = DRAMEVAN.Reporting.Client.DataSource.Message;
 using DRAMEVAN.Tools.Common.Helpers.Logging;
 using DRAMEVAN.Tools.Common.Helpers;
 

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using DevExpress.Xpo;
 using DevExpress.XtraLayout;
 using DRAMEVAN.Reporting.Client.DataSource;
+using Message = DRAMEVAN.Reporting.Client.DataSource.Message;
 
 namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
 {

@@ -7,6 +7,7 @@ using DRAMEVAN.Reporting.Client.Desk.Controls.Misc;
 using DRAMEVAN.Reporting.Client.Desk.Forms;
 using DRAMEVAN.Reporting.Client.Desk.Properties;
 using DRAMEVAN.Tools.Client.Helpers;
+using DRAMEVAN.Tools.Common.Helpers;
 using DRAMEVAN.Tools.Common.Helpers.Logging;
 using System;
 using System.Collections.Generic;

@@ -5,7 +5,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
     /// </summary>
     enum ResponseButtonDataType
     {
-        NewSingleResponse,
+        NewResponse,
         NewMultipleResponse,
         Response
     }

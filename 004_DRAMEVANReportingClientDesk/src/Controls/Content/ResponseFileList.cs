@@ -1,12 +1,12 @@
 using DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer;
-using DRAMEVAN.Reporting.Client.API.DataSource.Workflow;
 using DRAMEVAN.Reporting.Client.API.Misc;
 using DRAMEVAN.Reporting.Client.DataSource;
-using DRAMEVAN.Reporting.Client.DataSource.Template;
+using static DRAMEVAN.Reporting.Client.DataSource.Template;
 using DRAMEVAN.Reporting.Client.Desk.Forms;
 using DRAMEVAN.Reporting.Client.Desk.Misc;
 using DRAMEVAN.Tools.Client.Helpers;
 using DRAMEVAN.Tools.Common.Helpers;
+using DRAMEVAN.Tools.Common.Misc;
 using DevExpress.Xpo;
 using DevExpress.XtraLayout;
 using DevExpress.XtraLayout.Utils;
@@ -19,6 +19,7 @@ using System.Text;
 using System.Windows.Forms;
 using DevExpress.XtraEditors.Controls;
 using System.Linq;
+using Padding = DevExpress.XtraLayout.Utils.Padding;
 
 namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
 {

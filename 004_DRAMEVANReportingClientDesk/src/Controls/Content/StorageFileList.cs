@@ -402,7 +402,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
                 if (!fv.IsNull())
                 {
                     var sf = new StorageFile(_uow);
-                    sf.ServerGuid = e.Server.ServerID;
+                    sf.ServerGuid = e.Server.ServerId;
                     sf.ServerName = e.Server.ServerName;
                     sf.CreationTime = DateTime.Now;
                     // The new StorageFile gets its own Guid, separate from the Guid of its

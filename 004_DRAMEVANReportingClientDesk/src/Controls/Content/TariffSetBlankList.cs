@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using DevExpress.Xpo;
 using DevExpress.Utils;
 using System.Drawing;
-using DRAMEVAN.Reporting.Client.API.DataSource.LocalServer;
 using DRAMEVAN.Reporting.Client.DataSource;
 using DevExpress.XtraEditors.Controls;
 

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using DevExpress.Utils;
 using DevExpress.XtraEditors;
-using DRAMEVAN.Reporting.Client.API.Misc.AppSettings;
 using DRAMEVAN.Tools.Client.Helpers;
 using DevExpress.XtraEditors.Controls;
 

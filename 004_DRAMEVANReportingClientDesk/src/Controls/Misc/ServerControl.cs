@@ -6,7 +6,6 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraGrid.Views.Base.ViewInfo;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
-using DRAMEVAN.Reporting.Client.API.Misc.AppSettings;
 using DRAMEVAN.Tools.Client.Helpers;
 using System.Linq;
 using System.Drawing;

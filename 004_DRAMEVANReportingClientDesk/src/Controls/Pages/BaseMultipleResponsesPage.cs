@@ -16,20 +16,18 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
     using DevExpress.XtraEditors.Controls;
 
     using DRAMEVAN.Reporting.Client.Desk.Forms;
+    using RemoteServer = DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer;
     using DRAMEVAN.Reporting.Client.API.Misc;
-    using DRAMEVAN.Reporting.Client.Desk.Controls.Groups;
     using DRAMEVAN.Reporting.Client.DataSource;
-    using DRAMEVAN.Reporting.Client.DataSource.Restrictions;
     using DRAMEVAN.Tools.Common.Helpers;
+    using Logging = DRAMEVAN.Tools.Common.Helpers.Logging;
     using DRAMEVAN.Tools.Common.FileManagement;
     using DevExpress.XtraLayout;
     using DRAMEVAN.Tools.Client.Helpers;
     using DRAMEVAN.Tools.Client.Helpers.AppHelpers.Print;
-    using DRAMEVAN.Reporting.Client.Desk.Forms.Binder;
     using DRAMEVAN.Reporting.Client.API.DataSource;
 
     using DRAMEVAN.Reporting.Client.Proxy;
-    using DRAMEVAN.Reporting.Client.Desk.Forms.Dialogs;
 
     internal class BaseMultipleResponsesPage : BaseResponsePage
     {

@@ -36,15 +36,11 @@ using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraLayout;
-using DRAMEVAN.Reporting.Client.Desk.Controls.Misc.DataManipulation;
 using System.Security.Cryptography;
-using Gma.QrCodeNet.Encoding;
 using DevExpress.XtraPrinting;
 using DevExpress.Office.Utils;
-using DRAMEVAN.Reporting.Client.Desk.Prints;
 using DevExpress.XtraGrid.Views.Layout;
 using DRAMEVAN.Reporting.Client.API.DataSource;
-using DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Editing;
 namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages {
 	/// <summary>
 	/// Базовый класс для страницы. Класс также соответствует отображаемому контролу.

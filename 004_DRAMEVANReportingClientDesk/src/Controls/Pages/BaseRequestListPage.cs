@@ -14,7 +14,6 @@ using DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Other;
 using DRAMEVAN.Reporting.Client.Desk.Forms;
 using DRAMEVAN.Reporting.Client.Desk.Misc;
 using DRAMEVAN.Reporting.Client.Desk.Properties;
-using DRAMEVAN.Reporting.Client.Desk.Utility;
 using DRAMEVAN.Reporting.Client.DataSource;
 using DRAMEVAN.Tools.Client.Helpers;
 using DRAMEVAN.Tools.Common.Helpers.Logging;
@@ -22,6 +21,7 @@ using DRAMEVAN.Tools.Common.Helpers;
 using DRAMEVAN.Tools.Common.Properties;
 using DevExpress.XtraEditors;
 using DRAMEVAN.Reporting.Client.API.Properties;
+using Resources = DRAMEVAN.Reporting.Client.Desk.Properties.Resources;
 using DRAMEVAN.Tools.Common.Misc;
 using DRAMEVAN.Tools.Client.Helpers.EditorUtils.Documents;
 

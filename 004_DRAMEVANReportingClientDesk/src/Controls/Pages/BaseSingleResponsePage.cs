@@ -13,9 +13,6 @@ using DRAMEVAN.Tools.Client.Helpers;
 using PELMEDOR.Tools.Client.CoreForms;
 using DRAMEVAN.Tools.Common.Helpers.Logging;
 using DRAMEVAN.Tools.Common.Helpers;
-using DRAMEVAN.Reporting.Client.Desk.Requests;
-using DRAMEVAN.Reporting.Client.Desk.Helpers.RequestContent;
-using DRAMEVAN.Reporting.Client.Desk.Helpers;
 using DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer;
 
 namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages

@@ -6,11 +6,7 @@ using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DRAMEVAN.Reporting.Client.API;
 using DRAMEVAN.Reporting.Client.Desk.Forms;
-using DRAMEVAN.Reporting.Client.Proxy.Queries.DTO;
 using DRAMEVAN.Tools.Client.XtraEditors.SearchControls;
-using DRAMEVAN.Reporting.Client.Proxy.Queries;
-using DRAMEVAN.Reporting.Client.Desk.Forms.Dialog;
-using DRAMEVAN.Reporting.Client.Desk.Reports;
 using System.Runtime.InteropServices;
 using DevExpress.XtraRichEdit.Commands;
 using DevExpress.XtraRichEdit.API.Native;
@@ -19,20 +15,12 @@ using DevExpress.XtraRichEdit;
 using DRAMEVAN.Tools.Client.Helpers;
 using DRAMEVAN.Tools.Common.Helpers;
 using DevExpress.XtraTabbedMdi;
-using DRAMEVAN.Reporting.Client.Comments.API;
 using DRAMEVAN.Tools.Crypto;
 using System.Media;
 using DevExpress.Utils;
-using DRAMEVAN.Reporting.Client.API.Queries.DTO;
-using DRAMEVAN.Reporting.Client.Desk.Controls.Pages.UploadPages;
-using DRAMEVAN.Reporting.Client.Desk.Tools;
-using RestLink.Pages;
 using PELMEDOR.Tools.Client;
-using PELMEDOR.Tools.Client.Logs;
 using DevExpress.XtraLayout.Customization;
 using DRAMEVAN.Tools.Client.Forms;
-using DRAMEVAN.Reporting.Client.API.Comments;
-using DRAMEVAN.Reporting.Client.API.Crypto;
 
 namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
 {

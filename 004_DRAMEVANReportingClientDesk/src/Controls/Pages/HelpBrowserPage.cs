@@ -194,9 +194,9 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
 				HtmlHelpSystem help = new HtmlHelpSystem();
 				HtmlHelpSystem.UrlPrefix = "mk:@MSITStore:";
 				string tempDir = Environment.GetEnvironmentVariable("TEMP");
-				// Falls back to TMP only when TEMP is empty; the help file's dump data is written
+				// Falls back to TMP only when TEMP is unset or empty; the help file's dump data is written
 				// to this directory.
-				if (tempDir.Length <= 0)
+				if (string.IsNullOrEmpty(tempDir))
 				{
 					tempDir = Environment.GetEnvironmentVariable("TMP");
 				}

@@ -9,11 +9,13 @@ using DevExpress.XtraScheduler.Native;
 using DRAMEVAN.Tools.Client.Helpers;
 using DRAMEVAN.Tools.Common.Helpers.Logging;
 using DRAMEVAN.Reporting.Client.API.Misc;
-using DRAMEVAN.Reporting.Client.CommonData.Misc;
+using DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer;
+using DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Other;
 using DRAMEVAN.Reporting.Client.DataSource;
 using DRAMEVAN.Reporting.Client.Desk.Forms;
 using DRAMEVAN.Reporting.Client.Desk.Controls.Misc;
 using DRAMEVAN.Reporting.Client.Desk.Misc.Helpers;
+using DRAMEVAN.Reporting.Client.Desk.Misc;
 using DRAMEVAN.Reporting.Client.Desk;
 using DRAMEVAN.Reporting.Client.API;
 using DRAMEVAN.Tools.Common.Helpers;
@@ -210,7 +212,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
                 RemoteServerBase server = (item.Tag as MainMenuRequestCommandData).Server;
                 using (var uow = MainForm.Global.DataAccess.CreateUnitOfWork())
                 {
-                    List<Request> foundRequests = PageHelper.GetRequests(uow, true, new string[] { server.ServerID });
+                    List<Request> foundRequests = PageHelper.GetRequests(uow, true, new string[] { server.ServerId });
                     // With no active requests the item keeps its plain server name and a Tag with
                     // no request list, and gets no export entry.
                     if (foundRequests.Count > 0)
@@ -244,7 +246,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
             {
                 using (var uow = MainForm.Global.DataAccess.CreateUnitOfWork())
                 {
-                    List<Request> foundRequests = PageHelper.GetRequestsForPeriod(uow, true, startPeriodDate, endPeriodDate, new string[] { server.ServerID });
+                    List<Request> foundRequests = PageHelper.GetRequestsForPeriod(uow, true, startPeriodDate, endPeriodDate, new string[] { server.ServerId });
                     if (foundRequests.Count > 0)
                     {
                         ToolStripMenuItem item = new ToolStripMenuItem(string.Format("{0}", server.ServerName), Resources.invoice_down_16);

@@ -11,8 +11,8 @@ using DevExpress.Xpo.DB;
 using DevExpress.Data.Filtering;
 
 using DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer;
-using DRAMEVAN.Reporting.Client.API.DataSource.Parameters;
 using DRAMEVAN.Reporting.Client.DataSource;
+using Message = DRAMEVAN.Reporting.Client.DataSource.Message;
 using DRAMEVAN.Reporting.Client.Desk.Properties;
 using DRAMEVAN.Tools.Client.Helpers;
 using DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Messages;

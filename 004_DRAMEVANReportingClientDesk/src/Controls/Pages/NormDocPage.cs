@@ -167,7 +167,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
                 if (m_layoutFiles.Root.Count > 0)
                 {
                     m_groupFiles.Text = string.Format(@"Файлы нормативнного документа ({0:d0} {1})", 
-                        m_layoutFiles.Root.Count, m_layoutFiles.Root.Count.Case("файл", "файла", "файлов"));
+                        m_layoutFiles.Root.Count, RusNumberCore.Case(m_layoutFiles.Root.Count, "файл", "файла", "файлов"));
                     // Tops the grid up with empty cells so the button count becomes even and the
                     // last button doesn't stretch across both columns. With 3 files, 3 % 2 = 1, so
                     // one filler is added and the grid is 2x2. With an even count, nothing is

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer;
 using DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Other;
 using DRAMEVAN.Reporting.Client.Desk.Controls.Pages.ReportControl;
-using DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Request;
 using DRAMEVAN.Reporting.Client.Desk.Forms;
 using DRAMEVAN.Reporting.Client.Desk.Properties;
 using DRAMEVAN.Tools.Client.Helpers;

@@ -7,7 +7,6 @@ using DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer;
 using DRAMEVAN.Reporting.Client.DataSource;
 using DRAMEVAN.Reporting.Client.Desk.Properties;
 using DRAMEVAN.Reporting.Client.Desk.Forms;
-using DRAMEVAN.Reporting.Client.Desk.DataSourceExtensions;
 using DevExpress.Xpo.DB;
 
 namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using DRAMEVAN.Tools.Common.Helpers.DateAndTime;
 
 
-using DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Editing;
 using DRAMEVAN.Reporting.Client.DataSource;
 using DevExpress.Xpo;
 using DevExpress.Data.Filtering;

@@ -16,7 +16,6 @@ using DRAMEVAN.Tools.Client.Helpers;
 using DRAMEVAN.Tools.Common.Helpers;
 using DRAMEVAN.Tools.Common.Helpers.Logging;
 using DevExpress.XtraGrid.Columns;
-using DRAMEVAN.Reporting.Client.Desk.Helpers;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using DevExpress.XtraEditors.Controls;
 using DRAMEVAN.Reporting.Client.Desk.Properties;

@@ -5,6 +5,7 @@ using DevExpress.Utils;
 using DevExpress.XtraEditors;
 using DevExpress.XtraLayout.Utils;
 using DRAMEVAN.Reporting.Client.DataSource;
+using RemoteServer = DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer;
 using DRAMEVAN.Tools.Common.Helpers;
 using DRAMEVAN.Tools.Common.Helpers.Logging;
 using DRAMEVAN.Tools.Client.Helpers;

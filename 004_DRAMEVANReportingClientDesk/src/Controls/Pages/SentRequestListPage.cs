@@ -13,7 +13,6 @@ using DRAMEVAN.Reporting.Client.DataSource;
 
 using PELMEDOR.Tools.Client.CoreForms;
 using PELMEDOR.Tools.Client.DataSource;
-using PELMEDOR.Tools.Client.CoreForms.MessageBoxes;
 
 using DevExpress.Data.Filtering;
 using DevExpress.Xpo;

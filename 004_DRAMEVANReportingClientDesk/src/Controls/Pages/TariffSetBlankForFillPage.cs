@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using DRAMEVAN.Reporting.Client.Common.DataSource;
 using DRAMEVAN.Reporting.Client.Desk.Forms;
 using DRAMEVAN.Tools.Client.Helpers;
 using DRAMEVAN.Tools.Common.Helpers;

@@ -2,8 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using DRAMEVAN.Reporting.Client.API.DataSource;
-using DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Common;
-using DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Common.Nav;
 using DRAMEVAN.Reporting.Client.Desk.Forms;
 using DRAMEVAN.Reporting.Client.Desk.Properties;
 using DRAMEVAN.Tools.Client.WinForms;

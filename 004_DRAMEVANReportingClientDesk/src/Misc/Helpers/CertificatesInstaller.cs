@@ -59,7 +59,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Misc.Helpers
 		{
 			// A lookup by name may return near matches, so only an exact Name match counts as
 			// installed.
-			CCertificate[] certs = CryptoHelper.FindCertificates(svc, ci.Name);
+			CCertificate[] certs = svc.FindCertificates(ci.Name, ci.Store);
 			if (certs == null || certs.Length == 0)
 				return false;
 			foreach (CCertificate ccf in certs)
@@ -73,7 +73,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Misc.Helpers
 			try
 			{
 				// The download runs inside this try, so a server failure is logged here too.
-				CryptoHelper.AddCertificate(svc, _DownloadCertificate(ci), string.Empty, ci.Store);
+				CryptoHelper.AddCertificate(_DownloadCertificate(ci), string.Empty, ci.Store);
 			}
 			catch (Exception exp)
 			{

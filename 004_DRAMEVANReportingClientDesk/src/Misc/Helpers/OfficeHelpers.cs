@@ -19,13 +19,15 @@ using Application = Microsoft.Office.Interop.Excel.Application;
 
 #endregion
 
-namespace DRAMEVAN.Reporting.Client.Desk.Misc.Helpers
+namespace DRAMEVAN.Reporting.Client.Desk.Misc
 {
     /// <summary>
     /// Хэлпер для осуществления операций с кастомными свойствами xls файлов.
     /// </summary>
-    internal class OfficeHelpers
+    internal partial class OfficeHelpers
     {
+        // Older copy: the one built stands in Misc/OfficeHelpers.cs (the other piece of this class).
+#if false
         #region Получение кастомных свойств файла
 
         #region Перегрузки метода GetCustomProperty
@@ -199,6 +201,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Misc.Helpers
         #endregion
 
         #endregion
+#endif
 
         #region запись excel файла
 
@@ -285,6 +288,76 @@ namespace DRAMEVAN.Reporting.Client.Desk.Misc.Helpers
                 app.Range[startDate, startDate].Value = request.PeriodStartDate.ToString("d");
                 app.Range[endDate, endDate].Value = request.PeriodEndDate.ToString("d");
                 app.Range[periodicity, periodicity].Value = request.PeriodicityName;
+            }
+        }
+
+        /// <summary>
+        /// Builds a one-sheet workbook with a title in B2, the storage page's columns in row 4 and one file
+        /// per row from row 5, framed, then saves it as xlWorkbookNormal at path.
+        /// </summary>
+        public static void ExportStorageFilesReport(PELMEDOR.Tools.Client.CoreForms.Helpers.TaskData taskData,
+            string path, List<StorageFile> records)
+        {
+            Application app = null;
+            Workbook workbook = null;
+            Worksheet sheet = null;
+            CultureInfo sysCI = System.Threading.Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                app = new ApplicationClass();
+                try
+                {
+                    workbook = app.Workbooks.Add(System.Type.Missing);
+                }
+                catch (System.Runtime.InteropServices.COMException)
+                {
+                    System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+                    workbook = app.Workbooks.Add(System.Type.Missing);
+                }
+                sheet = (Worksheet)workbook.Worksheets[1];
+
+                app.Range["B2", "B2"].Value = String.Format("Файлы хранилища на {0}", DateTime.Now.ToString("d"));
+                app.Range["B2", "B2"].CurrentRegion.Font.Bold = true;
+                app.Range["B2", "B2"].CurrentRegion.Font.Size = 12;
+                app.Range["B4", "B4"].Value = "Имя файла";
+                app.Range["C4", "C4"].Value = "Регион";
+                app.Range["D4", "D4"].Value = "Размер";
+                app.Range["E4", "E4"].Value = "Дата загрузки";
+                app.Range["F4", "F4"].Value = "Состояние файла";
+                app.Range["G4", "G4"].Value = "Автор";
+                app.Range["B4", "G4"].Font.Bold = true;
+                app.Range["B4", "G4"].Interior.ColorIndex = 37;
+
+                int rowIndex = 5;
+                foreach (StorageFile file in records)
+                {
+                    taskData.SetStatus("Экспорт файлов: {0} из {1}", rowIndex - 4, records.Count);
+                    app.Range["B" + rowIndex, "B" + rowIndex].Value = file.FileName;
+                    app.Range["C" + rowIndex, "C" + rowIndex].Value = file.ServerName;
+                    app.Range["D" + rowIndex, "D" + rowIndex].Value = file.DisplayFileLength;
+                    app.Range["E" + rowIndex, "E" + rowIndex].Value = file.CreationTime.ToString("g");
+                    app.Range["F" + rowIndex, "F" + rowIndex].Value = file.DisplayFileState;
+                    app.Range["G" + rowIndex, "G" + rowIndex].Value = file.DisplayCreatorName;
+                    rowIndex++;
+                }
+                MakeAllLines(app.Range["B4", "G" + (rowIndex - 1)]);
+                MakeOuterLines(app.Range["B4", "G" + (rowIndex - 1)], XlBorderWeight.xlMedium);
+                app.Range["B4", "G4"].EntireColumn.AutoFit();
+
+                //Save the excel
+                workbook.SaveAs(path, XlFileFormat.xlWorkbookNormal, Type.Missing, Type.Missing,
+                    Type.Missing, Type.Missing, XlSaveAsAccessMode.xlExclusive,
+                    Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
+
+                //Quit excel
+                app.Quit();
+            }
+            finally
+            {
+                _ReleaseObject(sheet);
+                _ReleaseObject(workbook);
+                _ReleaseObject(app);
+                System.Threading.Thread.CurrentThread.CurrentCulture = sysCI;
             }
         }
 
@@ -428,7 +501,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Misc.Helpers
             RequestPeriod period;
             List<Response> responses;
             string reponderName;
-            DRAMEVAN.Reporting.Client.API.RemoteServerBase server;
+            DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer.RemoteServerBase server;
             foreach (Request request in data.Requests)
             {
                 colorCell = false;
@@ -561,6 +634,8 @@ namespace DRAMEVAN.Reporting.Client.Desk.Misc.Helpers
 
         #endregion
 
+        // Older copy: the one built stands in Misc/OfficeHelpers.cs (the other piece of this class).
+#if false
         #region Вспомогательные методы
 
         /// <summary>
@@ -592,5 +667,6 @@ namespace DRAMEVAN.Reporting.Client.Desk.Misc.Helpers
         }
 
         #endregion
+#endif
     }
 }

@@ -10,12 +10,13 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Document
     using DevExpress.XtraLayout;
 
     using PELMEDOR.Tools.Client.CoreForms.Helpers;
+    using MsgBox = DRAMEVAN.Tools.Client.Helpers.MsgBox;
+    using EditorHelpers = DRAMEVAN.Tools.Client.Helpers.EditorHelpers;
 
     using DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer;
     using DRAMEVAN.Reporting.Client.Desk.Controls.Misc;
     using DRAMEVAN.Reporting.Client.Desk.Forms;
     using DRAMEVAN.Reporting.Client.DataSource;
-    using DRAMEVAN.Reporting.Client.DataSource.DataSource;
     using DRAMEVAN.Reporting.Client.Desk.Properties;
     using DRAMEVAN.Reporting.Client.API;
     using DRAMEVAN.Tools.Client.Helpers;

@@ -7,7 +7,6 @@ using DRAMEVAN.Reporting.Client.API.Misc;
 using DRAMEVAN.Reporting.Client.DataSource;
 using DRAMEVAN.Reporting.Client.Desk.Controls.Content;
 using DRAMEVAN.Reporting.Client.Desk.Forms;
-using DRAMEVAN.Reporting.Client.Desk.Forms.Dialogs;
 using DRAMEVAN.Tools.Client.Helpers;
 using DevExpress.XtraLayout;
 using DevExpress.XtraLayout.Utils;

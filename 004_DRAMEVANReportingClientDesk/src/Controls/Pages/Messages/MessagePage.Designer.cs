@@ -6,8 +6,8 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Messages
     {
         #region Пути навигации
 
-        internal static Tools.Client.Controls.Misc.NavigationItem NavItem =
-            new Tools.Client.Controls.Misc.NavigationItem("MessagePage", "Переписка", "Напишите ваше сообщение и прикрепите необходимые файлы", Properties.Resources.mail_up_64);
+        internal static NavigationItem NavItem =
+            new NavigationItem("MessagePage", "Переписка", "Напишите ваше сообщение и прикрепите необходимые файлы", Properties.Resources.mail_up_64);
 
         #endregion
 

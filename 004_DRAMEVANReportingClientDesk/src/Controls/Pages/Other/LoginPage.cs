@@ -15,6 +15,7 @@ using DRAMEVAN.Reporting.Client.Desk.Forms;
 using DRAMEVAN.Reporting.Client.Desk.Properties;
 using DRAMEVAN.Tools.Client.Helpers;
 using DRAMEVAN.Tools.Common.Helpers;
+using Logging = DRAMEVAN.Tools.Common.Helpers.Logging;
 using DevExpress.XtraScheduler;
 
 namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Other

@@ -1,7 +1,6 @@
 using System;
 using DevExpress.XtraEditors.Controls;
 using DRAMEVAN.Reporting.Client.Desk.Controls.Misc;
-using DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Login;
 using DRAMEVAN.Reporting.Client.Desk.Forms;
 using DRAMEVAN.Reporting.Client.Desk.Properties;
 using DRAMEVAN.Tools.Common.Web;

@@ -28,10 +28,12 @@ using DRAMEVAN.Tools.Client.Helpers;
 using DRAMEVAN.Tools.Common.FileManagement;
 using DRAMEVAN.Tools.Common.Helpers;
 using DRAMEVAN.Tools.Common.Helpers.Logging;
+using DRAMEVAN.Tools.Common.Misc;
 using PELMEDOR.Tools.Client.CoreForms.Helpers;
 using PELMEDOR.Tools.Client.DataSource.Helpers;
 using Process = System.Diagnostics.Process;
 using Point = System.Drawing.Point;
+using MsgBox = DRAMEVAN.Tools.Client.Helpers.MsgBox;
 
 #endregion
 
@@ -558,7 +560,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Other
                 $"Отправлено {uploadedFilesCount} файлов.",
                 dr => ShowStorage());
             },
-            errMessage: "Ошибка при отправке файлов.");
+            errorMessage: "Ошибка при отправке файлов.");
       }
       catch (Exception exception)
       {
@@ -893,7 +895,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Other
                 catch (Exception exception)
                 {
                   errCount++;
-                  Crypto.Error("Ошибка при подписи или шифровании файла", exception);
+                  Logger.Certificates.Error("Ошибка при подписи или шифровании файла", exception);
                 }
               else
               {

@@ -1,5 +1,6 @@
 using DRAMEVAN.Reporting.Client.API.Misc;
 using DRAMEVAN.Reporting.Client.Desk.Misc;
+using DRAMEVAN.Tools.Common.Misc;
 
 namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Other
 {

@@ -11,6 +11,7 @@ using DRAMEVAN.Reporting.Client.Desk.Controls.Misc;
 using DRAMEVAN.Reporting.Client.Desk.Misc;
 using DRAMEVAN.Tools.Client.Helpers;
 using DRAMEVAN.Tools.Common.Helpers;
+using Logging = DRAMEVAN.Tools.Common.Helpers.Logging;
 using DRAMEVAN.Reporting.Client.DataSource;
 
 namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Other
@@ -177,8 +178,8 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Other
 
             // The certificate is checked only when both serial and issuer are non-empty and the
             // connection is active. An incomplete certificate is treated as no certificate.
-            if (!_settings.ClientCertificateCredentials.Serial.IsNull() &&
-                !_settings.ClientCertificateCredentials.Issuer.IsNull() &&
+            if (!Utils.IsNull(_settings.ClientCertificateCredentials.Serial) &&
+                !Utils.IsNull(_settings.ClientCertificateCredentials.Issuer) &&
                 _settings.ClientCertificateCredentials.Serial.Length > 0 &&
                 _settings.ClientCertificateCredentials.Issuer.Length > 0 &&
                 _settings.IsActive &&
@@ -234,8 +235,8 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Other
                 var server = m_lstServers.Items[i].Value as RemoteServer;
 
                 if (server != null && server.IsActive &&
-                    !server.ClientCertificateCredentials.Serial.IsNull() &&
-                    !server.ClientCertificateCredentials.Issuer.IsNull() &&
+                    !Utils.IsNull(server.ClientCertificateCredentials.Serial) &&
+                    !Utils.IsNull(server.ClientCertificateCredentials.Issuer) &&
                     server.ClientCertificateCredentials.Serial.Length > 0 &&
                     server.ClientCertificateCredentials.Issuer.Length > 0 &&
                     server.IsActive &&

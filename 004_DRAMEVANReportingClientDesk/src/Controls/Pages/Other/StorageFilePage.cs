@@ -29,6 +29,7 @@ using DRAMEVAN.Tools.Client.Helpers;
 using DRAMEVAN.Tools.Common;
 using DRAMEVAN.Tools.Common.FileManagement;
 using DRAMEVAN.Tools.Common.Helpers;
+using Logging = DRAMEVAN.Tools.Common.Helpers.Logging;
 using Logger = DRAMEVAN.Reporting.Client.API.Misc.Logger;
 using TaskData = PELMEDOR.Tools.Client.CoreForms.Helpers.TaskData;
 using XtraGlassButton = DRAMEVAN.Reporting.Client.Desk.Controls.Misc.XtraGlassButton;
@@ -509,7 +510,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Other
             var currentServerInfo = MainForm.Global.ServerManager.GetServer(e.Server.ServerId);
             // Files that are over quota come back as null and are dropped here. Because the
             // sequence is lazy, each file is read only as the loop reaches it.
-            var newFileVersions = e.FileNames.Select(n => _CreateNewFileVersion(e.Server, n)).Where(fv => !fv.IsNull());
+            var newFileVersions = e.FileNames.Select(n => _CreateNewFileVersion(e.Server, n)).Where(fv => !Utils.IsNull(fv));
             foreach (var newFileVersion in newFileVersions)
             {
                 addedFile = new StorageFile(Uow)
@@ -758,7 +759,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Other
 
                 // The check is made at both levels: the row's own state and the version's latest
                 // state must both be "ADDD".
-                if (itemToSign.IsNull() || itemToSign.RecentState != "ADDD")
+                if (Utils.IsNull(itemToSign) || itemToSign.RecentState != "ADDD")
                     continue;
 
 
@@ -814,7 +815,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Other
                                 var clientCertificate = CryptoHelper.GetLocalCertificate(currentServerInfo.ClientCertificateCredentials);
 
                                 if (!multiSelect)
-                                    MsgBox.ShowInfoBox(ParentForm, clientCertificate.IsNull() ? string.Format(Properties.Resources.SignDoneMessageNoCert, itemToSign.FileName) : string.Format(Properties.Resources.SignDoneMessage, itemToSign.FileName, clientCertificate.Subject));
+                                    MsgBox.ShowInfoBox(ParentForm, Utils.IsNull(clientCertificate) ? string.Format(Properties.Resources.SignDoneMessageNoCert, itemToSign.FileName) : string.Format(Properties.Resources.SignDoneMessage, itemToSign.FileName, clientCertificate.Subject));
 
                                 innerFile.State = "SIGN";
 
@@ -1066,7 +1067,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Other
                 var file = (StorageFile)m_gv.GetRow(m_gv.GetRowHandle(e.ListSourceRowIndex));
                 var fileVersion = file.FileVersion;
 
-                e.Value = FileIcon.GetIconByExtension(fileVersion.MimeType.GetExtension(), FileIconSize.Size16);
+                e.Value = FileIcon.GetIconByExtension(MimeType.GetExtension(fileVersion.MimeType), FileIconSize.Size16);
             }
         }
 
@@ -1117,7 +1118,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Other
                 // The title and icon come from the file version, so this assumes every listed file
                 // has one.
                 info.Title = storageFile.FileVersion.FileName;
-                info.ToolTipImage = FileIcon.GetIconByExtension(storageFile.FileVersion.MimeType.GetExtension(), FileIconSize.Size48);
+                info.ToolTipImage = FileIcon.GetIconByExtension(MimeType.GetExtension(storageFile.FileVersion.MimeType), FileIconSize.Size48);
             }
             if (info != null)
             {

@@ -15,7 +15,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages.ReportControl
     using DRAMEVAN.Tools.Common.Helpers;
     using DRAMEVAN.Tools.Common.Helpers.Logging;
     using DRAMEVAN.Reporting.Client.Desk.Controls.Content;
-    using DRAMEVAN.Reporting.Client.Desk.Forms.MainForm;
+    using DRAMEVAN.Reporting.Client.Desk.Forms;
     using DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Other;
     using DRAMEVAN.Reporting.Client.API.Misc;
     using DRAMEVAN.Reporting.Client.Desk.Properties;
