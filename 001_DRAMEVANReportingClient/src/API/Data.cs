@@ -74,6 +74,7 @@ namespace DRAMEVAN.Reporting.Client.API
         private IDataLayer _businessLayer;
         private IDataLayer _messagesLayer;
         private IDataLayer _historyLayer;
+        private IDataLayer _noUserLayer;
 
         #region Data files
 
@@ -153,11 +154,12 @@ namespace DRAMEVAN.Reporting.Client.API
         #region Units of work
 
         /// <summary>
-        /// Запросы, шаблоны, ответы, документы и файлы пользователя.
+        /// Запросы, шаблоны, ответы, документы и файлы пользователя. До входа в систему (каждая страница
+        /// программы, и страница входа тоже, открывает свой блок) - общий файл данных без пользователя.
         /// </summary>
         public UnitOfWork CreateUnitOfWork()
         {
-            return new UnitOfWork(_UserLayer(_businessLayer));
+            return new UnitOfWork(_businessLayer ?? _SharedLayer(ref _noUserLayer, "nouser_data.mdb", _businessTypes));
         }
 
         /// <summary>
