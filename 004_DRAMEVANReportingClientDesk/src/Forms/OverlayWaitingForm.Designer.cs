@@ -28,7 +28,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Forms
         /// </summary>
         private void InitializeComponent()
         {
-            this.m_progress = new DRAMEVAN.Reporting.Client.Desk.Controls.Misc.MatrixCircularProgressControl();
+            this.m_progress = new PELMEDOR.Tools.Client.CoreForms.Controls.AnimationControls.MatrixCircularProgressControl();
             this.SuspendLayout();
             // 
             // m_progress
@@ -39,7 +39,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Forms
             this.m_progress.Location = new System.Drawing.Point(12, 12);
             this.m_progress.MinimumSize = new System.Drawing.Size(28, 28);
             this.m_progress.Name = "m_progress";
-            this.m_progress.Rotation = DRAMEVAN.Reporting.Client.Desk.Controls.Misc.MatrixCircularProgressControl.Direction.Clockwise;
+            this.m_progress.Rotation = PELMEDOR.Tools.Client.CoreForms.Controls.AnimationControls.MatrixCircularProgressControl.Direction.Clockwise;
             this.m_progress.Size = new System.Drawing.Size(269, 236);
             this.m_progress.StartAngle = 270F;
             this.m_progress.TabIndex = 0;
@@ -65,6 +65,6 @@ namespace DRAMEVAN.Reporting.Client.Desk.Forms
 
         #endregion
 
-        private Controls.Misc.MatrixCircularProgressControl m_progress;
+        private PELMEDOR.Tools.Client.CoreForms.Controls.AnimationControls.MatrixCircularProgressControl m_progress;
     }
 }
