@@ -241,6 +241,15 @@ namespace DRAMEVAN.Reporting.Client.DataSource
             get { return ServerTime.GetServerTime(this); }
         }
 
+        /// <summary>
+        /// Дата сервера запроса.
+        /// </summary>
+        [NonPersistent]
+        public DateTime ServDate
+        {
+            get { return ServerTime.GetServerDate(this); }
+        }
+
         [NonPersistent]
         public string PeriodicityName
         {

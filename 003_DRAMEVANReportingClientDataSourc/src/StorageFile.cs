@@ -149,13 +149,16 @@ namespace DRAMEVAN.Reporting.Client.DataSource
         private FileTransfer _transfer;
 
         /// <summary>
-        /// Передача файла на сервер; ключ записи - Guid файла. Никогда не null.
+        /// Передача файла на сервер: передача его версии (ее заполняет подписание файла, StorageFilePage);
+        /// у файла без версии - запись с ключом Guid файла. Никогда не null.
         /// </summary>
         [NonPersistent]
         public FileTransfer Transfer
         {
             get
             {
+                if (FileVersion != null)
+                    return FileVersion.Transfer;
                 if (_transfer == null)
                 {
                     _transfer = Session.GetObjectByKey<FileTransfer>(Guid);

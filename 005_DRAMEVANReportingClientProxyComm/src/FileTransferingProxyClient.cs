@@ -11,6 +11,8 @@
 namespace DRAMEVAN.Reporting.Client.Proxy.CommonService {
     
     
+    // Each call holds the client (lock (this)): the desk's background tasks share one client per server, and
+    // under Mono a channel used by several threads at once mixes up the replies of concurrent calls.
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public class FileTransferingProxyClient : System.ServiceModel.ClientBase<DRAMEVAN.Reporting.Client.Proxy.CommonService.IFileTransferingProxy>, DRAMEVAN.Reporting.Client.Proxy.CommonService.IFileTransferingProxy {
@@ -35,39 +37,39 @@ namespace DRAMEVAN.Reporting.Client.Proxy.CommonService {
         }
         
         public void ITemplateManager_AppendPart(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.Ticket ticket, byte[] data) {
-            base.Channel.ITemplateManager_AppendPart(sessionKey, ticket, data);
+            lock (this) base.Channel.ITemplateManager_AppendPart(sessionKey, ticket, data);
         }
         
         public void ITemplateManager_GetPart(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.Ticket ticket, int partNumber, ref DRAMEVAN.Reporting.Client.Proxy.CommonService.TransferingData data) {
-            base.Channel.ITemplateManager_GetPart(sessionKey, ticket, partNumber, ref data);
+            lock (this) base.Channel.ITemplateManager_GetPart(sessionKey, ticket, partNumber, ref data);
         }
         
         public void ILocalFileManager_AppendLocalFilePart(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.Ticket ticket, byte[] data) {
-            base.Channel.ILocalFileManager_AppendLocalFilePart(sessionKey, ticket, data);
+            lock (this) base.Channel.ILocalFileManager_AppendLocalFilePart(sessionKey, ticket, data);
         }
         
         public void ILocalFileManager_GetLocalFilePart(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.Ticket ticket, int partNumber, ref DRAMEVAN.Reporting.Client.Proxy.CommonService.TransferingData data) {
-            base.Channel.ILocalFileManager_GetLocalFilePart(sessionKey, ticket, partNumber, ref data);
+            lock (this) base.Channel.ILocalFileManager_GetLocalFilePart(sessionKey, ticket, partNumber, ref data);
         }
         
         public void IStoreFileManager_AppendStoreFilePart(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.Ticket ticket, byte[] data) {
-            base.Channel.IStoreFileManager_AppendStoreFilePart(sessionKey, ticket, data);
+            lock (this) base.Channel.IStoreFileManager_AppendStoreFilePart(sessionKey, ticket, data);
         }
         
         public void IStoreFileManager_AppendReserveFilePart(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.Ticket ticket, byte[] data) {
-            base.Channel.IStoreFileManager_AppendReserveFilePart(sessionKey, ticket, data);
+            lock (this) base.Channel.IStoreFileManager_AppendReserveFilePart(sessionKey, ticket, data);
         }
         
         public void IStoreFileManager_GetStoreFilePart(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.Ticket ticket, int partNumber, ref DRAMEVAN.Reporting.Client.Proxy.CommonService.TransferingData data) {
-            base.Channel.IStoreFileManager_GetStoreFilePart(sessionKey, ticket, partNumber, ref data);
+            lock (this) base.Channel.IStoreFileManager_GetStoreFilePart(sessionKey, ticket, partNumber, ref data);
         }
         
         public void IMessageManager_AppendMessageFilePart(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.Ticket ticket, byte[] data) {
-            base.Channel.IMessageManager_AppendMessageFilePart(sessionKey, ticket, data);
+            lock (this) base.Channel.IMessageManager_AppendMessageFilePart(sessionKey, ticket, data);
         }
         
         public void IMessageManager_GetMessageFilePart(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.Ticket ticket, int partNumber, ref DRAMEVAN.Reporting.Client.Proxy.CommonService.TransferingData data) {
-            base.Channel.IMessageManager_GetMessageFilePart(sessionKey, ticket, partNumber, ref data);
+            lock (this) base.Channel.IMessageManager_GetMessageFilePart(sessionKey, ticket, partNumber, ref data);
         }
     }
 }

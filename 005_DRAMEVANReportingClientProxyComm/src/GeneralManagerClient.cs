@@ -11,6 +11,8 @@
 namespace DRAMEVAN.Reporting.Client.Proxy.CommonService {
     
     
+    // Each call holds the client (lock (this)): the desk's background tasks share one client per server, and
+    // under Mono a channel used by several threads at once mixes up the replies of concurrent calls.
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public class GeneralManagerClient : System.ServiceModel.ClientBase<DRAMEVAN.Reporting.Client.Proxy.CommonService.IGeneralManager>, DRAMEVAN.Reporting.Client.Proxy.CommonService.IGeneralManager {
@@ -35,19 +37,19 @@ namespace DRAMEVAN.Reporting.Client.Proxy.CommonService {
         }
         
         public DRAMEVAN.Reporting.Client.Proxy.CommonService.GeneralUpdateInfo GeneralGetUpdates(System.Guid sessionKey, System.Collections.Generic.Dictionary<string, string> auxiliaryParams) {
-            return base.Channel.GeneralGetUpdates(sessionKey, auxiliaryParams);
+            lock (this) return base.Channel.GeneralGetUpdates(sessionKey, auxiliaryParams);
         }
         
         public byte[] GeneralGetFilePart(System.Guid sessionKey, System.Collections.Generic.Dictionary<string, string> auxiliaryParams) {
-            return base.Channel.GeneralGetFilePart(sessionKey, auxiliaryParams);
+            lock (this) return base.Channel.GeneralGetFilePart(sessionKey, auxiliaryParams);
         }
         
         public DRAMEVAN.Reporting.Client.Proxy.CommonService.GeneralDownloadInfo GeneralDownloadData(System.Guid sessionKey, System.Collections.Generic.Dictionary<string, string> auxiliaryParams) {
-            return base.Channel.GeneralDownloadData(sessionKey, auxiliaryParams);
+            lock (this) return base.Channel.GeneralDownloadData(sessionKey, auxiliaryParams);
         }
         
         public bool GeneralUploadData(System.Guid sessionKey, byte[] data, System.Collections.Generic.Dictionary<string, string> auxiliaryParams) {
-            return base.Channel.GeneralUploadData(sessionKey, data, auxiliaryParams);
+            lock (this) return base.Channel.GeneralUploadData(sessionKey, data, auxiliaryParams);
         }
         
         /// <summary>

@@ -11,6 +11,8 @@
 namespace DRAMEVAN.Reporting.Client.Proxy.CommonService {
     
     
+    // Each call holds the client (lock (this)): the desk's background tasks share one client per server, and
+    // under Mono a channel used by several threads at once mixes up the replies of concurrent calls.
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public class LocalFileManagerClient : System.ServiceModel.ClientBase<DRAMEVAN.Reporting.Client.Proxy.CommonService.ILocalFileManager>, DRAMEVAN.Reporting.Client.Proxy.CommonService.ILocalFileManager {
@@ -35,27 +37,27 @@ namespace DRAMEVAN.Reporting.Client.Proxy.CommonService {
         }
         
         public DRAMEVAN.Reporting.Client.Proxy.CommonService.StartTransferInfo StartTransferLocalFileToServer(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.LocalFileInfo localFileInfo, byte[] fileHash) {
-            return base.Channel.StartTransferLocalFileToServer(sessionKey, localFileInfo, fileHash);
+            lock (this) return base.Channel.StartTransferLocalFileToServer(sessionKey, localFileInfo, fileHash);
         }
         
         public void EndTransferLocalFileToServer(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.Ticket ticket, byte[] signature) {
-            base.Channel.EndTransferLocalFileToServer(sessionKey, ticket, signature);
+            lock (this) base.Channel.EndTransferLocalFileToServer(sessionKey, ticket, signature);
         }
         
         public DRAMEVAN.Reporting.Client.Proxy.CommonService.Ticket StartTransferLocalFileFromServer(System.Guid sessionKey, System.Guid fileId, int desiredPartSize) {
-            return base.Channel.StartTransferLocalFileFromServer(sessionKey, fileId, desiredPartSize);
+            lock (this) return base.Channel.StartTransferLocalFileFromServer(sessionKey, fileId, desiredPartSize);
         }
         
         public byte[] EndTransferLocalFileFromServer(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.Ticket ticket) {
-            return base.Channel.EndTransferLocalFileFromServer(sessionKey, ticket);
+            lock (this) return base.Channel.EndTransferLocalFileFromServer(sessionKey, ticket);
         }
         
         public void AppendLocalFilePart(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.Ticket ticket, byte[] data) {
-            base.Channel.AppendLocalFilePart(sessionKey, ticket, data);
+            lock (this) base.Channel.AppendLocalFilePart(sessionKey, ticket, data);
         }
         
         public void GetLocalFilePart(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.Ticket ticket, int partNumber, ref DRAMEVAN.Reporting.Client.Proxy.CommonService.TransferingData data) {
-            base.Channel.GetLocalFilePart(sessionKey, ticket, partNumber, ref data);
+            lock (this) base.Channel.GetLocalFilePart(sessionKey, ticket, partNumber, ref data);
         }
     }
 }

@@ -11,6 +11,8 @@
 namespace DRAMEVAN.Reporting.Client.Proxy.CommonService {
     
     
+    // Each call holds the client (lock (this)): the desk's background tasks share one client per server, and
+    // under Mono a channel used by several threads at once mixes up the replies of concurrent calls.
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public class MessageManagerClient : System.ServiceModel.ClientBase<DRAMEVAN.Reporting.Client.Proxy.CommonService.IMessageManager>, DRAMEVAN.Reporting.Client.Proxy.CommonService.IMessageManager {
@@ -35,51 +37,51 @@ namespace DRAMEVAN.Reporting.Client.Proxy.CommonService {
         }
         
         public DRAMEVAN.Reporting.Client.Proxy.CommonService.GeneralUpdateInfo GetMessageUpdates(System.Guid sessionKey, long timestamp) {
-            return base.Channel.GetMessageUpdates(sessionKey, timestamp);
+            lock (this) return base.Channel.GetMessageUpdates(sessionKey, timestamp);
         }
         
         public long StartMessageWrite(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.MessageInfo messageInfo) {
-            return base.Channel.StartMessageWrite(sessionKey, messageInfo);
+            lock (this) return base.Channel.StartMessageWrite(sessionKey, messageInfo);
         }
         
         public void EndMessageWrite(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.ReceiversInfo receiversInfo) {
-            base.Channel.EndMessageWrite(sessionKey, receiversInfo);
+            lock (this) base.Channel.EndMessageWrite(sessionKey, receiversInfo);
         }
         
         public DRAMEVAN.Reporting.Client.Proxy.CommonService.StartTransferInfo StartTransferMessageFileToServer(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.MessageFileInfo messageFileInfo, byte[] fileHash) {
-            return base.Channel.StartTransferMessageFileToServer(sessionKey, messageFileInfo, fileHash);
+            lock (this) return base.Channel.StartTransferMessageFileToServer(sessionKey, messageFileInfo, fileHash);
         }
         
         public DRAMEVAN.Reporting.Client.Proxy.CommonService.StartTransferInfo StartTransferMessageFileToServerNew(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.MessageFileInfo messageFileInfo, byte[] fileHash, System.Collections.Generic.Dictionary<string, string> auxiliaryParams) {
-            return base.Channel.StartTransferMessageFileToServerNew(sessionKey, messageFileInfo, fileHash, auxiliaryParams);
+            lock (this) return base.Channel.StartTransferMessageFileToServerNew(sessionKey, messageFileInfo, fileHash, auxiliaryParams);
         }
         
         public void EndTransferMessageFileToServer(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.Ticket ticket, byte[] signature) {
-            base.Channel.EndTransferMessageFileToServer(sessionKey, ticket, signature);
+            lock (this) base.Channel.EndTransferMessageFileToServer(sessionKey, ticket, signature);
         }
         
         public void EndTransferMessageFileToServerNew(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.Ticket ticket, byte[] signature) {
-            base.Channel.EndTransferMessageFileToServerNew(sessionKey, ticket, signature);
+            lock (this) base.Channel.EndTransferMessageFileToServerNew(sessionKey, ticket, signature);
         }
         
         public DRAMEVAN.Reporting.Client.Proxy.CommonService.Ticket StartTransferMessageFileFromServer(System.Guid sessionKey, System.Guid fileId, int desiredPartSize) {
-            return base.Channel.StartTransferMessageFileFromServer(sessionKey, fileId, desiredPartSize);
+            lock (this) return base.Channel.StartTransferMessageFileFromServer(sessionKey, fileId, desiredPartSize);
         }
         
         public DRAMEVAN.Reporting.Client.Proxy.CommonService.Ticket StartTransferMessageFileFromServerNew(System.Guid sessionKey, System.Guid fileId, int desiredPartSize, System.Collections.Generic.Dictionary<string, string> auxiliaryParams) {
-            return base.Channel.StartTransferMessageFileFromServerNew(sessionKey, fileId, desiredPartSize, auxiliaryParams);
+            lock (this) return base.Channel.StartTransferMessageFileFromServerNew(sessionKey, fileId, desiredPartSize, auxiliaryParams);
         }
         
         public byte[] EndTransferMessageFileFromServer(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.Ticket ticket) {
-            return base.Channel.EndTransferMessageFileFromServer(sessionKey, ticket);
+            lock (this) return base.Channel.EndTransferMessageFileFromServer(sessionKey, ticket);
         }
         
         public void AppendMessageFilePart(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.Ticket ticket, byte[] data) {
-            base.Channel.AppendMessageFilePart(sessionKey, ticket, data);
+            lock (this) base.Channel.AppendMessageFilePart(sessionKey, ticket, data);
         }
         
         public void GetMessageFilePart(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.Ticket ticket, int partNumber, ref DRAMEVAN.Reporting.Client.Proxy.CommonService.TransferingData data) {
-            base.Channel.GetMessageFilePart(sessionKey, ticket, partNumber, ref data);
+            lock (this) base.Channel.GetMessageFilePart(sessionKey, ticket, partNumber, ref data);
         }
         
         /// <summary>

@@ -11,6 +11,8 @@
 namespace DRAMEVAN.Reporting.Client.Proxy.CommonService {
     
     
+    // Each call holds the client (lock (this)): the desk's background tasks share one client per server, and
+    // under Mono a channel used by several threads at once mixes up the replies of concurrent calls.
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public class ReserveFileManagerClient : System.ServiceModel.ClientBase<DRAMEVAN.Reporting.Client.Proxy.CommonService.IReserveFileManager>, DRAMEVAN.Reporting.Client.Proxy.CommonService.IReserveFileManager {
@@ -35,19 +37,19 @@ namespace DRAMEVAN.Reporting.Client.Proxy.CommonService {
         }
         
         public DRAMEVAN.Reporting.Client.Proxy.CommonService.StartTransferInfo StartTransferReserveFileToServer(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.ReserveTemplateFileInfo storeFileInfo, byte[] fileHash) {
-            return base.Channel.StartTransferReserveFileToServer(sessionKey, storeFileInfo, fileHash);
+            lock (this) return base.Channel.StartTransferReserveFileToServer(sessionKey, storeFileInfo, fileHash);
         }
         
         public void EndTransferReserveFileToServer(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.Ticket ticket, byte[] signature) {
-            base.Channel.EndTransferReserveFileToServer(sessionKey, ticket, signature);
+            lock (this) base.Channel.EndTransferReserveFileToServer(sessionKey, ticket, signature);
         }
         
         public void AppendReserveFilePart(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.Ticket ticket, byte[] data) {
-            base.Channel.AppendReserveFilePart(sessionKey, ticket, data);
+            lock (this) base.Channel.AppendReserveFilePart(sessionKey, ticket, data);
         }
         
         public System.Collections.Generic.List<DRAMEVAN.Reporting.Client.Proxy.CommonService.ReserveTemplateFileInfo> GetUploadedReserveFiles(System.Guid sessionKey) {
-            return base.Channel.GetUploadedReserveFiles(sessionKey);
+            lock (this) return base.Channel.GetUploadedReserveFiles(sessionKey);
         }
     }
 }

@@ -11,6 +11,8 @@
 namespace DRAMEVAN.Reporting.Client.Proxy.CommonService {
     
     
+    // Each call holds the client (lock (this)): the desk's background tasks share one client per server, and
+    // under Mono a channel used by several threads at once mixes up the replies of concurrent calls.
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public class ServiceManagerClient : System.ServiceModel.ClientBase<DRAMEVAN.Reporting.Client.Proxy.CommonService.IServiceManager>, DRAMEVAN.Reporting.Client.Proxy.CommonService.IServiceManager {
@@ -35,27 +37,27 @@ namespace DRAMEVAN.Reporting.Client.Proxy.CommonService {
         }
         
         public DRAMEVAN.Reporting.Client.Proxy.CommonService.UserSessionInfo LoginEsia(string sessionGuid, System.Collections.Generic.Dictionary<string, string> auxiliaryParams) {
-            return base.Channel.LoginEsia(sessionGuid, auxiliaryParams);
+            lock (this) return base.Channel.LoginEsia(sessionGuid, auxiliaryParams);
         }
         
         public DRAMEVAN.Reporting.Client.Proxy.CommonService.UserSessionInfo Login(string login, byte[] passwordHash, System.Collections.Generic.Dictionary<string, string> auxiliaryParams) {
-            return base.Channel.Login(login, passwordHash, auxiliaryParams);
+            lock (this) return base.Channel.Login(login, passwordHash, auxiliaryParams);
         }
         
         public int Ping(System.Guid sessionKey) {
-            return base.Channel.Ping(sessionKey);
+            lock (this) return base.Channel.Ping(sessionKey);
         }
         
         public DRAMEVAN.Reporting.Client.Proxy.CommonService.ChangesProcessingResult ProcessAction(System.Guid sessionKey, System.Collections.Generic.Dictionary<string, string> auxiliaryParams) {
-            return base.Channel.ProcessAction(sessionKey, auxiliaryParams);
+            lock (this) return base.Channel.ProcessAction(sessionKey, auxiliaryParams);
         }
         
         public DRAMEVAN.Reporting.Client.Proxy.CommonService.ServerInfo GetServerInfo(int code) {
-            return base.Channel.GetServerInfo(code);
+            lock (this) return base.Channel.GetServerInfo(code);
         }
         
         public System.DateTime GetServerTime(System.Guid sessionKey) {
-            return base.Channel.GetServerTime(sessionKey);
+            lock (this) return base.Channel.GetServerTime(sessionKey);
         }
         
         /// <summary>

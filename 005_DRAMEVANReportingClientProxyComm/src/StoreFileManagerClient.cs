@@ -11,6 +11,8 @@
 namespace DRAMEVAN.Reporting.Client.Proxy.CommonService {
     
     
+    // Each call holds the client (lock (this)): the desk's background tasks share one client per server, and
+    // under Mono a channel used by several threads at once mixes up the replies of concurrent calls.
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public class StoreFileManagerClient : System.ServiceModel.ClientBase<DRAMEVAN.Reporting.Client.Proxy.CommonService.IStoreFileManager>, DRAMEVAN.Reporting.Client.Proxy.CommonService.IStoreFileManager {
@@ -35,23 +37,23 @@ namespace DRAMEVAN.Reporting.Client.Proxy.CommonService {
         }
         
         public DRAMEVAN.Reporting.Client.Proxy.CommonService.StartTransferInfo StartTransferStoreFileToServer(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.StoreFileInfo storeFileInfo, byte[] fileHash) {
-            return base.Channel.StartTransferStoreFileToServer(sessionKey, storeFileInfo, fileHash);
+            lock (this) return base.Channel.StartTransferStoreFileToServer(sessionKey, storeFileInfo, fileHash);
         }
         
         public void EndTransferStoreFileToServer(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.Ticket ticket, byte[] signature) {
-            base.Channel.EndTransferStoreFileToServer(sessionKey, ticket, signature);
+            lock (this) base.Channel.EndTransferStoreFileToServer(sessionKey, ticket, signature);
         }
         
         public void EndTransferStoreFileToServerNew(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.Ticket ticket, byte[] signature) {
-            base.Channel.EndTransferStoreFileToServerNew(sessionKey, ticket, signature);
+            lock (this) base.Channel.EndTransferStoreFileToServerNew(sessionKey, ticket, signature);
         }
         
         public void AppendStoreFilePart(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.Ticket ticket, byte[] data) {
-            base.Channel.AppendStoreFilePart(sessionKey, ticket, data);
+            lock (this) base.Channel.AppendStoreFilePart(sessionKey, ticket, data);
         }
         
         public void GetStoreFilePart(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.Ticket ticket, int partNumber, ref DRAMEVAN.Reporting.Client.Proxy.CommonService.TransferingData data) {
-            base.Channel.GetStoreFilePart(sessionKey, ticket, partNumber, ref data);
+            lock (this) base.Channel.GetStoreFilePart(sessionKey, ticket, partNumber, ref data);
         }
     }
 }

@@ -11,6 +11,8 @@
 namespace DRAMEVAN.Reporting.Client.Proxy.CommonService {
     
     
+    // Each call holds the client (lock (this)): the desk's background tasks share one client per server, and
+    // under Mono a channel used by several threads at once mixes up the replies of concurrent calls.
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public class TemplateManagerClient : System.ServiceModel.ClientBase<DRAMEVAN.Reporting.Client.Proxy.CommonService.ITemplateManager>, DRAMEVAN.Reporting.Client.Proxy.CommonService.ITemplateManager {
@@ -35,55 +37,55 @@ namespace DRAMEVAN.Reporting.Client.Proxy.CommonService {
         }
         
         public DRAMEVAN.Reporting.Client.Proxy.CommonService.TemplateInfo GetUpdates(System.Guid sessionKey, long timestamp) {
-            return base.Channel.GetUpdates(sessionKey, timestamp);
+            lock (this) return base.Channel.GetUpdates(sessionKey, timestamp);
         }
         
         public DRAMEVAN.Reporting.Client.Proxy.CommonService.TemplateInfo GetUpdatesChild(System.Guid sessionKey, long timestamp) {
-            return base.Channel.GetUpdatesChild(sessionKey, timestamp);
+            lock (this) return base.Channel.GetUpdatesChild(sessionKey, timestamp);
         }
         
         public long SaveResponse(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.ResponseInfo responseInfo) {
-            return base.Channel.SaveResponse(sessionKey, responseInfo);
+            lock (this) return base.Channel.SaveResponse(sessionKey, responseInfo);
         }
         
         public DRAMEVAN.Reporting.Client.Proxy.CommonService.StartTransferInfo StartTransferToServer(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.ResponseFileInfo responseInfo, byte[] fileHash) {
-            return base.Channel.StartTransferToServer(sessionKey, responseInfo, fileHash);
+            lock (this) return base.Channel.StartTransferToServer(sessionKey, responseInfo, fileHash);
         }
         
         public DRAMEVAN.Reporting.Client.Proxy.CommonService.StartTransferInfo StartTransferToServerNew(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.ResponseFileInfo responseInfo, byte[] fileHash, System.Collections.Generic.Dictionary<string, string> auxiliaryParams) {
-            return base.Channel.StartTransferToServerNew(sessionKey, responseInfo, fileHash, auxiliaryParams);
+            lock (this) return base.Channel.StartTransferToServerNew(sessionKey, responseInfo, fileHash, auxiliaryParams);
         }
         
         public byte[] EndTransferFromServer(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.Ticket ticket) {
-            return base.Channel.EndTransferFromServer(sessionKey, ticket);
+            lock (this) return base.Channel.EndTransferFromServer(sessionKey, ticket);
         }
         
         public DRAMEVAN.Reporting.Client.Proxy.CommonService.Ticket StartTransferFromServer(System.Guid sessionKey, System.Guid fileId, int desiredPartSize) {
-            return base.Channel.StartTransferFromServer(sessionKey, fileId, desiredPartSize);
+            lock (this) return base.Channel.StartTransferFromServer(sessionKey, fileId, desiredPartSize);
         }
         
         public DRAMEVAN.Reporting.Client.Proxy.CommonService.Ticket StartTransferFromServerNew(System.Guid sessionKey, System.Guid fileId, int desiredPartSize, System.Collections.Generic.Dictionary<string, string> auxiliaryParams) {
-            return base.Channel.StartTransferFromServerNew(sessionKey, fileId, desiredPartSize, auxiliaryParams);
+            lock (this) return base.Channel.StartTransferFromServerNew(sessionKey, fileId, desiredPartSize, auxiliaryParams);
         }
         
         public System.Tuple<byte[], byte[]> EndTransferToServer(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.Ticket ticket, byte[] signature) {
-            return base.Channel.EndTransferToServer(sessionKey, ticket, signature);
+            lock (this) return base.Channel.EndTransferToServer(sessionKey, ticket, signature);
         }
         
         public System.Tuple<byte[], byte[]> EndTransferToServerNew(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.Ticket ticket, byte[] signature) {
-            return base.Channel.EndTransferToServerNew(sessionKey, ticket, signature);
+            lock (this) return base.Channel.EndTransferToServerNew(sessionKey, ticket, signature);
         }
         
         public void AppendPart(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.Ticket ticket, byte[] data) {
-            base.Channel.AppendPart(sessionKey, ticket, data);
+            lock (this) base.Channel.AppendPart(sessionKey, ticket, data);
         }
         
         public void GetPart(System.Guid sessionKey, DRAMEVAN.Reporting.Client.Proxy.CommonService.Ticket ticket, int partNumber, ref DRAMEVAN.Reporting.Client.Proxy.CommonService.TransferingData data) {
-            base.Channel.GetPart(sessionKey, ticket, partNumber, ref data);
+            lock (this) base.Channel.GetPart(sessionKey, ticket, partNumber, ref data);
         }
         
         public DRAMEVAN.Reporting.Client.Proxy.CommonService.ClaimCheckInfo GetFileClaimCheck(System.Guid sessionKey, string fileId) {
-            return base.Channel.GetFileClaimCheck(sessionKey, fileId);
+            lock (this) return base.Channel.GetFileClaimCheck(sessionKey, fileId);
         }
         
         /// <summary>

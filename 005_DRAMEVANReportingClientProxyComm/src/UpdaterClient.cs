@@ -11,6 +11,8 @@
 namespace DRAMEVAN.Reporting.Client.Proxy.CommonService {
     
     
+    // Each call holds the client (lock (this)): the desk's background tasks share one client per server, and
+    // under Mono a channel used by several threads at once mixes up the replies of concurrent calls.
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public class UpdaterClient : System.ServiceModel.ClientBase<DRAMEVAN.Reporting.Client.Proxy.CommonService.IUpdater>, DRAMEVAN.Reporting.Client.Proxy.CommonService.IUpdater {
@@ -35,11 +37,11 @@ namespace DRAMEVAN.Reporting.Client.Proxy.CommonService {
         }
         
         public DRAMEVAN.Reporting.Client.Proxy.CommonService.UpdateInfo CheckUpdates(System.Guid sessionKey, System.Collections.Generic.Dictionary<string, string> auxiliaryParams) {
-            return base.Channel.CheckUpdates(sessionKey, auxiliaryParams);
+            lock (this) return base.Channel.CheckUpdates(sessionKey, auxiliaryParams);
         }
         
         public byte[] GetUpdatePart(System.Guid sessionKey, System.Guid fileGuid, int startPos, int endPos) {
-            return base.Channel.GetUpdatePart(sessionKey, fileGuid, startPos, endPos);
+            lock (this) return base.Channel.GetUpdatePart(sessionKey, fileGuid, startPos, endPos);
         }
     }
 }

@@ -49,7 +49,9 @@ namespace DRAMEVAN.ReportingServer.Stub
                 new Uri(string.Format("net.tcp://127.0.0.1:{0}/smaservices/reporting", tcpPort)));
             var ws = Quotas(new WSHttpBinding(SecurityMode.None) { MaxReceivedMessageSize = int.MaxValue });
             var basic = Quotas(new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue });
-            var tcp = Quotas(new NetTcpBinding(SecurityMode.None) { MaxReceivedMessageSize = int.MaxValue });
+            // Mono accepts a listener's connections one by one, each after its opening: a client gone before it opened
+            // holds the others back for the open timeout, so that is short here.
+            var tcp = Quotas(new NetTcpBinding(SecurityMode.None) { MaxReceivedMessageSize = int.MaxValue, OpenTimeout = TimeSpan.FromSeconds(5) });
             // Mono hands a request to the first HTTP listener whose path is a prefix of it: longer paths go first.
             host.AddServiceEndpoint(typeof(IServiceManager), basic, "basic");
             host.AddServiceEndpoint(typeof(IUpdater), basic, "basic");
@@ -61,6 +63,12 @@ namespace DRAMEVAN.ReportingServer.Stub
                 host.AddServiceEndpoint(contract, ws, "");
                 host.AddServiceEndpoint(contract, tcp, "");
             }
+            // Each desk keeps a session open per service; mono's default throttle (10 sessions) stops accepting
+            // new connections once a few desks have logged in.
+            var throttle = host.Description.Behaviors.Find<System.ServiceModel.Description.ServiceThrottlingBehavior>();
+            if (throttle == null)
+                host.Description.Behaviors.Add(throttle = new System.ServiceModel.Description.ServiceThrottlingBehavior());
+            throttle.MaxConcurrentSessions = throttle.MaxConcurrentCalls = throttle.MaxConcurrentInstances = 1000;
             host.Open();
             var esia = new EsiaPage(store, service, port);
             esia.Start();

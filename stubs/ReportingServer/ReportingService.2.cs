@@ -15,11 +15,31 @@ namespace DRAMEVAN.ReportingServer.Stub
     {
         #region ITemplateManager
 
+        /// <summary>Response files whose transfer ended; the server takes them in before the next update.</summary>
+        readonly List<XElement> _received = new List<XElement>();
+
+        /// <summary>
+        /// Marks the received files "RECV", stamped after the sender recorded its transfer as sent; a child organisation's
+        /// file then waits for its head organisation's decision ("CRDN", see ProcessAction).
+        /// </summary>
+        void TakeInReceived()
+        {
+            foreach (var file in _received)
+            {
+                file.Add(new XElement("state", new XAttribute("value", "RECV"), new XAttribute("timestamp", _store.Next()), new XAttribute("comments", "Получен сервером")));
+                var owner = _store.Participant((string)file.Parent.Parent.Attribute("owner"));
+                if (owner != null && !string.IsNullOrEmpty((string)owner.Attribute("parentGuid")))
+                    file.Add(new XElement("state", new XAttribute("value", "CRDN"), new XAttribute("timestamp", _store.Next()), new XAttribute("comments", "На согласовании в головной организации")));
+            }
+            _received.Clear();
+        }
+
         /// <summary>Requests sent to the user's organisation, with its responses, changed after the timestamp.</summary>
         public TemplateInfo GetUpdates(Guid sessionKey, long timestamp)
         {
             lock (_store.Lock)
             {
+                TakeInReceived();
                 var user = UserOf(sessionKey);
                 var pid = ParticipantOf(user);
                 var updates = NewUpdates();
@@ -44,6 +64,7 @@ namespace DRAMEVAN.ReportingServer.Stub
         {
             lock (_store.Lock)
             {
+                TakeInReceived();
                 var children = _store.Children(ParticipantOf(UserOf(sessionKey)));
                 var updates = NewUpdates();
                 var links = new List<XElement>();
@@ -133,13 +154,13 @@ namespace DRAMEVAN.ReportingServer.Stub
         }
 
         /// <summary>
-        /// Keeps the response file, marks it received (the next update carries the state) and returns the signed receipt:
+        /// Keeps the response file, queues it to be marked received (the next update carries the state) and returns the signed receipt:
         /// gzip of &lt;claimCheck&gt;&lt;signedDocument md5="..."/&gt;&lt;/claimCheck&gt;, md5 of the file as the client holds it.
         /// </summary>
         byte[] ResponseFileReceived(XElement response, XElement file, Blob blob)
         {
             Keep(file, blob);
-            file.Add(new XElement("state", new XAttribute("value", "RECV"), new XAttribute("timestamp", _store.Next()), new XAttribute("comments", "Получен сервером")));
+            _received.Add(file);
             var receipt = new XElement("claimCheck",
                 new XAttribute("responseId", Id(response)),
                 new XAttribute("date", Store.Date(DateTime.Now)),
@@ -444,7 +465,15 @@ namespace DRAMEVAN.ReportingServer.Stub
 
         public Ticket StartTransferLocalFileFromServer(Guid sessionKey, Guid fileId, int desiredPartSize) { return StartDownload(sessionKey, fileId, desiredPartSize); }
 
-        public byte[] EndTransferLocalFileFromServer(Guid sessionKey, Ticket ticket) { return EndDownload(sessionKey, ticket); }
+        /// <summary>A repository file comes with the server's detached signature over the bytes as transferred (the client checks it).</summary>
+        public byte[] EndTransferLocalFileFromServer(Guid sessionKey, Ticket ticket)
+        {
+            Transfer t = null;
+            lock (_store.Lock)
+                if (ticket != null) _transfers.TryGetValue(ticket.TicketId, out t);
+            EndDownload(sessionKey, ticket);
+            return _receipts.SignDetached(t.Download.Transfer);
+        }
 
         public void AppendLocalFilePart(Guid sessionKey, Ticket ticket, byte[] data) { AppendPart(sessionKey, ticket, data); }
 

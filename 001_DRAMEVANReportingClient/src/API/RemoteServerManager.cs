@@ -460,6 +460,16 @@ namespace DRAMEVAN.Reporting.Client.API
             return _Server(serverId).StartMessageFileDownload(fileId, desiredPartSize, null);
         }
 
+        public bool DownloadMessageFilePart(string serverId, Ticket ticket, int partNumber, out byte[] buffer)
+        {
+            return _Server(serverId).DownloadMessageFilePart(ticket, partNumber, out buffer);
+        }
+
+        public bool EndMessageFileDownload(string serverId, Ticket ticket, out byte[] buffer)
+        {
+            return _Server(serverId).EndMessageFileDownload(ticket, out buffer);
+        }
+
         public StartTransferInfo StartStorageFileUpload(string serverId, StoreFileInfo storeFileInfo, byte[] fileHash)
         {
             return _Server(serverId).StartStoreFileUpload(storeFileInfo, fileHash);

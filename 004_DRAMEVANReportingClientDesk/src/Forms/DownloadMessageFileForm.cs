@@ -243,7 +243,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Forms
                     // A failed signature request gets the same single refresh. A new ticket sets
                     // DonePartsCount to 0, so the content is fetched again before the signature is
                     // requested a second time.
-                    if (!MainForm.Global.ServerManager.EndFileDownload(this._mf.Message.ServerGuid,
+                    if (!MainForm.Global.ServerManager.EndMessageFileDownload(this._mf.Message.ServerGuid,
                         ticket, out signature))
                     {
                         if (!tryToRefreshTicket)
@@ -260,7 +260,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Forms
                         {
                             return;
                         }
-                        if (!MainForm.Global.ServerManager.EndFileDownload(
+                        if (!MainForm.Global.ServerManager.EndMessageFileDownload(
                             this._mf.Message.ServerGuid, ticket, out signature))
                         {
                             throw new Exception("Ошибка при попытке получения подписи файла.");
@@ -402,7 +402,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Forms
                     while (this._mf.Transfer.DonePartsCount < this._mf.Transfer.TotalPartsCount)
                     {
                         byte[] partData;
-                        if (!MainForm.Global.ServerManager.DownloadFilePart(this._mf.Message.ServerGuid,
+                        if (!MainForm.Global.ServerManager.DownloadMessageFilePart(this._mf.Message.ServerGuid,
                             ticket, this._mf.Transfer.DonePartsCount, out partData))
                         {
                             // Only one ticket refresh is allowed per run. After it is used, a

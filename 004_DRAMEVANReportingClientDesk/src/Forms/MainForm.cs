@@ -79,6 +79,8 @@ namespace DRAMEVAN.Reporting.Client.Desk.Forms
         private ToolStripStatusLabel m_lblConnection;
         private ToolStripStatusLabel m_lblUser;
         private ToolStripStatusLabel m_lblMessages;
+        private ToolStripStatusLabel m_lblDecisions;
+        private ToolStripStatusLabel m_lblHistory;
         private ToolStripStatusLabel m_lblUpdates;
         private ToolStripProgressBar m_progress;
         private ToolTip m_toolTipHint;
@@ -139,10 +141,15 @@ namespace DRAMEVAN.Reporting.Client.Desk.Forms
             m_lblUser = new ToolStripStatusLabel();
             m_lblMessages = new ToolStripStatusLabel { IsLink = true };
             m_lblMessages.Click += m_lblMessages_Click;
+            // Принятые решения и журнал уведомлений открываются из строки состояния после входа.
+            m_lblDecisions = new ToolStripStatusLabel { IsLink = true, Text = DecisionListPage.NavItem.Caption, Visible = false };
+            m_lblDecisions.Click += (s, e) => NavigateTo(DecisionListPage.NavItem, true, new DecisionListPageData());
+            m_lblHistory = new ToolStripStatusLabel { IsLink = true, Text = ViewCustomizationSettings.HistoryPage, Visible = false };
+            m_lblHistory.Click += (s, e) => NavigateTo(HistoryPage.NavItem, true, null);
             m_lblUpdates = new ToolStripStatusLabel { Spring = true, TextAlign = ContentAlignment.MiddleRight };
             m_progress = new ToolStripProgressBar { Visible = false, Size = new Size(150, 16) };
             m_statusBar = new StatusStrip();
-            m_statusBar.Items.AddRange(new ToolStripItem[] { m_lblConnection, m_lblUser, m_lblMessages, m_lblUpdates, m_progress });
+            m_statusBar.Items.AddRange(new ToolStripItem[] { m_lblConnection, m_lblUser, m_lblMessages, m_lblDecisions, m_lblHistory, m_lblUpdates, m_progress });
 
             m_toolTipHint = new ToolTip(components) { IsBalloon = true, ToolTipTitle = "Что нового" };
 
@@ -399,7 +406,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Forms
             m_picPage.Image = page.Image;
             m_lblCaption.Text = page.Caption;
             m_lblDescription.Text = page.Description;
-            m_navigationList.ShowPage(entry.Page, entry.Page != MainMenuPage.NavItem && entry.Page != LoginPage.NavItem);
+            m_navigationList.ShowPage(entry.Page, entry.Page != MainMenuPage.NavItem && entry.Page != LoginPage.NavItem && ServerManager.MainServer.IsConnected);
             AcceptButton = page.AcceptButton;
 
             page.LoadData();
@@ -457,6 +464,17 @@ namespace DRAMEVAN.Reporting.Client.Desk.Forms
         }
 
         /// <summary>
+        /// F1 после входа в систему - страница справки (HelpBrowserPage).
+        /// </summary>
+        protected override bool ProcessCmdKey(ref System.Windows.Forms.Message msg, Keys keyData)
+        {
+            if (keyData != Keys.F1 || !ServerManager.MainServer.IsConnected)
+                return base.ProcessCmdKey(ref msg, keyData);
+            NavigateTo(HelpBrowserPage.NavItem, true);
+            return true;
+        }
+
+        /// <summary>
         /// Текст описания текущей страницы.
         /// </summary>
         public void SetDescriptionText(string text)
@@ -506,6 +524,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Forms
                 BeginInvoke(new Action(UpdateNotifyIcons));
                 return;
             }
+            m_lblDecisions.Visible = m_lblHistory.Visible = ServerManager.MainServer.IsConnected;
             if (!ServerManager.MainServer.IsConnected)
             {
                 m_lblMessages.Text = string.Empty;
@@ -645,8 +664,10 @@ namespace DRAMEVAN.Reporting.Client.Desk.Forms
                 server.GetCertificatesUpdatesAsync();
                 server.GetUpdatesAsync(false);
                 server.GetChildUpdatesAsync();
-                server.GetMessageUpdatesAsync(false);
                 server.GetUsersUpdatesAsync();
+                // Сообщения - после пользователей: отправитель сообщения ищется среди них (см. Server_GotUpdates).
+                if (server.LastUserUpdateTimeStamp > 0)
+                    server.GetMessageUpdatesAsync(false);
                 server.GetNormDocUpdatesAsync();
                 server.GetDecisionUpdatesAsync();
                 server.GetTemplateBlankUpdatesAsync();
@@ -685,6 +706,8 @@ namespace DRAMEVAN.Reporting.Client.Desk.Forms
             m_lblUpdates.Text = e.Server.ServerName + ": данные обновлены " + DateTime.Now.ToString("HH:mm");
             if (e.Type == UpdateType.ServerSetting)
                 ServerManager.UpdateServersSettings();
+            if (e.Type == UpdateType.User)
+                e.Server.GetMessageUpdatesAsync(false);
             try
             {
                 if (_currentPage != null)
@@ -728,7 +751,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Forms
                 if (tag is Message)
                     NavigateTo(MessagesListPage.NavItem, true, tag);
                 else if (tag is Request)
-                    NavigateTo(RequestForFillPage.NavItem, true, new RequestPageData(((Request)tag).Guid));
+                    NavigateTo(((Request)tag).IsRequest ? RequestForFillPage.NavItem : TariffSetBlankForFillPage.NavItem, true, new RequestPageData(((Request)tag).Guid));
                 else if (tag is Response)
                     NavigateTo(ResponsePage.NavItem, true, new ResponsePageData(((Response)tag).Request.Guid, ((Response)tag).Guid));
                 else if (tag is NormDocument)

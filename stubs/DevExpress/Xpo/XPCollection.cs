@@ -451,7 +451,7 @@ namespace DevExpress.Xpo
         #endregion
     }
 
-    public class XPCollection<T> : XPBaseCollection, IEnumerable<T>
+    public class XPCollection<T> : XPBaseCollection, IList<T>
     {
         public XPCollection() : this(Session.DefaultSession) { }
 
@@ -478,5 +478,21 @@ namespace DevExpress.Xpo
             var objects = base.GetEnumerator();
             while (objects.MoveNext()) yield return (T)objects.Current;
         }
+
+        // IList<T>: callers cast the collection to it (e.g. ((IList<MessageFile>)message.Files).Count).
+        int IList<T>.IndexOf(T item) { return IndexOf(item); }
+        void IList<T>.Insert(int index, T item) { throw new NotSupportedException(); }
+        void IList<T>.RemoveAt(int index) { ((IList)this).RemoveAt(index); }
+        T IList<T>.this[int index] { get { return this[index]; } set { throw new NotSupportedException(); } }
+        void ICollection<T>.Clear() { ((IList)this).Clear(); }
+        bool ICollection<T>.Contains(T item) { return Contains(item); }
+        void ICollection<T>.CopyTo(T[] array, int arrayIndex) { ((ICollection)this).CopyTo(array, arrayIndex); }
+        bool ICollection<T>.Remove(T item)
+        {
+            if (!Contains(item)) return false;
+            Remove(item);
+            return true;
+        }
+        bool ICollection<T>.IsReadOnly { get { return false; } }
     }
 }

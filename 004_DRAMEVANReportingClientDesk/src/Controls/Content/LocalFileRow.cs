@@ -337,6 +337,8 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
                 _file.Transfer.Ticket = string.Empty;
                 _file.Transfer.Hash = Hashing.GetHash(compressed);
                 _file.State = "SIGN";
+                // Saved (through the page) before the message: a data update that reloads the page meanwhile keeps the signature.
+                _OnFileStateChanged();
 
                 Cursor.Current = Cursors.Default;
 

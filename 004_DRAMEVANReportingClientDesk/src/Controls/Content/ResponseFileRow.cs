@@ -435,6 +435,8 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
                     Comments = string.Empty
                 });
                 _response.AdjustState(false);
+                // Saved (through the page) before the message: a data update that reloads the page meanwhile keeps the signature.
+                _OnFileStateChanged();
 
                 Cursor.Current = Cursors.Default;
 

@@ -179,9 +179,12 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
             _SaveAndOpenFile(owner, fv.FileName, MainForm.Global.FileStoreRepository.PersistentFileStore.GetContent(fv.Guid));
         }
 
+        /// <summary>
+        /// Файл сообщения хранится сжатым (MessageFileRow сжимает прикрепляемый файл): сохраняется его исходное содержимое.
+        /// </summary>
         internal static void SaveAndOpenFile(IWin32Window owner, MessageFile file)
         {
-            _SaveAndOpenFile(owner, file.FileName, file.Content);
+            _SaveAndOpenFile(owner, file.FileName, file.Content == null ? null : Tools.Common.FileManagement.Compression.DecompressData(file.Content));
         }
 
         internal static void SaveAndOpenFile(IWin32Window owner, TemplateBlankFileVersion fv)

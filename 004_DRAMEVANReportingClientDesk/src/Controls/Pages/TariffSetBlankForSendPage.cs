@@ -65,6 +65,21 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
             DefaultFilterRequestResponses(ref request);
         }
 
+        /// <summary>
+        /// Заявления по шаблону открываются на страницах шаблона: одно - на странице заявления, набор - на
+        /// странице набора шаблонов.
+        /// </summary>
+        protected override void m_responseList_ResponseClick(object sender, Content.ResponseClickEventArgs e)
+        {
+            string responseGuid = e.ResponseData.Response != null ? e.ResponseData.Response.Guid : string.Empty;
+            if (e.ResponseData.Type == Content.ResponseButtonDataType.Response || e.ResponseData.Type == Content.ResponseButtonDataType.NewResponse)
+                MainForm.Global.NavigateTo(TariffSetResponsePage.NavItem, true, new ResponsePageData(Request.Guid, responseGuid));
+            else if (e.ResponseData.Type == Content.ResponseButtonDataType.NewMultipleResponse)
+                MainForm.Global.NavigateTo(TariffSetResponsesPage.NavItem, true, new ResponsePageData(Request.Guid, responseGuid, true));
+            else
+                throw new Exception("Неизвестная операция");
+        }
+
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);

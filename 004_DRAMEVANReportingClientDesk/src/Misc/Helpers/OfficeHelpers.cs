@@ -361,6 +361,69 @@ namespace DRAMEVAN.Reporting.Client.Desk.Misc
             }
         }
 
+        /// <summary>
+        /// The same report for the reserve platform's files (ReservePlatformFilePage), with that page's columns.
+        /// </summary>
+        public static void ExportStorageFilesReport(PELMEDOR.Tools.Client.CoreForms.Helpers.TaskData taskData,
+            string path, List<DRAMEVAN.Reporting.Client.Proxy.CommonService.ReserveTemplateFileInfo> records)
+        {
+            Application app = null;
+            Workbook workbook = null;
+            CultureInfo sysCI = System.Threading.Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                app = new ApplicationClass();
+                try
+                {
+                    workbook = app.Workbooks.Add(System.Type.Missing);
+                }
+                catch (System.Runtime.InteropServices.COMException)
+                {
+                    System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+                    workbook = app.Workbooks.Add(System.Type.Missing);
+                }
+
+                app.Range["B2", "B2"].Value = String.Format("Файлы резервной платформы на {0}", DateTime.Now.ToString("d"));
+                app.Range["B2", "B2"].CurrentRegion.Font.Bold = true;
+                app.Range["B2", "B2"].CurrentRegion.Font.Size = 12;
+                app.Range["B4", "B4"].Value = "Имя файла";
+                app.Range["C4", "C4"].Value = "Код шаблона";
+                app.Range["D4", "D4"].Value = "Размер";
+                app.Range["E4", "E4"].Value = "Состояние файла";
+                app.Range["F4", "F4"].Value = "Дата загрузки";
+                app.Range["G4", "G4"].Value = "Автор";
+                app.Range["B4", "G4"].Font.Bold = true;
+                app.Range["B4", "G4"].Interior.ColorIndex = 37;
+
+                int rowIndex = 5;
+                foreach (var file in records)
+                {
+                    taskData.SetStatus("Экспорт файлов: {0} из {1}", rowIndex - 4, records.Count);
+                    app.Range["B" + rowIndex, "B" + rowIndex].Value = file.FileName;
+                    app.Range["C" + rowIndex, "C" + rowIndex].Value = file.TemplateCode;
+                    app.Range["D" + rowIndex, "D" + rowIndex].Value = file.FileSize;
+                    app.Range["E" + rowIndex, "E" + rowIndex].Value = file.StatusName;
+                    app.Range["F" + rowIndex, "F" + rowIndex].Value = file.FileDate.ToString("g");
+                    app.Range["G" + rowIndex, "G" + rowIndex].Value = file.UserName;
+                    rowIndex++;
+                }
+                MakeAllLines(app.Range["B4", "G" + (rowIndex - 1)]);
+                MakeOuterLines(app.Range["B4", "G" + (rowIndex - 1)], XlBorderWeight.xlMedium);
+                app.Range["B4", "G4"].EntireColumn.AutoFit();
+
+                workbook.SaveAs(path, XlFileFormat.xlWorkbookNormal, Type.Missing, Type.Missing,
+                    Type.Missing, Type.Missing, XlSaveAsAccessMode.xlExclusive,
+                    Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
+                app.Quit();
+            }
+            finally
+            {
+                _ReleaseObject(workbook);
+                _ReleaseObject(app);
+                System.Threading.Thread.CurrentThread.CurrentCulture = sysCI;
+            }
+        }
+
         #region
 
         /// <summary>

@@ -37,7 +37,14 @@ namespace DRAMEVAN.Reporting.Client.Updater.Misc
 			fInfo.uCount = 5;
 			fInfo.dwTimeout = 0;
 
-			return (FlashWindowEx(ref fInfo)) == 0;
+			try
+			{
+				return (FlashWindowEx(ref fInfo)) == 0;
+			}
+			catch (TypeLoadException) // user32 is Windows-only: elsewhere the window opens without flashing
+			{
+				return false;
+			}
 		}
 	}
 }

@@ -826,7 +826,7 @@ namespace DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer
                 participant.Name = (string)xparticipant.Attribute("name");
                 // The format swaps the order so the result is parentGuid + "_" + ServerId; a
                 // missing parentGuid attribute gives "_" followed by the server id.
-                participant.ParentGuid = string.Format("{1}_{0}", ServerId, xparticipant.Attribute("parentGuid"));
+                participant.ParentGuid = string.Format("{1}_{0}", ServerId, (string)xparticipant.Attribute("parentGuid"));
                 participant.TaxCode = (string) xparticipant.Attribute("taxCode");
                 participant.KppCode = (string) xparticipant.Attribute("kppCode");
                 // Statuses outside the known list are stored as an empty string rather than

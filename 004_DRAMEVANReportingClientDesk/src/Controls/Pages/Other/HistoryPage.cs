@@ -253,7 +253,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Other
             {
                 // Starts the range at the earliest stored item so the initial view shows the whole
                 // history; with no items, it falls back to the past year.
-                HistoryItem hi = _historyItems.OrderBy(hitem => hitem.Timestamp).Min();
+                HistoryItem hi = _historyItems.OrderBy(hitem => hitem.Timestamp).First();
                 m_dateStart.DateTime = Utils.FromUtcTicks(hi.Timestamp);
                 m_dateEnd.DateTime = DateTime.Now;
             }

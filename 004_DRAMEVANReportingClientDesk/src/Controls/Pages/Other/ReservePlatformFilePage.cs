@@ -1053,7 +1053,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Other
 
           // Only rows passing the auto-filter are exported, in the grid's current order.
           var records =
-              m_gv.GetFilteredDataObjects().Cast<StorageFile>().Where(file => file != null).ToList();
+              m_gv.GetFilteredDataObjects().Cast<ReserveTemplateFileInfo>().Where(file => file != null).ToList();
 
           OfficeHelpers.ExportStorageFilesReport(new TaskData(null), sfd.FileName, records);
 

@@ -154,7 +154,10 @@ namespace DevExpress.XtraGrid.Views.Base
         /// <summary>The filter of the rows: the active filter string and the auto filter row together.</summary>
         Func<int, bool> CreateFilter()
         {
-            Func<object, bool> criteria = string.IsNullOrWhiteSpace(activeFilterString) ? null : GridCriteria.CreateFilter(props, activeFilterString);
+            // Unbound columns take part in the filter by their field names (e.g. "UserSelected = True").
+            var unbound = Columns.Cast<GridColumn>().Where(c => c.IsUnbound && props.Find(c.FieldName, true) == null).Select(c => (PropertyDescriptor)new UnboundColumnProperty(this, c));
+            var fields = new PropertyDescriptorCollection(props.Cast<PropertyDescriptor>().Concat(unbound).ToArray());
+            Func<object, bool> criteria = string.IsNullOrWhiteSpace(activeFilterString) ? null : GridCriteria.CreateFilter(fields, activeFilterString);
             var rowFilters = filterRowValues.Where(p => p.Value != null && !(p.Value is DBNull) && Convert.ToString(p.Value) != string.Empty && Columns.Contains(p.Key)).ToList();
             if (criteria == null && rowFilters.Count == 0) return null;
             return i =>
@@ -164,6 +167,22 @@ namespace DevExpress.XtraGrid.Views.Base
                     if (!AutoFilterMatch(ResolveAutoFilterCondition(p.Key), GetDisplayTextCore(i, p.Key), Convert.ToString(p.Value))) return false;
                 return true;
             };
+        }
+
+        /// <summary>An unbound column seen as a property of the row: its value comes from CustomUnboundColumnData.</summary>
+        class UnboundColumnProperty : PropertyDescriptor
+        {
+            readonly ColumnView view;
+            readonly GridColumn column;
+            public UnboundColumnProperty(ColumnView view, GridColumn column) : base(column.FieldName, null) { this.view = view; this.column = column; }
+            public override object GetValue(object component) { return view.GetListSourceRowCellValue(view.list.IndexOf(component), column); }
+            public override void SetValue(object component, object value) { throw new NotSupportedException(); }
+            public override bool CanResetValue(object component) { return false; }
+            public override void ResetValue(object component) { }
+            public override bool ShouldSerializeValue(object component) { return false; }
+            public override Type ComponentType { get { return typeof(object); } }
+            public override bool IsReadOnly { get { return true; } }
+            public override Type PropertyType { get { return typeof(object); } }
         }
 
         /// <summary>Auto filter row matching on the cell text: Equals whole text, Like with % and _ wildcards, Contains anywhere.</summary>
