@@ -210,7 +210,7 @@ namespace DRAMEVAN.Tests
         {
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             AppSettings.Global = new AppSettings();
-            AppSettings.Global.Connection.ServerAddress = "127.0.0.1";
+            AppSettings.Global.Connection.ServerAddress = "localhost";
             AppSettings.Global.Connection.ServerPort = ServerFixture.TcpPort;
             AppSettings.Global.Connection.UseTcpTransport = true;
             // The main server is active, as the settings page keeps it.
@@ -263,7 +263,7 @@ namespace DRAMEVAN.Tests
                 _Wait(() => File.Exists(dialogs.SaveAs), "the saved template: " + string.Join("; ", dialogs.Texts));
                 StringAssert.StartsWith(File.ReadAllText(dialogs.SaveAs), "Показатель;Единица;Значение");
                 using (var uow = MainForm.Global.DataAccess.CreateUnitOfWork())
-                    Assert.AreEqual("DWNL", uow.GetObjectByKey<Request>(HeatRequest).StatePersistent, "a downloaded template marks the request");
+                    Assert.IsTrue(uow.GetObjectByKey<FileVersion>(((FileVersion)button.Tag).Guid).IsContentLoaded, "the downloaded template is kept");
             }
         }
 

@@ -6,7 +6,9 @@
 //
 // HTTP (WSHttpBinding, no security): http://127.0.0.1:<port>/smaservices/reporting,
 //   .../reporting/basic (BasicHttpBinding: service and updater) and .../reporting/filetransferingproxy;
-// net.tcp (no security): net.tcp://127.0.0.1:<tcp-port>/smaservices/reporting and .../filetransferingproxy;
+// net.tcp (no security): net.tcp://localhost:<tcp-port>/smaservices/reporting and .../filetransferingproxy (mono's
+//   listener takes the first address of its host's entry, ::1 where the hosts file lists it first: clients that
+//   connect to localhost try both);
 // sign-in page standing in for ESIA: http://127.0.0.1:<port>/smaservices/esia/login.
 using System;
 using System.IO;
@@ -46,7 +48,7 @@ namespace DRAMEVAN.ReportingServer.Stub
 
             var host = new ServiceHost(service,
                 new Uri(string.Format("http://127.0.0.1:{0}/smaservices/reporting", port)),
-                new Uri(string.Format("net.tcp://127.0.0.1:{0}/smaservices/reporting", tcpPort)));
+                new Uri(string.Format("net.tcp://localhost:{0}/smaservices/reporting", tcpPort)));
             var ws = Quotas(new WSHttpBinding(SecurityMode.None) { MaxReceivedMessageSize = int.MaxValue });
             var basic = Quotas(new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue });
             // Mono accepts a listener's connections one by one, each after its opening: a client gone before it opened
@@ -73,7 +75,7 @@ namespace DRAMEVAN.ReportingServer.Stub
             var esia = new EsiaPage(store, service, port);
             esia.Start();
 
-            Console.WriteLine("Reporting server stand-in: http://127.0.0.1:{0}/smaservices/reporting, net.tcp://127.0.0.1:{1}/smaservices/reporting", port, tcpPort);
+            Console.WriteLine("Reporting server stand-in: http://127.0.0.1:{0}/smaservices/reporting, net.tcp://localhost:{1}/smaservices/reporting", port, tcpPort);
             Console.WriteLine("Seed: {0} ({1} users). Stop with Ctrl+C.", seed, store.Users.Count());
             var stop = new ManualResetEvent(false);
             Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
