@@ -239,9 +239,10 @@ namespace DRAMEVAN.Tests
                 }
                 _answered[form] = DateTime.Now;
                 Texts.Add(form.Text + ": " + (DeskDriver.Get(form, "msgbox_text") ?? string.Join(" | ", all.Where(c => !(c is Button)).Select(c => c.Text).Where(t => !string.IsNullOrEmpty(t)))));
-                // Each answer runs after this tick: a click may open the next modal window.
+                // Each answer runs after this tick: a click may open the next modal window. A window that OnForm took
+                // is offered to it again while it stays open (a busy window may refuse to close).
                 if (OnForm != null && OnForm(form))
-                    _answered[form] = DateTime.MaxValue - TimeSpan.FromDays(1);
+                    _answered[form] = DateTime.Now.AddSeconds(4);
                 else if (worker != null)
                     form.BeginInvoke(new Action(() => DeskDriver.Call(form, "m_btnOK_Click")));
                 else if (all.OfType<Button>().Any())

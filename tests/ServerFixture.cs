@@ -20,7 +20,8 @@ namespace DRAMEVAN.Tests
 
         public static int TcpPort { get; private set; }
 
-        public static void Start()
+        /// <summary>Starts the stand-in with the given seed data (the seed.xml beside the tests by default).</summary>
+        public static void Start(string seed = null)
         {
             if (_server != null)
                 return;
@@ -28,7 +29,7 @@ namespace DRAMEVAN.Tests
             TcpPort = _FreePort();
             var dir = AppDomain.CurrentDomain.BaseDirectory;
             var exe = Path.Combine(dir, "DRAMEVAN.ReportingServer.Stub.exe");
-            var args = string.Format("--port {0} --tcp-port {1} --seed \"{2}\"", HttpPort, TcpPort, Path.Combine(dir, "seed.xml"));
+            var args = string.Format("--port {0} --tcp-port {1} --seed \"{2}\"", HttpPort, TcpPort, seed ?? Path.Combine(dir, "seed.xml"));
             var psi = Type.GetType("Mono.Runtime") != null
                 ? new ProcessStartInfo("mono", "\"" + exe + "\" " + args)
                 : new ProcessStartInfo(exe, args);

@@ -6,9 +6,9 @@
 //
 // HTTP (WSHttpBinding, no security): http://127.0.0.1:<port>/smaservices/reporting,
 //   .../reporting/basic (BasicHttpBinding: service and updater) and .../reporting/filetransferingproxy;
-// net.tcp (no security): net.tcp://localhost:<tcp-port>/smaservices/reporting and .../filetransferingproxy (mono's
-//   listener takes the first address of its host's entry, ::1 where the hosts file lists it first: clients that
-//   connect to localhost try both);
+// net.tcp (no security): net.tcp://localhost:<tcp-port>/smaservices/reporting and .../filetransferingproxy (mono
+//   listens on every IPv4 address for localhost, but on the first address of another host's entry, which is ::1 for
+//   127.0.0.1 where the hosts file lists ::1 localhost first);
 // sign-in page standing in for ESIA: http://127.0.0.1:<port>/smaservices/esia/login.
 using System;
 using System.IO;
@@ -58,7 +58,9 @@ namespace DRAMEVAN.ReportingServer.Stub
             host.AddServiceEndpoint(typeof(IServiceManager), basic, "basic");
             host.AddServiceEndpoint(typeof(IUpdater), basic, "basic");
             host.AddServiceEndpoint(typeof(IFileTransferingProxy), FileTransferBinding(), "filetransferingproxy");
-            host.AddServiceEndpoint(typeof(IFileTransferingProxy), tcp, "filetransferingproxy");
+            // Mono gives each net.tcp listen address a TCP listener of its own: the file parts are heard on the services'
+            // address (one listener on the port) and told apart by their To header.
+            host.AddServiceEndpoint(typeof(IFileTransferingProxy), tcp, "filetransferingproxy").ListenUri = host.BaseAddresses.Single(a => a.Scheme == "net.tcp");
             foreach (var contract in new[] { typeof(IServiceManager), typeof(ITemplateManager), typeof(IMessageManager), typeof(IGeneralManager),
                 typeof(ILocalFileManager), typeof(IStoreFileManager), typeof(IReserveFileManager), typeof(IUpdater) })
             {
@@ -72,6 +74,7 @@ namespace DRAMEVAN.ReportingServer.Stub
                 host.Description.Behaviors.Add(throttle = new System.ServiceModel.Description.ServiceThrottlingBehavior());
             throttle.MaxConcurrentSessions = throttle.MaxConcurrentCalls = throttle.MaxConcurrentInstances = 1000;
             host.Open();
+            KeepTcpListenerAwake(tcp, tcpPort);
             var esia = new EsiaPage(store, service, port);
             esia.Start();
 
@@ -83,6 +86,36 @@ namespace DRAMEVAN.ReportingServer.Stub
             esia.Stop();
             host.Close();
             return 0;
+        }
+
+        /// <summary>
+        /// Mono's net.tcp listener can miss the wake-up for a connection that arrives just as it starts to wait for the
+        /// next one: that connection is taken only when another one comes. A connection of the stand-in's own, every two
+        /// seconds, is that other one.
+        /// </summary>
+        static void KeepTcpListenerAwake(Binding tcp, int tcpPort)
+        {
+            var factory = new ChannelFactory<IServiceManager>(tcp, new EndpointAddress(string.Format("net.tcp://localhost:{0}/smaservices/reporting", tcpPort)));
+            new Thread(() =>
+            {
+                while (true)
+                {
+                    Thread.Sleep(2000);
+                    ThreadPool.QueueUserWorkItem(_ =>
+                    {
+                        var channel = (IClientChannel)factory.CreateChannel();
+                        try
+                        {
+                            channel.Open(TimeSpan.FromSeconds(30));
+                            channel.Close();
+                        }
+                        catch (Exception)
+                        {
+                            channel.Abort();
+                        }
+                    });
+                }
+            }) { IsBackground = true }.Start();
         }
 
         static T Quotas<T>(T binding) where T : Binding
