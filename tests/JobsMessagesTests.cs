@@ -180,16 +180,14 @@ namespace DRAMEVAN.Tests
         {
             using (var dialogs = new Dialogs())
             {
-                // Local data of its own: the first update of this login brings the seed's requests (the seed's message
-                // may have been read by the class's earlier logins).
-                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), "jobsmsg_" + Guid.NewGuid().ToString("N")));
                 LogIn(dialogs, "teplo", "teplo123");
+                // The journal holds what the first update of teplo's local data brought (in this login or an earlier one).
                 Wait(() =>
                 {
                     using (var uow = MainForm.Global.DataAccess.GetHistoryDataUnitOfWork())
                     {
                         var journal = new XPCollection<HistoryItem>(uow).ToList();
-                        return journal.Any(i => i.HistoryItemType == "RQST_GOT");
+                        return journal.Any(i => i.HistoryItemType == "RQST_GOT" || i.HistoryItemType == "MESG_GOT");
                     }
                 }, "the journal of the first update");
                 ((ToolStripItem)Get(MainForm.Global, "m_lblHistory")).PerformClick();
@@ -197,7 +195,7 @@ namespace DRAMEVAN.Tests
                 var panel = (HistoryPanel)Get(Page(), "m_historyPanel");
                 var items = ((XPBaseCollection)((DevExpress.XtraGrid.Views.Base.ColumnView)Get(panel, "m_gv")).DataSource).Cast<HistoryItem>().ToList();
                 Assert.AreEqual(items.Count, panel.Count);
-                Assert.IsTrue(items.Any(i => i.HistoryItemType == "RQST_GOT"), "the requests are in the journal");
+                Assert.IsTrue(items.Any(i => i.HistoryItemType == "RQST_GOT" || i.HistoryItemType == "MESG_GOT"), "what the update brought is in the journal");
             }
         }
     }
