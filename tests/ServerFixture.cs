@@ -35,7 +35,11 @@ namespace DRAMEVAN.Tests
                 : new ProcessStartInfo(exe, args);
             psi.UseShellExecute = false;
             psi.RedirectStandardOutput = true;
+            // Its errors come through the tests' own output, so a stand-in left running holds no handle of the runner's.
+            psi.RedirectStandardError = true;
             _server = Process.Start(psi);
+            _server.ErrorDataReceived += (s, e) => { if (e.Data != null) Console.Error.WriteLine(e.Data); };
+            _server.BeginErrorReadLine();
             string line;
             while ((line = _server.StandardOutput.ReadLine()) != null && !line.StartsWith("Reporting server stand-in"))
             {

@@ -95,7 +95,7 @@ namespace DRAMEVAN.ReportingServer.Stub
         /// </summary>
         static void KeepTcpListenerAwake(Binding tcp, int tcpPort)
         {
-            var factory = new ChannelFactory<IServiceManager>(tcp, new EndpointAddress(string.Format("net.tcp://localhost:{0}/smaservices/reporting", tcpPort)));
+            var address = new EndpointAddress(string.Format("net.tcp://localhost:{0}/smaservices/reporting", tcpPort));
             new Thread(() =>
             {
                 while (true)
@@ -103,15 +103,18 @@ namespace DRAMEVAN.ReportingServer.Stub
                     Thread.Sleep(2000);
                     ThreadPool.QueueUserWorkItem(_ =>
                     {
-                        var channel = (IClientChannel)factory.CreateChannel();
+                        // A factory of its own each time: mono disposes a factory whose channel failed.
+                        var factory = new ChannelFactory<IServiceManager>(tcp, address);
                         try
                         {
+                            var channel = (IClientChannel)factory.CreateChannel();
                             channel.Open(TimeSpan.FromSeconds(30));
                             channel.Close();
+                            factory.Close();
                         }
                         catch (Exception)
                         {
-                            channel.Abort();
+                            factory.Abort();
                         }
                     });
                 }
