@@ -75,6 +75,8 @@ namespace DRAMEVAN.Tests
             AppSettings.Global.Connection.UseTcpTransport = true;
             // The main server is active, as the settings page keeps it.
             AppSettings.Global.Connection.IsActive = true;
+            // A file part that cannot be sent fails the upload after three tries, not 999 (see .ci/run on mono's net.tcp).
+            AppSettings.Global.Common.UploadFileAttemptsOnFailCount = 3;
             if (connection != null)
                 connection(AppSettings.Global.Connection);
             MainForm.Global = new MainForm();
