@@ -298,6 +298,30 @@ namespace DRAMEVAN.Reporting.Client.Desk.Misc
         public static void ExportStorageFilesReport(PELMEDOR.Tools.Client.CoreForms.Helpers.TaskData taskData,
             string path, List<StorageFile> records)
         {
+            _ExportFilesReport(taskData, path, "Файлы хранилища",
+                new[] { "Имя файла", "Регион", "Размер", "Дата загрузки", "Состояние файла", "Автор" },
+                records.ConvertAll(file => new object[] { file.FileName, file.ServerName, file.DisplayFileLength,
+                    file.CreationTime.ToString("g"), file.DisplayFileState, file.DisplayCreatorName }));
+        }
+
+        /// <summary>
+        /// The same report for the reserve platform's files (ReservePlatformFilePage), with that page's columns.
+        /// </summary>
+        public static void ExportStorageFilesReport(PELMEDOR.Tools.Client.CoreForms.Helpers.TaskData taskData,
+            string path, List<DRAMEVAN.Reporting.Client.Proxy.CommonService.ReserveTemplateFileInfo> records)
+        {
+            _ExportFilesReport(taskData, path, "Файлы резервной платформы",
+                new[] { "Имя файла", "Код шаблона", "Размер", "Состояние файла", "Дата загрузки", "Автор" },
+                records.ConvertAll(file => new object[] { file.FileName, file.TemplateCode, file.FileSize,
+                    file.StatusName, file.FileDate.ToString("g"), file.UserName }));
+        }
+
+        /// <summary>
+        /// The files reports: the title and the date in B2, the six column headers in B4:G4, one file per row from row 5.
+        /// </summary>
+        private static void _ExportFilesReport(PELMEDOR.Tools.Client.CoreForms.Helpers.TaskData taskData,
+            string path, string title, string[] headers, List<object[]> rows)
+        {
             Application app = null;
             Workbook workbook = null;
             Worksheet sheet = null;
@@ -316,28 +340,20 @@ namespace DRAMEVAN.Reporting.Client.Desk.Misc
                 }
                 sheet = (Worksheet)workbook.Worksheets[1];
 
-                app.Range["B2", "B2"].Value = String.Format("Файлы хранилища на {0}", DateTime.Now.ToString("d"));
+                app.Range["B2", "B2"].Value = String.Format("{0} на {1}", title, DateTime.Now.ToString("d"));
                 app.Range["B2", "B2"].CurrentRegion.Font.Bold = true;
                 app.Range["B2", "B2"].CurrentRegion.Font.Size = 12;
-                app.Range["B4", "B4"].Value = "Имя файла";
-                app.Range["C4", "C4"].Value = "Регион";
-                app.Range["D4", "D4"].Value = "Размер";
-                app.Range["E4", "E4"].Value = "Дата загрузки";
-                app.Range["F4", "F4"].Value = "Состояние файла";
-                app.Range["G4", "G4"].Value = "Автор";
+                for (int i = 0; i < headers.Length; i++)
+                    app.Range[(char)('B' + i) + "4", (char)('B' + i) + "4"].Value = headers[i];
                 app.Range["B4", "G4"].Font.Bold = true;
                 app.Range["B4", "G4"].Interior.ColorIndex = 37;
 
                 int rowIndex = 5;
-                foreach (StorageFile file in records)
+                foreach (var row in rows)
                 {
-                    taskData.SetStatus("Экспорт файлов: {0} из {1}", rowIndex - 4, records.Count);
-                    app.Range["B" + rowIndex, "B" + rowIndex].Value = file.FileName;
-                    app.Range["C" + rowIndex, "C" + rowIndex].Value = file.ServerName;
-                    app.Range["D" + rowIndex, "D" + rowIndex].Value = file.DisplayFileLength;
-                    app.Range["E" + rowIndex, "E" + rowIndex].Value = file.CreationTime.ToString("g");
-                    app.Range["F" + rowIndex, "F" + rowIndex].Value = file.DisplayFileState;
-                    app.Range["G" + rowIndex, "G" + rowIndex].Value = file.DisplayCreatorName;
+                    taskData.SetStatus("Экспорт файлов: {0} из {1}", rowIndex - 4, rows.Count);
+                    for (int i = 0; i < row.Length; i++)
+                        app.Range[(char)('B' + i) + rowIndex.ToString(), (char)('B' + i) + rowIndex.ToString()].Value = row[i];
                     rowIndex++;
                 }
                 MakeAllLines(app.Range["B4", "G" + (rowIndex - 1)]);
@@ -355,69 +371,6 @@ namespace DRAMEVAN.Reporting.Client.Desk.Misc
             finally
             {
                 _ReleaseObject(sheet);
-                _ReleaseObject(workbook);
-                _ReleaseObject(app);
-                System.Threading.Thread.CurrentThread.CurrentCulture = sysCI;
-            }
-        }
-
-        /// <summary>
-        /// The same report for the reserve platform's files (ReservePlatformFilePage), with that page's columns.
-        /// </summary>
-        public static void ExportStorageFilesReport(PELMEDOR.Tools.Client.CoreForms.Helpers.TaskData taskData,
-            string path, List<DRAMEVAN.Reporting.Client.Proxy.CommonService.ReserveTemplateFileInfo> records)
-        {
-            Application app = null;
-            Workbook workbook = null;
-            CultureInfo sysCI = System.Threading.Thread.CurrentThread.CurrentCulture;
-            try
-            {
-                app = new ApplicationClass();
-                try
-                {
-                    workbook = app.Workbooks.Add(System.Type.Missing);
-                }
-                catch (System.Runtime.InteropServices.COMException)
-                {
-                    System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
-                    workbook = app.Workbooks.Add(System.Type.Missing);
-                }
-
-                app.Range["B2", "B2"].Value = String.Format("Файлы резервной платформы на {0}", DateTime.Now.ToString("d"));
-                app.Range["B2", "B2"].CurrentRegion.Font.Bold = true;
-                app.Range["B2", "B2"].CurrentRegion.Font.Size = 12;
-                app.Range["B4", "B4"].Value = "Имя файла";
-                app.Range["C4", "C4"].Value = "Код шаблона";
-                app.Range["D4", "D4"].Value = "Размер";
-                app.Range["E4", "E4"].Value = "Состояние файла";
-                app.Range["F4", "F4"].Value = "Дата загрузки";
-                app.Range["G4", "G4"].Value = "Автор";
-                app.Range["B4", "G4"].Font.Bold = true;
-                app.Range["B4", "G4"].Interior.ColorIndex = 37;
-
-                int rowIndex = 5;
-                foreach (var file in records)
-                {
-                    taskData.SetStatus("Экспорт файлов: {0} из {1}", rowIndex - 4, records.Count);
-                    app.Range["B" + rowIndex, "B" + rowIndex].Value = file.FileName;
-                    app.Range["C" + rowIndex, "C" + rowIndex].Value = file.TemplateCode;
-                    app.Range["D" + rowIndex, "D" + rowIndex].Value = file.FileSize;
-                    app.Range["E" + rowIndex, "E" + rowIndex].Value = file.StatusName;
-                    app.Range["F" + rowIndex, "F" + rowIndex].Value = file.FileDate.ToString("g");
-                    app.Range["G" + rowIndex, "G" + rowIndex].Value = file.UserName;
-                    rowIndex++;
-                }
-                MakeAllLines(app.Range["B4", "G" + (rowIndex - 1)]);
-                MakeOuterLines(app.Range["B4", "G" + (rowIndex - 1)], XlBorderWeight.xlMedium);
-                app.Range["B4", "G4"].EntireColumn.AutoFit();
-
-                workbook.SaveAs(path, XlFileFormat.xlWorkbookNormal, Type.Missing, Type.Missing,
-                    Type.Missing, Type.Missing, XlSaveAsAccessMode.xlExclusive,
-                    Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
-                app.Quit();
-            }
-            finally
-            {
                 _ReleaseObject(workbook);
                 _ReleaseObject(app);
                 System.Threading.Thread.CurrentThread.CurrentCulture = sysCI;
