@@ -198,6 +198,32 @@ namespace DRAMEVAN.Tests
     }
 
     /// <summary>
+    /// A class of job tests: a server stand-in and local data of its own (<see cref="DeskDriver.StartClass"/>), and the
+    /// desk closed after each test.
+    /// </summary>
+    [TestClass]
+    public abstract class DeskJobTests
+    {
+        [ClassInitialize(InheritanceBehavior.BeforeEachDerivedClass)]
+        public static void StartJobClass(TestContext context)
+        {
+            DeskDriver.StartClass(context.FullyQualifiedTestClassName.Split('.').Last());
+        }
+
+        [ClassCleanup(InheritanceBehavior.BeforeEachDerivedClass, ClassCleanupBehavior.EndOfClass)]
+        public static void EndJobClass()
+        {
+            DeskDriver.EndClass();
+        }
+
+        [TestCleanup]
+        public void CloseDesk()
+        {
+            DeskDriver.Close();
+        }
+    }
+
+    /// <summary>
     /// Answers the desk's modal windows as a user would: <see cref="OnForm"/> may take a window first; Mono's file dialog
     /// gets the path to save to or open; a transfer form gets its main button once its worker is idle; a message box
     /// "No", else its first button; a window without buttons is closed. What each showed is kept in <see cref="Texts"/>.

@@ -25,28 +25,15 @@ namespace DRAMEVAN.Tests
     /// <see cref="DeskDriver"/>; its modal dialogs are answered by <see cref="Dialogs"/>.
     /// </summary>
     [TestClass]
-    public class JobsFilesTests
+    public class JobsFilesTests : DeskJobTests
     {
         private static string _temp;
 
         [ClassInitialize]
         public static void Init(TestContext context)
         {
-            StartClass("jobsfiles");
             _temp = Path.Combine(Path.GetTempPath(), "jobsfiles_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(_temp);
-        }
-
-        [ClassCleanup(ClassCleanupBehavior.EndOfClass)]
-        public static void Cleanup()
-        {
-            EndClass();
-        }
-
-        [TestCleanup]
-        public void CloseDesk()
-        {
-            Close();
         }
 
         /// <summary>The rows a page's grid shows.</summary>

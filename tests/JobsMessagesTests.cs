@@ -21,31 +21,13 @@ namespace DRAMEVAN.Tests
     /// login page on, through the pages' own handlers (<see cref="DeskDriver"/>). Dialogs the desk opens are answered by <see cref="Dialogs"/>.
     /// </summary>
     [TestClass]
-    public class JobsMessagesTests
+    public class JobsMessagesTests : DeskJobTests
     {
         private const string SeedMessage = "50000000-0000-0000-0000-000000000001";
         private const string SeedDecision = "60000000-0000-0000-0000-000000000001";
         private const string SeedNormDoc = "70000000-0000-0000-0000-000000000001";
 
         #region The desk as the user drives it
-
-        [ClassInitialize]
-        public static void Init(TestContext context)
-        {
-            StartClass("jobsmsg");
-        }
-
-        [ClassCleanup(ClassCleanupBehavior.EndOfClass)]
-        public static void Cleanup()
-        {
-            EndClass();
-        }
-
-        [TestCleanup]
-        public void CloseDesk()
-        {
-            Close();
-        }
 
         /// <summary>Waits for the first update to bring the message with all its files (the files follow the message).</summary>
         private static void _WaitForMessage(string guid, int files)

@@ -25,7 +25,7 @@ namespace DRAMEVAN.Tests
     /// The desk is driven through <see cref="DeskDriver"/>; its modal dialogs are answered by <see cref="Dialogs"/>.
     /// </summary>
     [TestClass]
-    public class JobsRequestsTests
+    public class JobsRequestsTests : DeskJobTests
     {
         private const string HeatRequest = "30000000-0000-0000-0000-000000000001";
         private const string ExpiredRequest = "30000000-0000-0000-0000-000000000003";
@@ -43,24 +43,6 @@ namespace DRAMEVAN.Tests
         private static string _TempFile(string extension)
         {
             return Path.Combine(Path.GetTempPath(), "jobsreq_" + Guid.NewGuid().ToString("N") + extension);
-        }
-
-        [ClassInitialize]
-        public static void Init(TestContext context)
-        {
-            StartClass("jobsreq");
-        }
-
-        [ClassCleanup(ClassCleanupBehavior.EndOfClass)]
-        public static void Cleanup()
-        {
-            EndClass();
-        }
-
-        [TestCleanup]
-        public void CloseDesk()
-        {
-            Close();
         }
 
         /// <summary>Starts the desk as Program does, logs in as teplo through the login page and waits for the seed's requests and template blank.</summary>

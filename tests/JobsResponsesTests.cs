@@ -31,30 +31,12 @@ namespace DRAMEVAN.Tests
     /// Dialogs the desk opens are answered by <see cref="Dialogs"/> (their texts are kept).
     /// </summary>
     [TestClass]
-    public class JobsResponsesTests
+    public class JobsResponsesTests : DeskJobTests
     {
         private const string HeatRequest = "30000000-0000-0000-0000-000000000001";
         private const string VodaParticipant = "10000000-0000-0000-0000-000000000002";
 
         #region The desk as the user drives it
-
-        [ClassInitialize]
-        public static void Init(TestContext context)
-        {
-            StartClass("jobsresp");
-        }
-
-        [ClassCleanup(ClassCleanupBehavior.EndOfClass)]
-        public static void Cleanup()
-        {
-            EndClass();
-        }
-
-        [TestCleanup]
-        public void CloseDesk()
-        {
-            Close();
-        }
 
         /// <summary>The dialogs answered as the user does; the upload forms, which have no OK button, are closed once their upload is done.</summary>
         private static Dialogs _Dialogs()

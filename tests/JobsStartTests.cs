@@ -45,26 +45,8 @@ namespace DRAMEVAN.Tests
     /// starts. The desk is driven through <see cref="DeskDriver"/>; its modal dialogs are answered by <see cref="Dialogs"/>.
     /// </summary>
     [TestClass]
-    public class JobsStartTests
+    public class JobsStartTests : DeskJobTests
     {
-        [ClassInitialize]
-        public static void Init(TestContext context)
-        {
-            StartClass("jobsstart");
-        }
-
-        [ClassCleanup(ClassCleanupBehavior.EndOfClass)]
-        public static void Cleanup()
-        {
-            EndClass();
-        }
-
-        [TestCleanup]
-        public void CloseDesk()
-        {
-            Close();
-        }
-
         /// <summary>A session of teplo on the stand-in, as the desk's login gives the updater.</summary>
         private static Guid _SessionKey()
         {
