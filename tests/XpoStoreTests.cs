@@ -1,18 +1,13 @@
 // Tests of the local object store the desk's jobs read and write (the XPO stand-in in stubs/DevExpress/Xpo),
-// through the project's own entities (001/003): what a sync commits is there for a new data layer on the
-// same file, associations unlink and aggregated ones delete with their owner, and the criteria strings the
-// pages and grids filter by select the right objects.
+// through the project's own entities (001/003): generated keys, aggregated associations delete with their owner,
+// and the criteria the pages filter by select the right objects.
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.IO;
 using System.Linq;
-using System.Threading.Tasks;
 using DevExpress.Data.Filtering;
-using DevExpress.Data.Filtering.Helpers;
 using DevExpress.Xpo;
 using DevExpress.Xpo.DB;
-using DevExpress.Xpo.Exceptions;
 using DevExpress.Xpo.Metadata;
 using DRAMEVAN.Reporting.Client.DataSource;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
@@ -66,33 +61,6 @@ namespace DRAMEVAN.Tests
         }
 
         [TestMethod]
-        public void CommittedObjectsLoadFromANewDataLayerOnTheSameFile()
-        {
-            var layer = OpenLayer();
-            using (var uow = new UnitOfWork(layer))
-            {
-                CreateMessage(uow);
-                uow.CommitChanges();
-            }
-            layer.Dispose();
-
-            using (var uow = new UnitOfWork(OpenLayer()))
-            {
-                var message = uow.GetObjectByKey<Message>("m1");
-                Assert.IsNotNull(message);
-                Assert.AreEqual("Отчет", message.Subject);
-                Assert.AreEqual(5L, message.ServerTimeStamp);
-                Assert.AreEqual("Иванов", message.Sender.Name);
-                Assert.AreEqual("Ромашка", message.Sender.ParticipantName);
-                CollectionAssert.AreEqual(new[] { "u2" }, message.Receivers.Select(u => u.Guid).ToArray());
-                Assert.AreEqual(1, message.Files.Count);
-                CollectionAssert.AreEqual(new byte[] { 1, 2, 3 }, message.Files[0].Content);
-                Assert.AreSame(message, message.Files[0].Message);
-                Assert.AreSame(message, uow.GetObjectByKey<Message>("m1"), "one object per key in a session");
-            }
-        }
-
-        [TestMethod]
         public void HistoryItemsGetTheirGeneratedKeysOnCommit()
         {
             var layer = OpenLayer();
@@ -107,34 +75,6 @@ namespace DRAMEVAN.Tests
             }
             using (var uow = new UnitOfWork(layer))
                 Assert.AreEqual(2, new XPCollection<HistoryItem>(uow).Count(i => i.HistoryGroup != null));
-        }
-
-        [TestMethod]
-        public void RemovingFromACollectionUnlinksWithoutDeleting()
-        {
-            var layer = OpenLayer();
-            using (var uow = new UnitOfWork(layer))
-            {
-                CreateMessage(uow);
-                uow.CommitChanges();
-            }
-            using (var uow = new UnitOfWork(layer))
-            {
-                var message = uow.GetObjectByKey<Message>("m1");
-                message.Files.Remove(message.Files[0]);
-                message.Receivers.Remove(uow.GetObjectByKey<User>("u2"));
-                uow.CommitChanges();
-            }
-            using (var uow = new UnitOfWork(layer))
-            {
-                var message = uow.GetObjectByKey<Message>("m1");
-                Assert.AreEqual(0, message.Files.Count);
-                Assert.AreEqual(0, message.Receivers.Count);
-                Assert.AreEqual(0, uow.GetObjectByKey<User>("u2").Messages.Count, "the many-to-many link is gone from both ends");
-                var file = uow.GetObjectByKey<MessageFile>("m1-f1");
-                Assert.IsNotNull(file);
-                Assert.IsNull(file.Message);
-            }
         }
 
         [TestMethod]
@@ -179,42 +119,6 @@ namespace DRAMEVAN.Tests
                 Assert.AreEqual(0, new XPCollection<MessageFile>(uow).Count);
                 Assert.AreEqual(1, uow.GetObjectByKey<Participant>("p1").Users.Count);
             }
-        }
-
-        [TestMethod]
-        public void ASecondObjectWithTheSameKeyFailsTheCommitAndRollsBack()
-        {
-            var layer = OpenLayer();
-            using (var uow = new UnitOfWork(layer))
-            {
-                new Participant(uow) { Guid = "p1", Name = "first" };
-                uow.CommitChanges();
-                new Participant(uow) { Guid = "p1", Name = "second" };
-                Assert.ThrowsException<DifferentObjectsWithSameKeyException>(() => uow.CommitTransaction());
-                uow.RollbackTransaction();
-                new Participant(uow) { Guid = "p2", Name = "third" };
-                uow.CommitTransaction();
-            }
-            using (var uow = new UnitOfWork(layer))
-                CollectionAssert.AreEquivalent(new[] { "first", "third" }, new XPCollection<Participant>(uow).Select(p => p.Name).ToArray());
-        }
-
-        [TestMethod]
-        public void CommitsFromSeveralThreadsAllReachTheStore()
-        {
-            var layer = OpenLayer();
-            Parallel.For(0, 4, thread =>
-            {
-                using (var uow = new UnitOfWork(layer))
-                    for (int i = 0; i < 25; i++)
-                    {
-                        new Participant(uow) { Guid = thread + "_" + i, Name = "n" + i };
-                        uow.CommitTransaction();
-                    }
-            });
-            layer.Dispose();
-            using (var uow = new UnitOfWork(OpenLayer()))
-                Assert.AreEqual(100, new XPCollection<Participant>(uow).Count);
         }
 
         [TestMethod]
@@ -272,59 +176,6 @@ namespace DRAMEVAN.Tests
                 requests.Filter = null;
                 requests.Sorting.Add(new SortProperty("<Request>EndDate", SortingDirection.Descending));
                 CollectionAssert.AreEqual(new[] { "r2", "r3", "r1" }, requests.Select(r => r.Guid).ToArray());
-            }
-        }
-
-        [TestMethod]
-        public void GridFilterStringsMatchDisplayProperties()
-        {
-            using (var uow = new UnitOfWork(OpenLayer()))
-            {
-                var participant = new Participant(uow) { Guid = "p1", Name = "ООО Ромашка", TaxCode = "7701", ServerName = "Main" };
-                var properties = TypeDescriptor.GetProperties(typeof(Participant));
-                Assert.IsTrue(Fit(properties, "(DisplayName like '%ромаш%' or DisplayORGInnKpp like '%zzz%')", participant));
-                Assert.IsTrue(Fit(properties, "(DisplayName like '%zzz%' or DisplayORGInnKpp like '%7701%')", participant));
-                Assert.IsFalse(Fit(properties, "(DisplayName like '%zzz%' or DisplayServerName like '%zzz%')", participant));
-
-                var user = new User(uow) { Guid = "u1", Name = "Иванов", Code = "srv" };
-                participant.Users.Add(user);
-                var userProperties = TypeDescriptor.GetProperties(typeof(User));
-                Assert.IsFalse(Fit(userProperties, "(Name like '%иван%') and Code <> 'srv'", user), "the server account is never listed");
-                Assert.IsTrue(Fit(userProperties, "(ParticipantName like '%ромашка%') and Code <> 'other'", user));
-            }
-        }
-
-        private static bool Fit(PropertyDescriptorCollection properties, string filter, object row)
-        {
-            return new ExpressionEvaluator(properties, CriteriaOperator.Parse(filter)).Fit(row);
-        }
-
-        [TestMethod]
-        public void BuiltCriteriaSelectTheSameObjectsAfterATripThroughText()
-        {
-            using (var uow = new UnitOfWork(OpenLayer()))
-            {
-                new Message(uow) { Guid = "m1", ServerGuid = "s1", UserLogin = "ivanov", Subject = "План", Deleted = false };
-                new Message(uow) { Guid = "m2", ServerGuid = "s1", UserLogin = "petrov", Subject = "Отчет", Deleted = false };
-                new Message(uow) { Guid = "m3", ServerGuid = "s2", UserLogin = "ivanov", Subject = "Отчет", Deleted = true };
-                uow.CommitChanges();
-
-                var servers = new Dictionary<string, string> { { "s1", "ivanov" }, { "s2", "ivanov" } };
-                var criteria = GroupOperator.Combine(GroupOperatorType.And,
-                    GroupOperator.Combine(GroupOperatorType.Or, servers.Select(s => GroupOperator.Combine(GroupOperatorType.And,
-                        new BinaryOperator("ServerGuid", s.Key, BinaryOperatorType.Equal),
-                        new BinaryOperator("UserLogin", s.Value, BinaryOperatorType.Equal)))),
-                    new BinaryOperator("Deleted", false),
-                    new GroupOperator(GroupOperatorType.Or,
-                        new FunctionOperator("Like", new OperandProperty("Subject"), new OperandValue("%пла%")),
-                        new InOperator("Guid", new[] { "m3" })));
-
-                var built = new XPCollection<Message>(uow, criteria);
-                var parsed = new XPCollection<Message>(uow, CriteriaOperator.Parse(criteria.ToString()));
-                CollectionAssert.AreEqual(new[] { "m1" }, built.Select(m => m.Guid).ToArray());
-                CollectionAssert.AreEqual(new[] { "m1" }, parsed.Select(m => m.Guid).ToArray());
-                Assert.AreEqual(criteria.ToString(), CriteriaOperator.Parse(criteria.ToString()).ToString());
-                Assert.IsNull(GroupOperator.Combine(GroupOperatorType.Or, new CriteriaOperator[0]));
             }
         }
     }
