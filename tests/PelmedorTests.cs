@@ -32,6 +32,7 @@ namespace DRAMEVAN.Tests
             Assert.AreEqual("Двадцать один процент", RusNumber.ToString(21m, "percent").Trim());
             Assert.AreEqual("Одна тысяча два", RusNumber.ToString(1002m).Trim());
             Assert.AreEqual("две тысячи пятьсот одиннадцать рублей 05 копеек", RusCurrency.ToString(2511.05m, "RUR"));
+            Assert.AreEqual("два миллиона рублей 50 копеек", RusCurrency.ToString(2000000.50m, "RUR"));
             Assert.AreEqual("файлов", RusNumberCore.Case(11, "файл", "файла", "файлов"));
             Assert.AreEqual("файл", RusNumberCore.Case(21, "файл", "файла", "файлов"));
             Assert.AreEqual("файла", RusNumberCore.Case(103, "файл", "файла", "файлов"));

@@ -267,7 +267,7 @@ namespace PELMEDOR.Tools.Client.Core.Helpers
 
             if (intPart % 1000 != 0)
                 sbResult.Append(RusNumberCore.ToString((int)(intPart % 1000), male, seniorOne, seniorTwo, seniorFive));
-            else sbResult.Append(seniorFive);
+            else sbResult.Append(seniorFive).Append(' ');
             intPart = intPart / 1000;
 
             // тысяча
