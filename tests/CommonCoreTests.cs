@@ -46,6 +46,36 @@ namespace DRAMEVAN.Tests
         }
 
         [TestMethod]
+        public void DataSetSerializer_RoundTripKeepsRowStatesAndBothVersions()
+        {
+            var ds = new DataSet("set");
+            var t = ds.Tables.Add("rows");
+            t.Columns.Add("id", typeof(int));
+            t.Columns.Add("name", typeof(string));
+            t.Rows.Add(1, "kept");
+            t.Rows.Add(2, "before");
+            t.Rows.Add(3, "gone");
+            ds.AcceptChanges();
+            t.Rows[1]["name"] = "after";
+            t.Rows[2].Delete();
+            t.Rows.Add(4, "new");
+
+            var copy = new DataSet();
+            DataSetSerializer.Deserialize(copy, DataSetSerializer.Serialize(ds));
+
+            var rows = copy.Tables[0].Rows;
+            Assert.AreEqual(4, rows.Count);
+            CollectionAssert.AreEqual(
+                new[] { DataRowState.Unchanged, DataRowState.Modified, DataRowState.Deleted, DataRowState.Added },
+                rows.Cast<DataRow>().Select(r => r.RowState).ToArray());
+            Assert.AreEqual("kept", rows[0]["name"]);
+            Assert.AreEqual("before", rows[1]["name", DataRowVersion.Original]);
+            Assert.AreEqual("after", rows[1]["name"]);
+            Assert.AreEqual("gone", rows[2]["name", DataRowVersion.Original]);
+            Assert.AreEqual("new", rows[3]["name"]);
+        }
+
+        [TestMethod]
         public void DataCompressor_KeepsGZipOnlyWhenItShrinksAndRoundTrips()
         {
             var text = Encoding.UTF8.GetBytes(string.Concat(Enumerable.Repeat("<row a='1'/>", 500)));

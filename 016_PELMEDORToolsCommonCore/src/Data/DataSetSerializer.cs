@@ -577,7 +577,6 @@ namespace PELMEDOR.Tools.Common.Core.Data
             else
             {
                 dr = dt.NewRow();
-                dr.BeginEdit();
                 for (var v = iv; v <= fv; v++)
                 {
                     br.Read(byteNull, 0, byteNull.Length);
@@ -628,27 +627,20 @@ namespace PELMEDOR.Tools.Common.Core.Data
                         else
                             dr[dstIdx[i]] = DBNull.Value;
 
-                    // After the Original values are read, AcceptChanges freezes them as the
-                    // Original version. For a Modified row, editing starts again so the second
-                    // pass produces the Current values.
+                    // After the Original values are read, the row is added and accepted, which
+                    // keeps them as the Original version. For a Modified row the second pass then
+                    // sets the Current values.
                     if (v == 0)
                     {
-                        // AcceptChanges on a row that has not yet been added to a table is called
-                        // here. It relies on the ADO.NET behaviour that this ends the edit and
-                        // keeps the values as proposed for the detached row.
+                        dt.Rows.Add(dr);
                         dr.AcceptChanges();
-                        if (fv > 0)
-                            dr.BeginEdit();
                     }
                 }
-                // A Deleted row is loaded with its Original values and then marked deleted.
+                // A Deleted row is loaded with its Original values and then marked deleted. An
+                // Added row has only Current values and is added as it is.
                 if (drs == DataRowState.Deleted)
                     dr.Delete();
-
-                dr.EndEdit();
-                // A Deleted row may no longer be Detached at this point, so it is added only if it
-                // still is.
-                if (dr.RowState == DataRowState.Detached)
+                else if (drs == DataRowState.Added)
                     dt.Rows.Add(dr);
             }
         }
