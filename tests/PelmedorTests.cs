@@ -4,22 +4,22 @@ using System.Data;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Xml;
+using System.ServiceModel;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using PELMEDOR.Tools.Client.Core.Helpers;
 using PELMEDOR.Tools.Client.Core.Module;
 using PELMEDOR.Tools.Client.DataSource.Oracle;
 using PELMEDOR.Tools.Client.DataSource.Providers;
+using PELMEDOR.Tools.Common.Core.Helpers;
+using PELMEDOR.Tools.Common.DataSource.Configuration;
 using PELMEDOR.Tools.Common.DataSource.Oracle;
 using PELMEDOR.Tools.Server.Core.Service;
-using PELMEDOR.Tools.Server.Core.Service.Misc;
 
 namespace DRAMEVAN.Tests
 {
     /// <summary>
     /// 012 PELMEDOR.Tools.Client.Core (start-up parameters, numbers in words) and
-    /// 015 PELMEDOR.Tools.Client.DataSource (the command a remote Oracle connection sends).
+    /// 015 PELMEDOR.Tools.Client.DataSource (commands of a remote Oracle connection through the application server stand-in).
     /// </summary>
     [TestClass]
     public class PelmedorTests
@@ -89,113 +89,121 @@ namespace DRAMEVAN.Tests
             });
         }
 
+        /// <summary>
+        /// A command through the application server stand-in (stubs/AppServer): a procedure's scalar output, a
+        /// RefCursor filled by an input parameter, and a rollback that leaves the data as it was.
+        /// </summary>
         [TestMethod]
-        public void RemoteOraConnection_SendsCommandXmlAndReadsOutputParameters()
+        public void RemoteOraConnection_RunsProceduresInTransactionsOfTheAppServer()
         {
-            var server = new FakeGeneralService();
-            var connection = new RemoteOraConnection(new FakeRemService(server));
-            OraParameter count;
-            using (var tn = connection.BeginTransaction())
+            var svc = _AppService();
+            svc.Login(new GeneralUserData(), "ivanov", Hashing.GetHash("ivanov123"), null);
+            using (var cn = svc.CreateConnection())
             {
-                using (var cm = new OraCommand(tn, "PKG.SAVE_DOC", CommandType.StoredProcedure))
+                var before = _Docs(svc.CreateCommand(cn, "PKG.GET_DOCS"), "act");
+                using (var tn = cn.BeginTransaction())
                 {
-                    cm.Parameters.Add("p_name", OraDbType.VarChar).Value = "Отчёт";
-                    cm.Parameters.Add("p_cur_user", OraDbType.Int32).Value = 7L;
-                    cm.Parameters.Add("p_empty", OraDbType.VarChar).Value = DBNull.Value;
-                    cm.Parameters.Add("p_file", OraDbType.Blob).Value = new byte[] { 1, 2, 3 };
-                    count = cm.Parameters.Add("p_count", OraDbType.Number);
-                    count.Direction = ParameterDirection.Output;
-                    cm.ExecuteNonQuery();
+                    OraParameter id;
+                    using (var cm = svc.CreateCommand(tn, "PKG.ADD_DOC"))
+                    {
+                        cm.Parameters.Add("p_kind", OraDbType.VarChar).Value = "act";
+                        cm.Parameters.Add("p_title", OraDbType.VarChar).Value = "Акт сверки за март";
+                        cm.Parameters.Add("p_amount", OraDbType.Number).Value = 412.5m;
+                        id = cm.Parameters.Add("p_id", OraDbType.Number);
+                        id.Direction = ParameterDirection.Output;
+                        cm.ExecuteNonQuery();
+                    }
+                    var inside = _Docs(svc.CreateCommand(tn, "PKG.GET_DOCS"), "act");
+                    Assert.AreEqual(before.Count + 1, inside.Count);
+                    var added = inside.Last();
+                    Assert.AreEqual("Акт сверки за март", added["title"]);
+                    Assert.AreEqual(412.5, added["amount"]);
+                    Assert.AreEqual(Convert.ToDecimal(added["id"]), id.Value);
+                    tn.Rollback();
                 }
-                tn.Commit();
+                var after = _Docs(svc.CreateCommand(cn, "PKG.GET_DOCS"), "act");
+                CollectionAssert.AreEqual(before.Select(r => r["title"]).ToList(), after.Select(r => r["title"]).ToList());
+                Assert.IsTrue(before.Count > 0 && before.All(r => (string)r["kind"] == "act"));
+                Assert.IsTrue(_Docs(svc.CreateCommand(cn, "PKG.GET_DOCS"), "invoice").All(r => (string)r["kind"] == "invoice"));
             }
-
-            var root = RawDataCompressor.DecompressXml(server.Sent.Parameters).DocumentElement;
-            Assert.AreEqual("DramevanDataWarehouse", root.Name);
-            var command = (XmlElement)root.SelectSingleNode("Command");
-            Assert.AreEqual("PKG.SAVE_DOC", command.GetAttribute("CommandText"));
-            Assert.AreEqual("StoredProcedure", command.GetAttribute("CommandType"));
-            Assert.AreEqual("T1", command.GetAttribute("TransactionName"));
-            Assert.IsFalse(string.IsNullOrEmpty(command.GetAttribute("CommandKey")));
-
-            Func<string, XmlElement> param = name => (XmlElement)command.SelectSingleNode("Parameter[@Name='" + name + "']");
-            Assert.AreEqual("Отчёт", param("p_name").GetAttribute("Value"));
-            Assert.AreEqual("Input", param("p_name").GetAttribute("Direction"));
-            Assert.AreEqual("7", param("p_cur_user").GetAttribute("Value"));
-            Assert.IsFalse(param("p_empty").HasAttribute("Value"));
-            Assert.IsFalse(param("p_file").HasAttribute("Value"));
-            Assert.AreEqual("Output", param("p_count").GetAttribute("Direction"));
-            Assert.IsFalse(param("p_count").HasAttribute("Value"));
-
-            // The blob travels outside the XML, described by name and size.
-            var blob = (XmlElement)RawDataCompressor.DecompressXml(server.Sent.BlobInfo).DocumentElement.SelectSingleNode("Blob");
-            Assert.AreEqual("p_file", blob.GetAttribute("Name"));
-            Assert.AreEqual("3", blob.GetAttribute("Size"));
-            CollectionAssert.AreEqual(new byte[] { 1, 2, 3 }, server.Chunks.SelectMany(c => c).ToArray());
-
-            Assert.AreEqual(42m, count.Value);
-            Assert.AreEqual("T1", server.Committed);
+            svc.Logout();
         }
 
-        private sealed class FakeRemService : RemGeneralService
+        [TestMethod]
+        public void RemGeneralService_RefusesWrongPassword()
         {
-            public FakeRemService(IGeneralService channel)
-            {
-                typeof(RemGeneralService).GetField("_channel", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(this, channel);
-                Session = new UserSessionInfo { SessionKey = Guid.NewGuid() };
-            }
+            var svc = _AppService();
+            var fault = Assert.ThrowsException<FaultException<SecurityFault>>(
+                () => svc.Login(new GeneralUserData(), "ivanov", Hashing.GetHash("ivanov124"), null));
+            Assert.AreEqual(SecurityFaultCode.AuthenticationFailed, fault.Detail.Code);
+            Assert.IsFalse(svc.IsLoggedIn);
+        }
 
+        private static List<DataRow> _Docs(OraCommand cm, string kind)
+        {
+            var table = new DataTable();
+            using (cm)
+            {
+                cm.Parameters.Add("p_kind", OraDbType.VarChar).Value = kind;
+                cm.Parameters.Add("p_cur_out", OraDbType.RefCursor).Direction = ParameterDirection.Output;
+                new OraDataAdapter(cm).Fill(table);
+            }
+            return table.Rows.Cast<DataRow>().ToList();
+        }
+
+        private static Process _appServer;
+        private static int _appServerPort;
+
+        /// <summary>A client of the application server stand-in over HTTP, which is started on first use.</summary>
+        private static AppService _AppService()
+        {
+            if (_appServer == null)
+            {
+                _appServerPort = ServerFixture._FreePort();
+                var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PELMEDOR.AppServer.Stub.exe");
+                var args = string.Format("--port {0} --tcp-port {1}", _appServerPort, ServerFixture._FreePort());
+                var psi = Type.GetType("Mono.Runtime") != null
+                    ? new ProcessStartInfo("mono", "\"" + exe + "\" " + args)
+                    : new ProcessStartInfo(exe, args);
+                psi.UseShellExecute = false;
+                psi.RedirectStandardOutput = true;
+                psi.RedirectStandardError = true;
+                _appServer = Process.Start(psi);
+                _appServer.ErrorDataReceived += (s, e) => { if (e.Data != null) Console.Error.WriteLine(e.Data); };
+                _appServer.BeginErrorReadLine();
+                string line;
+                while ((line = _appServer.StandardOutput.ReadLine()) != null && !line.StartsWith("Application server stand-in"))
+                {
+                }
+                if (line == null)
+                    throw new InvalidOperationException("The application server stand-in did not start.");
+            }
+            var svc = new AppService();
+            svc.Init(new RemoteConnectionSettingsSection { ServerAddress = "localhost", ServerPort = _appServerPort, ApplicationCode = "APP" });
+            return svc;
+        }
+
+        [ClassCleanup]
+        public static void StopAppServer()
+        {
+            if (_appServer == null)
+                return;
+            try { _appServer.Kill(); } catch (InvalidOperationException) { }
+            _appServer.Dispose();
+            _appServer = null;
+        }
+
+        private sealed class AppService : RemGeneralService
+        {
             protected override void EnsureServiceInstance()
             {
+                EnsureServiceInstance<IGeneralService>();
             }
 
             protected override bool TryToRelogin(string message)
             {
                 return false;
             }
-        }
-
-        /// <summary>
-        /// Records what the client sends and answers the output parameter p_count = 42.
-        /// </summary>
-        private sealed class FakeGeneralService : IGeneralService
-        {
-            public CommandInnerParameters Sent;
-            public readonly List<byte[]> Chunks = new List<byte[]>();
-            public string Committed;
-
-            private static RawData _Xml(string xml)
-            {
-                var doc = new XmlDocument();
-                doc.LoadXml(xml);
-                return RawDataCompressor.CompressXml(doc, 1, false);
-            }
-
-            public TransactionInfo BeginTransaction(Guid sessionKey, int isolationLevel) { return new TransactionInfo { TransactionName = "T1" }; }
-            public void CommitTransaction(Guid sessionKey, TransactionInfo transactionInfo) { Committed = transactionInfo.TransactionName; }
-            public void RollbackTransaction(Guid sessionKey, TransactionInfo transactionInfo) { }
-            public CommandInfo InitCommand(Guid sessionKey, CommandInnerParameters parameters) { Sent = parameters; return new CommandInfo { CommandKey = "c1", AssignedInChunkLength = 2 }; }
-            public void SendCommandChunkData(Guid sessionKey, CommandChunkData chunkData) { Chunks.Add(chunkData.Chunk); }
-            public CommandInnerResult RunCommand(Guid sessionKey, CommandInfo commandInfo)
-            {
-                return new CommandInnerResult
-                {
-                    OutParameters = _Xml("<DramevanDataWarehouse><Command><Parameter Name=\"p_count\" Value=\"42\"/></Command></DramevanDataWarehouse>"),
-                    BlobDataSetInfo = _Xml("<DramevanDataWarehouse/>"),
-                    ChunkCount = 0
-                };
-            }
-            public void FinalizeCommand(Guid sessionKey, CommandInfo commandInfo) { }
-
-            public UserSessionInfo Login(string applicationCode, string login, byte[] passwordHash, Dictionary<string, string> auxiliaryParams) { throw new NotSupportedException(); }
-            public UserSessionInfo CertificateLogin(string applicationCode, Dictionary<string, string> auxiliaryParams) { throw new NotSupportedException(); }
-            public void Logout(Guid sessionKey) { }
-            public CommandChunkData GetCommandChunkData(Guid sessionKey, CommandChunkInfo chunkInfo) { throw new NotSupportedException(); }
-            public void CancelCommand(Guid sessionKey, CommandParameters parameters) { throw new NotSupportedException(); }
-            public RawData RunUtility(Guid sessionKey, RawData parameters) { throw new NotSupportedException(); }
-            public string PerformWebRequest(Guid sessionKey, Uri uri, byte[] data) { throw new NotSupportedException(); }
-            public byte[] GetWebResponseContent(Guid sessionKey, Uri uri, byte[] data) { throw new NotSupportedException(); }
-            public void SendEmail(Guid sessionKey, string smtpServer, int smtpPort, string userName, string password, string displayName, string addressFrom, string addressTo, string message, bool enableSsl) { throw new NotSupportedException(); }
         }
     }
 }

@@ -58,7 +58,7 @@ namespace DRAMEVAN.Tests
             _server = null;
         }
 
-        private static int _FreePort()
+        internal static int _FreePort()
         {
             var l = new TcpListener(IPAddress.Loopback, 0);
             l.Start();

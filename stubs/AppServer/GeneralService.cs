@@ -39,14 +39,21 @@ namespace PELMEDOR.AppServer.Stub
         }
 
         readonly string _connectionString;
+        /// <summary>Keeps the in-memory database while the stand-in runs (it goes with its last connection).</summary>
+        readonly SqliteConnection _database;
         readonly Dictionary<Guid, Session> _sessions = new Dictionary<Guid, Session>();
         int _transactionCount;
 
-        public GeneralService(string databaseFile, string seedSql)
+        public GeneralService(string seedSql)
         {
-            _connectionString = new SqliteConnectionStringBuilder { DataSource = databaseFile }.ToString();
-            using (var cn = _Open())
-            using (var cm = cn.CreateCommand())
+            _connectionString = new SqliteConnectionStringBuilder
+            {
+                DataSource = "appserver-" + Guid.NewGuid().ToString("N"),
+                Mode = SqliteOpenMode.Memory,
+                Cache = SqliteCacheMode.Shared
+            }.ToString();
+            _database = _Open();
+            using (var cm = _database.CreateCommand())
             {
                 cm.CommandText = seedSql;
                 cm.ExecuteNonQuery();

@@ -1,6 +1,6 @@
 // Stand-in for the application server that 015's remote data path talks to (RemGeneralService with
 // RemoteOraConnection or RemoteMssConnection): a console program self-hosting 015's IGeneralService on this
-// machine. Its database is SQLite, made at start from appserver-seed.sql in a file of its own that goes when it stops.
+// machine. Its database is SQLite, made in memory at start from appserver-seed.sql.
 //
 //   mono PELMEDOR.AppServer.Stub.exe [--port 8090] [--tcp-port 8091] [--seed appserver-seed.sql]
 //
@@ -36,8 +36,7 @@ namespace PELMEDOR.AppServer.Stub
             }
             if (tcpPort == 0) tcpPort = port + 1;
 
-            var database = Path.Combine(Path.GetTempPath(), string.Format("appserver-{0}.db", Guid.NewGuid().ToString("N")));
-            var service = new GeneralService(database, File.ReadAllText(seed));
+            var service = new GeneralService(File.ReadAllText(seed));
             var host = new ServiceHost(service,
                 new Uri(string.Format("http://localhost:{0}/", port)),
                 new Uri(string.Format("net.tcp://localhost:{0}/", tcpPort)));
@@ -54,8 +53,6 @@ namespace PELMEDOR.AppServer.Stub
             Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
             stop.WaitOne();
             host.Close();
-            Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
-            File.Delete(database);
             return 0;
         }
     }
