@@ -54,7 +54,7 @@ namespace DRAMEVAN.Tests
         #endregion
 
         [TestMethod]
-        public void MessageWrittenWithAFile_ReachesTheReceiverInItsNextUpdate_WithItsTextAndFile()
+        public void MessageWrittenWithAFile_ReceiverCheckedAfterSigning_ReachesTheReceiverInItsNextUpdate_WithItsTextAndFile()
         {
             var subject = "Письмо " + Guid.NewGuid().ToString("N").Substring(0, 8);
             var attachment = Path.Combine(Path.GetTempPath(), "msg_" + Guid.NewGuid().ToString("N") + ".txt");
@@ -75,10 +75,9 @@ namespace DRAMEVAN.Tests
                 Call(Page(), "OnRightButtonClick");
                 Assert.AreSame(MessageDetailsPage.NavItem, MainForm.Global.CurrentNavItem);
 
-                // The receiver is checked in the users' list, the file attached in the empty row; the right button signs, then sends.
+                // The file is attached in the empty row; the right button signs (the page saves), the receiver is checked in
+                // the users' list after that, and the right button sends.
                 var page = Page();
-                var users = (DevExpress.XtraGrid.Views.Base.ColumnView)Get(All((Control)page).OfType<UserList>().Single(), "m_gv");
-                users.SetRowCellValue(Enumerable.Range(0, users.RowCount).Single(i => ((User)users.GetRow(i)).Code == "voda"), "UserSelected", true);
                 dialogs.FileToOpen = attachment;
                 // The send form sends at once and closes itself once sent; left open (a failed send), it is closed.
                 dialogs.OnForm = form =>
@@ -90,6 +89,8 @@ namespace DRAMEVAN.Tests
                 };
                 Call(All((Control)page).OfType<MessageFileRow>().Single(r => r.Tag == null), "m_btnLoadFile_Click");
                 Call(page, "OnRightButtonClick");
+                var users = (DevExpress.XtraGrid.Views.Base.ColumnView)Get(All((Control)page).OfType<UserList>().Single(), "m_gv");
+                users.SetRowCellValue(Enumerable.Range(0, users.RowCount).Single(i => ((User)users.GetRow(i)).Code == "voda"), "UserSelected", true);
                 Call(page, "OnRightButtonClick");
                 var message = (Message)Get(page, "_message");
                 Assert.AreEqual("SENT", message.MessageType, string.Join("\n", dialogs.Texts));

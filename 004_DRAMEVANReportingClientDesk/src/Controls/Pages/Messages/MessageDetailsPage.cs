@@ -212,6 +212,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Messages
                     // The upload form takes only the message Guid, so the changes saved before
                     // this point are what get sent. The message is reloaded afterwards to pick up
                     // the type the upload sets.
+                    _SaveData();
                     UploadMessageForm.Execute(ParentForm, _message.Guid);
                     _message.Reload();
                     _UpdateControls();
