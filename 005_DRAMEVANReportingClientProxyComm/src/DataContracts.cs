@@ -143,7 +143,7 @@ namespace DRAMEVAN.Reporting.Client.Proxy.CommonService {
     public class ReserveTemplateFileInfo {
         [DataMember] public Guid GUID { get; set; }
         [DataMember] public string FileName { get; set; }
-        [DataMember] public int FileSize { get; set; }
+        [DataMember] public long FileSize { get; set; }
         [DataMember] public DateTime FileDate { get; set; }
         [DataMember] public string Status { get; set; }
         [DataMember] public string StatusName { get; set; }

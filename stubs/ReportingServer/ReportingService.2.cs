@@ -554,7 +554,7 @@ namespace DRAMEVAN.ReportingServer.Stub
                     {
                         GUID = new Guid(Id(f)),
                         FileName = (string)f.Attribute("fileName"),
-                        FileSize = (int?)f.Attribute("fileSize") ?? 0,
+                        FileSize = (long?)f.Attribute("fileSize") ?? 0,
                         FileDate = (DateTime?)f.Attribute("fileDate") ?? DateTime.MinValue,
                         Status = (string)f.Attribute("status"),
                         StatusName = (string)f.Attribute("statusName"),
