@@ -123,6 +123,9 @@ namespace DevExpress.XtraEditors
         {
             box = new SpinBox { Owner = this, BorderStyle = System.Windows.Forms.BorderStyle.None, Minimum = decimal.MinValue, Maximum = decimal.MaxValue };
             box.ValueChanged += (s, e) => { if (!IsUpdatingInner) SetEditValue(box.Value, true, true); };
+            // A typed number is the value at once: the box itself parses its text only when it loses focus,
+            // after the editor's Validated and Leave have reached the page.
+            box.TextChanged += (s, e) => { if (!IsUpdatingInner && decimal.TryParse(box.Text, out var d)) SetEditValue(d, true, true); };
             SetInnerControl(box);
             EditValue = 0m;
         }
