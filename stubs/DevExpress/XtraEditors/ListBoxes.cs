@@ -141,8 +141,9 @@ namespace DevExpress.XtraEditors
             var appearance = new AppearanceObject();
             appearance.Assign(Appearance);
             if (!appearance.Options.UseFont) appearance.Font = Font;
-            foreach (var info in ViewInfo.VisibleItems)
+            foreach (var item in ViewInfo.VisibleItems)
             {
+                var info = DrawCheck(g, item);
                 bool selected = info.Index == selectedIndex;
                 var state = selected ? DrawItemState.Selected : DrawItemState.Default;
                 if (selected && Focused) state |= DrawItemState.Focus;
@@ -153,6 +154,9 @@ namespace DevExpress.XtraEditors
             }
             base.OnPaint(e);
         }
+
+        /// <summary>Draws what an item shows before DrawItem (a check box); DrawItem and the text get the rest of the item.</summary>
+        protected virtual ItemInfo DrawCheck(Graphics g, ItemInfo info) => info;
 
         protected virtual void DrawItemCore(Graphics g, ItemInfo info, bool selected)
         {
@@ -241,14 +245,13 @@ namespace DevExpress.XtraEditors
         public void SetItemChecked(int index, bool value) => SetItemCheckState(index, value ? CheckState.Checked : CheckState.Unchecked);
 
         int GlyphSize => Math.Min(13, ItemHeight - 2);
-        protected override void DrawItemCore(Graphics g, ItemInfo info, bool selected)
+        protected override ItemInfo DrawCheck(Graphics g, ItemInfo info)
         {
             var item = Items[info.Index];
             var glyph = new Rectangle(info.Bounds.Left + 2, info.Bounds.Top + (info.Bounds.Height - GlyphSize) / 2, GlyphSize, GlyphSize);
             ControlPaint.DrawCheckBox(g, glyph, item.CheckState == CheckState.Checked ? ButtonState.Checked | ButtonState.Flat
                 : item.CheckState == CheckState.Indeterminate ? ButtonState.Checked | ButtonState.Inactive | ButtonState.Flat : ButtonState.Flat);
-            var textInfo = new ItemInfo(info.Index, info.Item, info.Text, Rectangle.FromLTRB(glyph.Right + 2, info.Bounds.Top, info.Bounds.Right, info.Bounds.Bottom));
-            base.DrawItemCore(g, textInfo, selected);
+            return new ItemInfo(info.Index, info.Item, info.Text, Rectangle.FromLTRB(glyph.Right + 2, info.Bounds.Top, info.Bounds.Right, info.Bounds.Bottom));
         }
 
         protected override void OnItemClick(int index, MouseEventArgs e)
