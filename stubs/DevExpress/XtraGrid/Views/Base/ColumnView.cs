@@ -429,6 +429,8 @@ namespace DevExpress.XtraGrid.Views.Base
         internal virtual bool WrapTextCore => false;
         internal virtual int RowHeightCore => -1;
         internal virtual int GetColumnWidth(GridColumn column) => column.Width;
+        /// <summary>Whether a column shares the room the fixed ones leave (auto width), in proportion to its width.</summary>
+        internal virtual bool ColumnFillsCore(GridColumn column) => ColumnAutoWidthCore && !column.OptionsColumn.FixedWidth;
 
         /// <summary>The appearance of a cell: the view's row, the column's cell, then the style event.</summary>
         internal virtual AppearanceObject GetCellAppearance(int rowHandle, GridColumn column)

@@ -135,7 +135,13 @@ namespace DevExpress.XtraGrid.Views.Layout
         internal override bool WrapTextCore => true;
         internal override int RowHeightCore => Math.Max(CardMinSize.Height, CardHeight()) + CardVertInterval;
 
-        internal override int GetColumnWidth(GridColumn column) => (column as LayoutViewColumn)?.LayoutViewField?.Size.Width ?? column.Width;
+        // A field keeps its width, or grows with the stretched card up to its maximum; fields of free width (no maximum) share the rest equally.
+        internal override int GetColumnWidth(GridColumn column)
+        {
+            var f = (column as LayoutViewColumn)?.LayoutViewField;
+            return f == null ? column.Width : ColumnFillsCore(column) ? 100 : ColumnAutoWidthCore ? Math.Max(f.Size.Width, f.MaxSize.Width) : f.Size.Width;
+        }
+        internal override bool ColumnFillsCore(GridColumn column) => base.ColumnFillsCore(column) && ((column as LayoutViewColumn)?.LayoutViewField?.MaxSize.Width ?? 0) == 0;
 
         int CardHeight()
         {
