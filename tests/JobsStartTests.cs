@@ -145,10 +145,13 @@ namespace DRAMEVAN.Tests
                 Assert.IsFalse(((Control)Get(Get(Desk, "m_navigationList"), "xtraGlassButton1")).Visible, "no way to the menu before the login");
                 var page = Page();
                 var port = (SpinEdit)Get(Get(page, "m_server"), "m_edtServerPort");
-                port.Value = ServerFixture.TcpPort + 1000;
-                Call(port, "OnValidated", EventArgs.Empty);
                 ((CheckEdit)Get(page, "m_edtUseProxy")).Checked = true;
                 var proxyAddress = (TextEdit)Get(page, "m_edtProxyAddress");
+                // The port is typed into the editor's box and left for the next field, as a user does.
+                port.Focus();
+                All(port).OfType<TextBox>().Single().Text = (ServerFixture.TcpPort + 1000).ToString();
+                proxyAddress.Focus();
+                Pump(TimeSpan.FromSeconds(1));
                 proxyAddress.Text = "proxy.local";
                 Call(proxyAddress, "OnValidated", EventArgs.Empty);
 
