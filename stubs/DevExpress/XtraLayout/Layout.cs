@@ -671,8 +671,13 @@ namespace DevExpress.XtraLayout
         public void BeginInit() => BeginUpdate();
         public void EndInit() => EndUpdate();
         public void BestFit() => OnLayoutChanged();
-        /// <summary>Removes every item from the root group.</summary>
-        public void Clear() { root?.Clear(); }
+        /// <summary>Removes every item from the root group and disposes the items' controls.</summary>
+        public void Clear()
+        {
+            var controls = Items.OfType<LayoutControlItem>().Select(i => i.Control).Where(c => c != null).ToList();
+            root?.Clear();
+            controls.ForEach(c => c.Dispose());
+        }
 
         internal void OnLayoutChanged()
         {
