@@ -20,13 +20,15 @@ namespace DRAMEVAN.ReportingServer.Stub
 
         /// <summary>
         /// Marks the received files "RECV", stamped after the sender recorded its transfer as sent; a child organisation's
-        /// file then waits for its head organisation's decision ("CRDN", see ProcessAction).
+        /// file then waits for its head organisation's decision ("CRDN", see ProcessAction). The response is stamped too:
+        /// the sender keeps the timestamp SaveResponse gave it and takes the responder from a newer one.
         /// </summary>
         void TakeInReceived()
         {
             foreach (var file in _received)
             {
                 file.Add(new XElement("state", new XAttribute("value", "RECV"), new XAttribute("timestamp", _store.Next()), new XAttribute("comments", "Получен сервером")));
+                file.Parent.Parent.SetAttributeValue("timestamp", _store.Next());
                 var owner = _store.Participant((string)file.Parent.Parent.Attribute("owner"));
                 if (owner != null && !string.IsNullOrEmpty((string)owner.Attribute("parentGuid")))
                     file.Add(new XElement("state", new XAttribute("value", "CRDN"), new XAttribute("timestamp", _store.Next()), new XAttribute("comments", "На согласовании в головной организации")));

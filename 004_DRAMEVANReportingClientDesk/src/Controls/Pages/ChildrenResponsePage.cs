@@ -517,11 +517,11 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
 		{
 			try
 			{
-				// The try block catches the exception thrown when a split button is null. It is
-				// logged, and the lines after the failing one are skipped.
 				m_layoutRoot.Enabled = enabled;
-				_rightButton2.Enabled = enabled;
-				_rightButton1.Enabled = enabled;
+				if (_rightButton2 != null)
+					_rightButton2.Enabled = enabled;
+				if (_rightButton1 != null)
+					_rightButton1.Enabled = enabled;
 				m_btnCenter.Enabled = enabled;
 				m_btnLeft.Enabled = enabled;
 			}
