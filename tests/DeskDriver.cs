@@ -4,14 +4,12 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.ServiceModel;
 using System.Threading;
 using System.Windows.Forms;
 using DRAMEVAN.Reporting.Client.API.Misc;
 using DRAMEVAN.Reporting.Client.Desk.Controls.Pages;
 using DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Other;
 using DRAMEVAN.Reporting.Client.Desk.Forms;
-using DRAMEVAN.Reporting.Client.Proxy.CommonService;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 
 namespace DRAMEVAN.Tests
@@ -36,20 +34,6 @@ namespace DRAMEVAN.Tests
                 "in the runner's own AppDomain (--settings tests/DRAMEVAN.Tests.runsettings).");
             ServerFixture.Stop();
             ServerFixture.Start();
-            // Mono finds an endpoint's contract by its configuration name in every loaded assembly and passes over an
-            // assembly once it has looked at it; the runner's MSBuild extension cannot list its types (MSBuild is not
-            // here), which fails only the first look-up of the process.
-            for (int i = 0; i < 5; i++)
-            {
-                try
-                {
-                    new ServiceManagerClient("NetTcpBinding_IServiceManager", new EndpointAddress("net.tcp://127.0.0.1:1/"));
-                    break;
-                }
-                catch (ReflectionTypeLoadException)
-                {
-                }
-            }
             if (_configHome == null)
                 _configHome = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME") ?? string.Empty;
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), name + "_" + Guid.NewGuid().ToString("N")));
@@ -120,6 +104,8 @@ namespace DRAMEVAN.Tests
             desk.ServerManager.Logoff();
             desk.Dispose();
             MainForm.Global = null;
+            // The test thread is the desk's UI thread no more: a WCF call made on it later must not wait for its messages.
+            SynchronizationContext.SetSynchronizationContext(null);
         }
 
         public static object Page()

@@ -161,23 +161,8 @@ namespace DRAMEVAN.Tests
             if (_appServer == null)
             {
                 _appServerPort = ServerFixture._FreePort();
-                var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PELMEDOR.AppServer.Stub.exe");
                 var args = string.Format("--port {0} --tcp-port {1}", _appServerPort, ServerFixture._FreePort());
-                var psi = Type.GetType("Mono.Runtime") != null
-                    ? new ProcessStartInfo("mono", "\"" + exe + "\" " + args)
-                    : new ProcessStartInfo(exe, args);
-                psi.UseShellExecute = false;
-                psi.RedirectStandardOutput = true;
-                psi.RedirectStandardError = true;
-                _appServer = Process.Start(psi);
-                _appServer.ErrorDataReceived += (s, e) => { if (e.Data != null) Console.Error.WriteLine(e.Data); };
-                _appServer.BeginErrorReadLine();
-                string line;
-                while ((line = _appServer.StandardOutput.ReadLine()) != null && !line.StartsWith("Application server stand-in"))
-                {
-                }
-                if (line == null)
-                    throw new InvalidOperationException("The application server stand-in did not start.");
+                _appServer = ServerFixture.StartStandIn("PELMEDOR.AppServer.Stub.exe", args, "Application server stand-in");
             }
             var svc = new AppService();
             svc.Init(new RemoteConnectionSettingsSection { ServerAddress = "localhost", ServerPort = _appServerPort, ApplicationCode = "APP" });

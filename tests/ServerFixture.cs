@@ -28,8 +28,14 @@ namespace DRAMEVAN.Tests
             HttpPort = _FreePort();
             TcpPort = _FreePort();
             var dir = AppDomain.CurrentDomain.BaseDirectory;
-            var exe = Path.Combine(dir, "DRAMEVAN.ReportingServer.Stub.exe");
             var args = string.Format("--port {0} --tcp-port {1} --seed \"{2}\"", HttpPort, TcpPort, seed ?? Path.Combine(dir, "seed.xml"));
+            _server = StartStandIn("DRAMEVAN.ReportingServer.Stub.exe", args, "Reporting server stand-in");
+        }
+
+        /// <summary>Starts a stand-in program beside the tests and waits for the line it prints when it listens.</summary>
+        internal static Process StartStandIn(string exeName, string args, string startLine)
+        {
+            var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, exeName);
             var psi = Type.GetType("Mono.Runtime") != null
                 ? new ProcessStartInfo("mono", "\"" + exe + "\" " + args)
                 : new ProcessStartInfo(exe, args);
@@ -37,15 +43,16 @@ namespace DRAMEVAN.Tests
             psi.RedirectStandardOutput = true;
             // Its errors come through the tests' own output, so a stand-in left running holds no handle of the runner's.
             psi.RedirectStandardError = true;
-            _server = Process.Start(psi);
-            _server.ErrorDataReceived += (s, e) => { if (e.Data != null) Console.Error.WriteLine(e.Data); };
-            _server.BeginErrorReadLine();
+            var process = Process.Start(psi);
+            process.ErrorDataReceived += (s, e) => { if (e.Data != null) Console.Error.WriteLine(e.Data); };
+            process.BeginErrorReadLine();
             string line;
-            while ((line = _server.StandardOutput.ReadLine()) != null && !line.StartsWith("Reporting server stand-in"))
+            while ((line = process.StandardOutput.ReadLine()) != null && !line.StartsWith(startLine))
             {
             }
             if (line == null)
-                throw new InvalidOperationException("The server stand-in did not start.");
+                throw new InvalidOperationException("The stand-in " + exeName + " did not start.");
+            return process;
         }
 
         [AssemblyCleanup]
