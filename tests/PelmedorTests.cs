@@ -172,11 +172,7 @@ namespace DRAMEVAN.Tests
         [ClassCleanup]
         public static void StopAppServer()
         {
-            if (_appServer == null)
-                return;
-            try { _appServer.Kill(); } catch (InvalidOperationException) { }
-            _appServer.Dispose();
-            _appServer = null;
+            ServerFixture.StopStandIn(ref _appServer);
         }
 
         private sealed class AppService : RemGeneralService

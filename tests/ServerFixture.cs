@@ -58,11 +58,17 @@ namespace DRAMEVAN.Tests
         [AssemblyCleanup]
         public static void Stop()
         {
-            if (_server == null)
+            StopStandIn(ref _server);
+        }
+
+        /// <summary>Ends a stand-in that <see cref="StartStandIn"/> started, if it runs.</summary>
+        internal static void StopStandIn(ref Process process)
+        {
+            if (process == null)
                 return;
-            try { _server.Kill(); } catch (InvalidOperationException) { }
-            _server.Dispose();
-            _server = null;
+            try { process.Kill(); } catch (InvalidOperationException) { }
+            process.Dispose();
+            process = null;
         }
 
         internal static int _FreePort()
