@@ -95,6 +95,11 @@ namespace DRAMEVAN.Tests
                 var message = (Message)Get(page, "_message");
                 Assert.AreEqual("SENT", message.MessageType, string.Join("\n", dialogs.Texts));
                 messageGuid = message.Guid;
+
+                // The written message is listed at once, before an update brings it back.
+                MainForm.Global.NavigateTo(MessagesListPage.NavItem, true, null);
+                var listed = (DevExpress.XtraGrid.Views.Base.ColumnView)Get(Get(Get(Page(), "m_messagesPanel"), "m_list"), "m_gv");
+                Assert.IsTrue(Enumerable.Range(0, listed.RowCount).Any(i => ((Message)listed.GetRow(i)).Guid == messageGuid), "the written message is listed");
             }
             Close();
 

@@ -139,7 +139,8 @@ namespace DRAMEVAN.Tests
             saved.Load();
             using (var dialogs = new Dialogs())
             {
-                Start();
+                // A new user's main server is not yet stored active; the page shows it ticked and leaves the tick alone.
+                Start(connection => connection.IsActive = false);
                 Call(Page(), "OnRightButtonClick");
                 Assert.AreSame(SettingsPage.NavItem, Desk.CurrentNavItem);
                 Assert.IsFalse(((Control)Get(Get(Desk, "m_navigationList"), "xtraGlassButton1")).Visible, "no way to the menu before the login");
@@ -168,6 +169,7 @@ namespace DRAMEVAN.Tests
                     {
                         Assert.AreEqual(ServerFixture.TcpPort + 1000, RegHelper.GetRegValue(key, "ServerPort", 0));
                         Assert.AreEqual("proxy.local", RegHelper.GetRegValue(key, "ProxyAddress", ""));
+                        Assert.IsTrue(RegHelper.GetRegValue(key, "IsActive", false), "the main server shown ticked is saved active");
                     }
                 }
                 finally

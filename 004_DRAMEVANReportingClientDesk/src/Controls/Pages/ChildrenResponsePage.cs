@@ -430,13 +430,11 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
 				rightButton1.ImageAlignToText = rightButton2.ImageAlignToText = m_btnRight.ImageAlignToText;
 				rightButton1.Padding = rightButton2.Padding = m_btnRight.Padding;
 
-				// The two buttons sit side by side at y = 0. The first covers x 608–744 and the
-				// second starts at 744, where the first ends, and reaches 880.
-				rightButton1.Location = new System.Drawing.Point(608, 0);
-				rightButton2.Location = new System.Drawing.Point(744, 0);
-
-				rightButton1.Size = new System.Drawing.Size(136, 32);
-				rightButton2.Size = new System.Drawing.Size(136, 32);
+				// The two buttons share the bounds of m_btnRight, which they replace: the first
+				// takes its left half and the second the rest.
+				var half = m_btnRight.Width / 2;
+				rightButton1.Bounds = new System.Drawing.Rectangle(m_btnRight.Left, m_btnRight.Top, half, m_btnRight.Height);
+				rightButton2.Bounds = new System.Drawing.Rectangle(m_btnRight.Left + half, m_btnRight.Top, m_btnRight.Width - half, m_btnRight.Height);
 
 				m_panelButtons.Controls.AddRange(new System.Windows.Forms.Control[]{
 					rightButton1

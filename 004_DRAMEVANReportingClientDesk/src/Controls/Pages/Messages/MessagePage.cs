@@ -63,6 +63,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Messages
                 _message.Guid = Guid.NewGuid().ToString("D");
                 _message.ServerGuid = PageData.Server.ServerId;
                 _message.ServerName = PageData.Server.ServerName;
+                _message.UserLogin = PageData.Server.Login;
                 // At this point the subject box still holds the designer value, so the draft
                 // starts from it.
                 _message.Subject = m_edtSubject.Text;

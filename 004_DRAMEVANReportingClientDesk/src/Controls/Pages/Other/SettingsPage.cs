@@ -284,6 +284,10 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Other
             if (!_CheckData())
                 return false;
 
+            // The system server shown ticked as the main server is kept active, as m_lstServers_ItemCheck keeps it.
+            if (((DevExpress.XtraEditors.Controls.CheckedListBoxItem)m_lstServers.Items[0]).Value is API.RemoteServerSystem system && system.ServerId == _settings.MainServer)
+                _settings.IsActive = true;
+
             try
             {
                 // A failed logoff is only logged, so saving proceeds even if the server cannot be
