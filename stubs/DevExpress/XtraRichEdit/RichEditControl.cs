@@ -34,6 +34,9 @@ namespace DevExpress.XtraRichEdit
         {
             Document = new Document(this);
             Box.TextChanged += (s, e) => OnTextChanged(e);
+            // A click focuses the editor, as DevExpress's does: mono's click alone leaves it unfocused
+            // while the form holds no focus (after a modal dialog closes).
+            Box.MouseDown += (s, e) => Box.Focus();
             Controls.Add(Box);
             Size = new Size(300, 200);
         }
