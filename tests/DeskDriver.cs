@@ -24,8 +24,7 @@ namespace DRAMEVAN.Tests
         private static string _configHome;
 
         /// <summary>
-        /// For a class's initialisation: a server stand-in of its own (what the class's jobs send stays with it, and
-        /// mono's net.tcp listener, which can stop accepting after sessions cut in the middle of calls, is new), and
+        /// For a class's initialisation: a server stand-in of its own (what the class's jobs send stays with it), and
         /// fresh local data for the class.
         /// </summary>
         public static void StartClass(string name)
@@ -59,7 +58,7 @@ namespace DRAMEVAN.Tests
             AppSettings.Global.Connection.UseTcpTransport = true;
             // The main server is active, as the settings page keeps it.
             AppSettings.Global.Connection.IsActive = true;
-            // A file part that cannot be sent fails the upload after three tries, not 999 (see .ci/run on mono's net.tcp).
+            // A file part that cannot be sent fails the upload after three tries, not 999 (README, platform notes: mono's net.tcp).
             AppSettings.Global.Common.UploadFileAttemptsOnFailCount = 3;
             if (connection != null)
                 connection(AppSettings.Global.Connection);
@@ -90,7 +89,7 @@ namespace DRAMEVAN.Tests
         /// <summary>
         /// For a test's clean-up: the updater the login started is stopped, the user logged off and the window closed.
         /// The sync the login started ends first, and the window's channels are closed: mono's net.tcp listener takes
-        /// one connection at a time and stops accepting after sessions are cut in the middle of calls.
+        /// one connection at a time.
         /// </summary>
         public static void Close()
         {

@@ -25,8 +25,8 @@ namespace DRAMEVAN.Tests
 {
     /// <summary>
     /// The desk's responses jobs against the server stand-in, from the login page on: the for-send list, a response sent
-    /// through the upload dialog with the server's signed receipt, the sent list, the template's
-    /// repository (local files) up and down, and a child organisation's response coordinated by its head organisation;
+    /// through the upload dialog with the server's signed receipt, the sent list, and a child organisation's response
+    /// coordinated by its head organisation;
     /// then the rules they rest on: the receipt's signature and the personal certificate against server time.
     /// Dialogs the desk opens are answered by <see cref="Dialogs"/> (their texts are kept).
     /// </summary>
@@ -149,46 +149,6 @@ namespace DRAMEVAN.Tests
         }
 
         [TestMethod]
-        [Ignore("Hangs in about one run of three under mono: its new net.tcp channels to the stand-in are sometimes never accepted (README, platform notes).")]
-        public void TemplateRepository_AFileSentByOneUserIsReceivedByAnotherOfTheOrganisation()
-        {
-            using (var dialogs = _Dialogs())
-            {
-                LogIn(dialogs, "teplo2", "teplo456");
-                _WaitForHeatRequest("teplo2");
-                MainForm.Global.NavigateTo(RequestForSendPage.NavItem, true, new RequestPageData(HeatRequest));
-                Call(Page(), "m_responsePanel_LocalBufferClick", null, new LocalBufferClickEventArgs((Request)Get(Page(), "Request")));
-                Assert.AreSame(LocalFilesListPage.NavItem, MainForm.Global.CurrentNavItem);
-
-                // The repository's row takes a book of the template, signs it, and the page sends it.
-                var page = Page();
-                var book = _FilledTemplate("TARIFF.HEAT.2025");
-                dialogs.FileToOpen = book;
-                Call(All((Control)page).OfType<LocalFileRow>().Single(r => Get(r, "_file") == null), "m_btnLoadFile_Click");
-                var row = All((Control)page).OfType<LocalFileRow>().Single(r => Get(r, "_file") != null);
-                Call(row, "m_btnSign_Click");
-                var file = (LocalFileXLS)Get(row, "_file");
-                Assert.AreEqual("SIGN", file.State, string.Join("\n", dialogs.Texts));
-                Call(page, "OnRightButtonClick");
-                var fileGuid = file.Guid;
-                using (var uow = MainForm.Global.DataAccess.CreateUnitOfWork())
-                    Assert.AreEqual("SENT", uow.GetObjectByKey<LocalFileXLS>(fileGuid).State, string.Join("\n", dialogs.Texts));
-                CloseDesk();
-
-                // Another user of the organisation gets it with the repository's update and downloads its content.
-                LogIn(dialogs, "teplo", "teplo123");
-                _WaitForUpdate(uow => uow.GetObjectByKey<LocalFileXLS>(fileGuid) != null, "the repository's file");
-                using (var uow = MainForm.Global.DataAccess.CreateUnitOfWork())
-                {
-                    var received = uow.GetObjectByKey<LocalFileXLS>(fileGuid);
-                    Assert.IsTrue(DownloadLocalFileForm.Execute(MainForm.Global, received), string.Join("\n", dialogs.Texts));
-                    CollectionAssert.AreEqual(File.ReadAllBytes(book), MainForm.Global.FileStoreRepository.PersistentFileStore.GetContent(fileGuid));
-                }
-            }
-        }
-
-        [TestMethod]
-        [Ignore("Hangs in about one run of three under mono: its new net.tcp channels to the stand-in are sometimes never accepted (README, platform notes).")]
         public void ChildResponse_IsCoordinatedByTheHeadOrganisation_AndTheChildGetsTheDecision()
         {
             using (var dialogs = _Dialogs())

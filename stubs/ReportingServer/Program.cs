@@ -13,6 +13,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.Threading;
@@ -74,6 +75,7 @@ namespace DRAMEVAN.ReportingServer.Stub
                 host.Description.Behaviors.Add(throttle = new System.ServiceModel.Description.ServiceThrottlingBehavior());
             throttle.MaxConcurrentSessions = throttle.MaxConcurrentCalls = throttle.MaxConcurrentInstances = 1000;
             host.Open();
+            KeepNoAcceptedTcpChannels(host);
             KeepTcpListenerAwake(tcp, tcpPort);
             var esia = new EsiaPage(store, service, port);
             esia.Start();
@@ -119,6 +121,37 @@ namespace DRAMEVAN.ReportingServer.Stub
                     });
                 }
             }) { IsBackground = true }.Start();
+        }
+
+        /// <summary>
+        /// Mono's net.tcp listener keeps the channels it accepted, and before it hands over a new connection it closes
+        /// those whose client is gone and compares the connection with each of them. A channel closing just then (its
+        /// socket disposed while it is still listed, or the list changed during the walk) makes that throw: the
+        /// connection just taken is dropped unanswered, and its client waits for the answer to its preamble until the
+        /// dropped socket is collected (then "Connection reset by peer"); a listed channel that cannot be closed makes
+        /// every later accept throw. Duplex sessions need neither step, so the listener is given a list that keeps no
+        /// channels (mono's own fields: elsewhere nothing changes).
+        /// </summary>
+        static void KeepNoAcceptedTcpChannels(ServiceHost host)
+        {
+            foreach (var dispatcher in host.ChannelDispatchers)
+            {
+                object listener = dispatcher.Listener;
+                var inner = listener.GetType().GetField("inner_listener", BindingFlags.Instance | BindingFlags.NonPublic);
+                if (inner != null)
+                    listener = inner.GetValue(listener);
+                var accepted = listener.GetType().GetField("accepted_channels", BindingFlags.Instance | BindingFlags.NonPublic);
+                if (accepted != null && accepted.FieldType.IsAssignableFrom(typeof(NoChannels)))
+                    accepted.SetValue(listener, new NoChannels());
+            }
+        }
+
+        /// <summary>A list of session channels that keeps none.</summary>
+        class NoChannels : System.Collections.Generic.SynchronizedCollection<IDuplexSessionChannel>
+        {
+            protected override void InsertItem(int index, IDuplexSessionChannel item)
+            {
+            }
         }
 
         static T Quotas<T>(T binding) where T : Binding
