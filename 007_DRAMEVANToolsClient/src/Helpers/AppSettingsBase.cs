@@ -58,14 +58,13 @@ namespace DRAMEVAN.Tools.Client.Helpers
 			}
 
 			/// <summary>
-			/// Without the subkey the fields keep their values.
+			/// Without the subkey it is made, so DoLoad gives each field its fallback as a missing value does.
 			/// </summary>
 			public void Load()
 			{
-				using (RegistryKey key = Registry.CurrentUser.OpenSubKey(_keyPath, false))
+				using (RegistryKey key = Registry.CurrentUser.CreateSubKey(_keyPath))
 				{
-					if (key != null)
-						DoLoad(key);
+					DoLoad(key);
 				}
 			}
 
