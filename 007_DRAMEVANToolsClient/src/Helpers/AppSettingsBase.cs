@@ -58,11 +58,11 @@ namespace DRAMEVAN.Tools.Client.Helpers
 			}
 
 			/// <summary>
-			/// Without the subkey it is made, so DoLoad gives each field its fallback as a missing value does.
+			/// Without the subkey DoLoad gives each field its fallback, as for a missing value; nothing is written.
 			/// </summary>
 			public void Load()
 			{
-				using (RegistryKey key = Registry.CurrentUser.CreateSubKey(_keyPath))
+				using (RegistryKey key = Registry.CurrentUser.OpenSubKey(_keyPath, false))
 				{
 					DoLoad(key);
 				}

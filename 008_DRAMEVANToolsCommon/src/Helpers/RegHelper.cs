@@ -11,11 +11,11 @@ namespace DRAMEVAN.Tools.Common.Helpers
     public static class RegHelper
     {
         /// <summary>
-        /// A missing value, or a value of another kind than asked, gives defaultValue.
+        /// A missing key or value, or a value of another kind than asked, gives defaultValue.
         /// </summary>
         public static T GetRegValue<T>(RegistryKey key, string name, T defaultValue)
         {
-            object value = key.GetValue(name);
+            object value = key?.GetValue(name);
             if (value == null)
                 return defaultValue;
 
