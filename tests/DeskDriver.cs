@@ -210,14 +210,17 @@ namespace DRAMEVAN.Tests
 
     /// <summary>
     /// Answers the desk's modal windows as a user would: <see cref="OnForm"/> may take a window first; Mono's file dialog
-    /// gets the path to save to or open; a transfer form gets its main button once its worker is idle; a message box
-    /// "No", else its first button; a window without buttons is closed. What each showed is kept in <see cref="Texts"/>.
+    /// gets the path to save to or open; a transfer form gets its main button once its worker is idle, and its Cancel
+    /// (which closes it) where it has no OK or four OKs have not ended it (a failed transfer fails the test, not hangs it);
+    /// a message box "No", else its first button; a window without buttons is closed. What each showed is kept in
+    /// <see cref="Texts"/>.
     /// </summary>
     internal sealed class Dialogs : IDisposable
     {
         private readonly System.Windows.Forms.Timer _timer = new System.Windows.Forms.Timer { Interval = 200 };
         private readonly Dictionary<Form, DateTime> _shown = new Dictionary<Form, DateTime>();
         private readonly Dictionary<Form, DateTime> _answered = new Dictionary<Form, DateTime>();
+        private readonly Dictionary<Form, int> _oks = new Dictionary<Form, int>();
         public readonly List<string> Texts = new List<string>();
         public string SaveAs, FileToOpen;
         public Func<Form, bool> OnForm;
@@ -257,7 +260,13 @@ namespace DRAMEVAN.Tests
                 if (OnForm != null && OnForm(form))
                     _answered[form] = DateTime.Now.AddSeconds(4);
                 else if (worker != null)
-                    form.BeginInvoke(new Action(() => DeskDriver.Call(form, "m_btnOK_Click")));
+                {
+                    int oks;
+                    _oks.TryGetValue(form, out oks);
+                    var ok = form.GetType().GetMethod("m_btnOK_Click", BindingFlags.Instance | BindingFlags.NonPublic) != null && oks < 4;
+                    _oks[form] = oks + 1;
+                    form.BeginInvoke(new Action(() => DeskDriver.Call(form, ok ? "m_btnOK_Click" : "m_btnCancel_Click")));
+                }
                 else if (all.OfType<Button>().Any())
                     form.BeginInvoke(new Action((all.OfType<Button>().FirstOrDefault(b => b.Text == "No") ?? all.OfType<Button>().First()).PerformClick));
                 else
