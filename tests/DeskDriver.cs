@@ -97,8 +97,9 @@ namespace DRAMEVAN.Tests
             if (desk == null || desk.IsDisposed)
                 return;
             var updater = (Process)Get(desk, "_updaterProcess");
-            if (updater != null && !updater.HasExited)
-                updater.Kill();
+            // An updater that ends meanwhile makes mono's Kill throw.
+            try { if (updater != null && !updater.HasExited) updater.Kill(); }
+            catch (Exception e) when (e is InvalidOperationException || e is System.ComponentModel.Win32Exception) { }
             Pump(TimeSpan.FromSeconds(2));
             desk.ServerManager.Logoff();
             desk.Dispose();
