@@ -10,7 +10,6 @@ using DevExpress.XtraBars.Alerter;
 using DRAMEVAN.Reporting.Client.API.Misc;
 using DRAMEVAN.Reporting.Client.DataSource;
 using DRAMEVAN.Reporting.Client.Desk.Controls.Pages;
-using DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Document;
 using DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Other;
 using DRAMEVAN.Reporting.Client.Desk.Forms;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
@@ -20,8 +19,8 @@ namespace DRAMEVAN.Tests
 {
     /// <summary>
     /// The desk's request jobs against the server stand-in, from the login page on: requests for fill (list,
-    /// page, template download, the list's Excel export and period report), the request archive, the template
-    /// library and the tariff sets (requests of kind TSET). The seed data holds the requests (stubs/ReportingServer/seed.xml).
+    /// page, template download, the list's Excel export and period report), the request archive and the tariff
+    /// sets (requests of kind TSET). The seed data holds the requests (stubs/ReportingServer/seed.xml).
     /// The desk is driven through <see cref="DeskDriver"/>; its modal dialogs are answered by <see cref="Dialogs"/>.
     /// </summary>
     [TestClass]
@@ -152,29 +151,6 @@ namespace DRAMEVAN.Tests
                 Call(Page(), "OnRequestClick", shown[0]);
                 Assert.AreSame(RequestForFillPage.NavItem, MainForm.Global.CurrentNavItem);
                 Assert.AreEqual("Сведения о тарифах на тепловую энергию за 2024 год", ((Control)Get(Page(), "m_edtName")).Text);
-            }
-        }
-
-        [TestMethod]
-        public void TemplateLibrary_FromOtherOperations_ShowsTheBlank_AndDownloadsItsFile()
-        {
-            using (var dialogs = new Dialogs())
-            {
-                _LogIn(dialogs);
-                Call(Page(), "m_btnOtherMenu_Click");
-                Call(Page(), "m_btnTemplateBlanks_Click");
-                Assert.AreSame(TemplateBlankListPage.NavItem, MainForm.Global.CurrentNavItem);
-                Assert.AreEqual("BLANK.HEAT", _Shown<TemplateBlank>("m_list").Single().Code);
-
-                Call(Page(), "m_list_FocusedRowDoubleClick");
-                Assert.AreSame(TemplateBlankPage.NavItem, MainForm.Global.CurrentNavItem);
-                Assert.AreEqual("Бланк отчёта о тарифах на тепловую энергию", ((Control)Get(Page(), "m_edtFullName")).Text);
-
-                var button = All((Control)Get(Page(), "m_layoutFiles")).Single(c => c.Tag is TemplateBlankFileVersion);
-                dialogs.SaveAs = _TempFile(".csv");
-                Call(Page(), "_btnFile_Click", button, EventArgs.Empty);
-                Wait(() => File.Exists(dialogs.SaveAs), "the saved blank: " + string.Join("; ", dialogs.Texts));
-                Assert.AreEqual("Показатель;Значение\nТариф;\n", File.ReadAllText(dialogs.SaveAs));
             }
         }
 

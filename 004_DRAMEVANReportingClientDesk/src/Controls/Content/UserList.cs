@@ -245,7 +245,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
             // update every check box.
             if (e.Column.FieldName.Equals("UserSelected") && e.IsGetData)
             {
-                User user = m_gv.GetRow(m_gv.GetRowHandle(e.ListSourceRowIndex)) as User;
+                User user = e.Row as User;
 
                 if (user != null)
                 {

@@ -33,7 +33,6 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
             m_btnReportControl = new DRAMEVAN.Reporting.Client.Desk.Controls.Misc.XtraGlassButton();
             m_btnMenu = new DRAMEVAN.Reporting.Client.Desk.Controls.Misc.XtraGlassButton();
             m_btnChangePassword = new DRAMEVAN.Reporting.Client.Desk.Controls.Misc.XtraGlassButton();
-            m_btnTemplateBlanks = new DRAMEVAN.Reporting.Client.Desk.Controls.Misc.XtraGlassButton();
             m_layoutRoot = new DevExpress.XtraLayout.LayoutControlGroup();
             lci_mainMenu = new DevExpress.XtraLayout.LayoutControlItem();
             emptySpaceItem4 = new DevExpress.XtraLayout.EmptySpaceItem();
@@ -41,7 +40,6 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
             emptySpaceItem1 = new DevExpress.XtraLayout.EmptySpaceItem();
             lci_changePass = new DevExpress.XtraLayout.LayoutControlItem();
             lci_reportControl = new DevExpress.XtraLayout.LayoutControlItem();
-            lci_templateBlanks = new DevExpress.XtraLayout.LayoutControlItem();
             ((System.ComponentModel.ISupportInitialize)m_panelContent).BeginInit();
             m_panelContent.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)m_panelButtons).BeginInit();
@@ -55,7 +53,6 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
             ((System.ComponentModel.ISupportInitialize)emptySpaceItem1).BeginInit();
             ((System.ComponentModel.ISupportInitialize)lci_changePass).BeginInit();
             ((System.ComponentModel.ISupportInitialize)lci_reportControl).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)lci_templateBlanks).BeginInit();
             SuspendLayout();
             // 
             // m_panelContent
@@ -73,7 +70,6 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
             m_layout.Controls.Add(m_btnReportControl);
             m_layout.Controls.Add(m_btnMenu);
             m_layout.Controls.Add(m_btnChangePassword);
-            m_layout.Controls.Add(m_btnTemplateBlanks);
             m_layout.Dock = System.Windows.Forms.DockStyle.Fill;
             m_layout.Location = new System.Drawing.Point(4, 4);
             m_layout.Name = "m_layout";
@@ -131,28 +127,13 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
             m_btnChangePassword.Text = "           Cмена          \r\n           пароля";
             m_btnChangePassword.Click += m_btnChangePassword_Click;
             // 
-            // m_btnTemplateBlanks
-            // 
-            m_btnTemplateBlanks.Cursor = System.Windows.Forms.Cursors.Hand;
-            m_btnTemplateBlanks.Font = new System.Drawing.Font("Tahoma", 21F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Pixel, ((byte)(204)));
-            m_btnTemplateBlanks.Image = global::DRAMEVAN.Reporting.Client.Desk.Properties.Resources.library_64;
-            m_btnTemplateBlanks.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
-            m_btnTemplateBlanks.ImageAlignToText = DevExpress.XtraEditors.ImageAlignToText.None;
-            m_btnTemplateBlanks.Location = new System.Drawing.Point(601, 6);
-            m_btnTemplateBlanks.Name = "m_btnTemplateBlanks";
-            m_btnTemplateBlanks.Padding = new System.Windows.Forms.Padding(4, 0, 0, 0);
-            m_btnTemplateBlanks.Size = new System.Drawing.Size(289, 131);
-            m_btnTemplateBlanks.TabIndex = 7;
-            m_btnTemplateBlanks.Text = "           Библиотека\r\n           шаблонов";
-            m_btnTemplateBlanks.Click += m_btnTemplateBlanks_Click;
-            // 
             // m_layoutRoot
             // 
             m_layoutRoot.AllowDrawBackground = false;
             m_layoutRoot.AllowHide = false;
             m_layoutRoot.CustomizationFormText = "m_layoutRoot";
             m_layoutRoot.GroupBordersVisible = false;
-            m_layoutRoot.Items.AddRange(new DevExpress.XtraLayout.BaseLayoutItem[] { lci_mainMenu, emptySpaceItem4, emptySpaceItem5, emptySpaceItem1, lci_changePass, lci_reportControl, lci_templateBlanks });
+            m_layoutRoot.Items.AddRange(new DevExpress.XtraLayout.BaseLayoutItem[] { lci_mainMenu, emptySpaceItem4, emptySpaceItem5, emptySpaceItem1, lci_changePass, lci_reportControl });
             m_layoutRoot.Location = new System.Drawing.Point(0, 0);
             m_layoutRoot.Name = "Root";
             m_layoutRoot.Size = new System.Drawing.Size(896, 427);
@@ -187,10 +168,10 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
             // 
             emptySpaceItem5.AllowHotTrack = false;
             emptySpaceItem5.CustomizationFormText = "emptySpaceItem5";
-            emptySpaceItem5.Location = new System.Drawing.Point(595, 143);
+            emptySpaceItem5.Location = new System.Drawing.Point(595, 0);
             emptySpaceItem5.Name = "emptySpaceItem5";
             emptySpaceItem5.Padding = new DevExpress.XtraLayout.Utils.Padding(6, 6, 6, 6);
-            emptySpaceItem5.Size = new System.Drawing.Size(301, 284);
+            emptySpaceItem5.Size = new System.Drawing.Size(301, 427);
             emptySpaceItem5.Text = "emptySpaceItem5";
             emptySpaceItem5.TextSize = new System.Drawing.Size(0, 0);
             // 
@@ -231,18 +212,6 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
             lci_reportControl.TextToControlDistance = 0;
             lci_reportControl.TextVisible = false;
             // 
-            // lci_templateBlanks
-            // 
-            lci_templateBlanks.Control = m_btnTemplateBlanks;
-            lci_templateBlanks.CustomizationFormText = "Библиотека шаблонов";
-            lci_templateBlanks.Location = new System.Drawing.Point(595, 0);
-            lci_templateBlanks.Name = "lci_templateBlanks";
-            lci_templateBlanks.Padding = new DevExpress.XtraLayout.Utils.Padding(6, 6, 6, 6);
-            lci_templateBlanks.Size = new System.Drawing.Size(301, 143);
-            lci_templateBlanks.TextSize = new System.Drawing.Size(0, 0);
-            lci_templateBlanks.TextToControlDistance = 0;
-            lci_templateBlanks.TextVisible = false;
-            // 
             // OtherOperationsMenuPage
             // 
             AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
@@ -260,7 +229,6 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
             ((System.ComponentModel.ISupportInitialize)emptySpaceItem1).EndInit();
             ((System.ComponentModel.ISupportInitialize)lci_changePass).EndInit();
             ((System.ComponentModel.ISupportInitialize)lci_reportControl).EndInit();
-            ((System.ComponentModel.ISupportInitialize)lci_templateBlanks).EndInit();
             ResumeLayout(false);
         }
 
@@ -277,7 +245,5 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
         private DevExpress.XtraLayout.EmptySpaceItem emptySpaceItem1;
         private Controls.Misc.XtraGlassButton m_btnReportControl;
         private DevExpress.XtraLayout.LayoutControlItem lci_reportControl;
-        private Controls.Misc.XtraGlassButton m_btnTemplateBlanks;
-        private DevExpress.XtraLayout.LayoutControlItem lci_templateBlanks;
     }
 }

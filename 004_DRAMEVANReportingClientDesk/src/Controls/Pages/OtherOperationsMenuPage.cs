@@ -81,10 +81,5 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
         {
             MainForm.Global.NavigateTo(ChildrenParticipantListPage.NavItem, true, new ParticipantListPageData(0));
         }
-
-        private void m_btnTemplateBlanks_Click(object sender, EventArgs e)
-        {
-            MainForm.Global.NavigateTo(TemplateBlankListPage.NavItem, true, new TemplateBlankListPageData());
-        }
     }
 }

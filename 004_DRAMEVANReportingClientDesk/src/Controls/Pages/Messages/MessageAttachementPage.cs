@@ -183,8 +183,8 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Messages
 
     /// <summary>
     /// Hides the single right button and puts two half-width buttons in its place, copying its
-    /// anchor, cursor, font, image alignment and padding so they look alike. The two sizes of 136
-    /// joined at 608 and 744 span 608 to 880 with no gap.
+    /// anchor, cursor, font, image alignment and padding so they look alike. The first takes the left
+    /// half of m_btnRight's bounds and the second the rest.
     /// </summary>
     private void _CreateSplittedBottomRightButton(out XtraGlassButton rightButton1, out XtraGlassButton rightButton2)
     {
@@ -202,10 +202,9 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Messages
         rightButton1.ImageAlign = rightButton2.ImageAlign = m_btnRight.ImageAlign;
         rightButton1.ImageAlignToText = rightButton2.ImageAlignToText = m_btnRight.ImageAlignToText;
         rightButton1.Padding = rightButton2.Padding = m_btnRight.Padding;
-        rightButton1.Location = new Point(608, 0);
-        rightButton2.Location = new Point(744, 0);
-        rightButton1.Size = new Size(136, 32);
-        rightButton2.Size = new Size(136, 32);
+        var half = m_btnRight.Width / 2;
+        rightButton1.Bounds = new Rectangle(m_btnRight.Left, m_btnRight.Top, half, m_btnRight.Height);
+        rightButton2.Bounds = new Rectangle(m_btnRight.Left + half, m_btnRight.Top, m_btnRight.Width - half, m_btnRight.Height);
         m_panelButtons.Controls.AddRange(new Control[] { rightButton1, rightButton2 });
       }
       finally

@@ -458,13 +458,11 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Messages
                 rightButton1.ImageAlignToText = rightButton2.ImageAlignToText = m_btnRight.ImageAlignToText;
                 rightButton1.Padding = rightButton2.Padding = m_btnRight.Padding;
 
-                // The fixed positions put the two 136-pixel buttons side by side: 608 + 136 = 744,
-                // ending at 880.
-                rightButton1.Location = new Point(608, 0);
-                rightButton2.Location = new Point(744, 0);
-
-                rightButton1.Size = new Size(136, 32);
-                rightButton2.Size = new Size(136, 32);
+                // The two buttons share the bounds of m_btnRight, which they replace: the first
+                // takes its left half and the second the rest.
+                var half = m_btnRight.Width / 2;
+                rightButton1.Bounds = new Rectangle(m_btnRight.Left, m_btnRight.Top, half, m_btnRight.Height);
+                rightButton2.Bounds = new Rectangle(m_btnRight.Left + half, m_btnRight.Top, m_btnRight.Width - half, m_btnRight.Height);
 
                 m_panelButtons.Controls.AddRange(new Control[] { rightButton1, rightButton2 });
             }
