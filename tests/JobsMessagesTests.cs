@@ -51,6 +51,60 @@ namespace DRAMEVAN.Tests
             }, typeof(T).Name + " " + guid);
         }
 
+        /// <summary>"Написать..." on the list opens a draft; "Далее" keeps its text and opens its details.</summary>
+        private static void _Write(string subject, string text)
+        {
+            MainForm.Global.NavigateTo(MessagesListPage.NavItem, true, null);
+            Call(Get(Page(), "m_messagesPanel"), "m_btnNewMessage_Click");
+            Assert.AreSame(MessagePage.NavItem, MainForm.Global.CurrentNavItem);
+            ((Control)Get(Page(), "m_edtSubject")).Text = subject;
+            ((Control)Get(Page(), "m_richEditMessage")).Text = text;
+            Call(Page(), "OnRightButtonClick");
+            Assert.AreSame(MessageDetailsPage.NavItem, MainForm.Global.CurrentNavItem);
+        }
+
+        /// <summary>
+        /// On a draft's details page: the right button signs (the page saves), the receiver (if any) is checked in the
+        /// users' list after that, and the right button sends. Gives the sent message's guid.
+        /// </summary>
+        private static string _Send(Dialogs dialogs, string receiver)
+        {
+            var page = Page();
+            // The send form sends at once and closes itself once sent; left open (a failed send), it is closed.
+            dialogs.OnForm = form =>
+            {
+                if (!(form is UploadMessageForm))
+                    return false;
+                form.BeginInvoke(new Action(form.Close));
+                return true;
+            };
+            Call(page, "OnRightButtonClick");
+            var users = (DevExpress.XtraGrid.Views.Base.ColumnView)Get(All((Control)page).OfType<UserList>().Single(), "m_gv");
+            if (receiver != null)
+                users.SetRowCellValue(Enumerable.Range(0, users.RowCount).Single(i => ((User)users.GetRow(i)).Code == receiver), "UserSelected", true);
+            Call(page, "OnRightButtonClick");
+            var message = (Message)Get(page, "_message");
+            Assert.AreEqual("SENT", message.MessageType, string.Join("\n", dialogs.Texts));
+            return message.Guid;
+        }
+
+        /// <summary>The written message is listed at once, before an update brings it back.</summary>
+        private static void _AssertListed(string guid)
+        {
+            MainForm.Global.NavigateTo(MessagesListPage.NavItem, true, null);
+            var listed = (DevExpress.XtraGrid.Views.Base.ColumnView)Get(Get(Get(Page(), "m_messagesPanel"), "m_list"), "m_gv");
+            Assert.IsTrue(Enumerable.Range(0, listed.RowCount).Any(i => ((Message)listed.GetRow(i)).Guid == guid), "the written message is listed");
+        }
+
+        /// <summary>Opens the message from the list (which downloads its text) on its page.</summary>
+        private static void _Open(Dialogs dialogs, string guid)
+        {
+            MainForm.Global.NavigateTo(MessagesListPage.NavItem, true, null);
+            Call(Page(), "m_messagesPanel_MessageClick", null,
+                new MessageClickEventArgs(new MessageButtonData(guid, MainForm.Global.ServerManager.MainServer.ServerId)));
+            Assert.AreSame(MessagePage.NavItem, MainForm.Global.CurrentNavItem, string.Join("\n", dialogs.Texts));
+        }
+
         #endregion
 
         [TestMethod]
@@ -66,40 +120,13 @@ namespace DRAMEVAN.Tests
                 // The seed's message comes with the first update: its sender is one of the users, fetched before it.
                 _WaitForMessage(SeedMessage, 2);
 
-                // "Написать..." on the list opens a draft; "Далее" keeps its text and opens its details.
-                MainForm.Global.NavigateTo(MessagesListPage.NavItem, true, null);
-                Call(Get(Page(), "m_messagesPanel"), "m_btnNewMessage_Click");
-                Assert.AreSame(MessagePage.NavItem, MainForm.Global.CurrentNavItem);
-                ((Control)Get(Page(), "m_edtSubject")).Text = subject;
-                ((Control)Get(Page(), "m_richEditMessage")).Text = "Текст письма.";
-                Call(Page(), "OnRightButtonClick");
-                Assert.AreSame(MessageDetailsPage.NavItem, MainForm.Global.CurrentNavItem);
+                _Write(subject, "Текст письма.");
 
-                // The file is attached in the empty row; the right button signs (the page saves), the receiver is checked in
-                // the users' list after that, and the right button sends.
-                var page = Page();
+                // The file is attached in the empty row, then the message is signed and sent to voda.
                 dialogs.FileToOpen = attachment;
-                // The send form sends at once and closes itself once sent; left open (a failed send), it is closed.
-                dialogs.OnForm = form =>
-                {
-                    if (!(form is UploadMessageForm))
-                        return false;
-                    form.BeginInvoke(new Action(form.Close));
-                    return true;
-                };
-                Call(All((Control)page).OfType<MessageFileRow>().Single(r => r.Tag == null), "m_btnLoadFile_Click");
-                Call(page, "OnRightButtonClick");
-                var users = (DevExpress.XtraGrid.Views.Base.ColumnView)Get(All((Control)page).OfType<UserList>().Single(), "m_gv");
-                users.SetRowCellValue(Enumerable.Range(0, users.RowCount).Single(i => ((User)users.GetRow(i)).Code == "voda"), "UserSelected", true);
-                Call(page, "OnRightButtonClick");
-                var message = (Message)Get(page, "_message");
-                Assert.AreEqual("SENT", message.MessageType, string.Join("\n", dialogs.Texts));
-                messageGuid = message.Guid;
-
-                // The written message is listed at once, before an update brings it back.
-                MainForm.Global.NavigateTo(MessagesListPage.NavItem, true, null);
-                var listed = (DevExpress.XtraGrid.Views.Base.ColumnView)Get(Get(Get(Page(), "m_messagesPanel"), "m_list"), "m_gv");
-                Assert.IsTrue(Enumerable.Range(0, listed.RowCount).Any(i => ((Message)listed.GetRow(i)).Guid == messageGuid), "the written message is listed");
+                Call(All((Control)Page()).OfType<MessageFileRow>().Single(r => r.Tag == null), "m_btnLoadFile_Click");
+                messageGuid = _Send(dialogs, "voda");
+                _AssertListed(messageGuid);
             }
             Close();
 
@@ -109,10 +136,7 @@ namespace DRAMEVAN.Tests
                 _WaitForMessage(messageGuid, 2);
 
                 // Opening it from the list downloads its text; "Далее" shows its file, "Открыть..." downloads and saves it.
-                MainForm.Global.NavigateTo(MessagesListPage.NavItem, true, null);
-                Call(Page(), "m_messagesPanel_MessageClick", null,
-                    new MessageClickEventArgs(new MessageButtonData(messageGuid, MainForm.Global.ServerManager.MainServer.ServerId)));
-                Assert.AreSame(MessagePage.NavItem, MainForm.Global.CurrentNavItem, string.Join("\n", dialogs.Texts));
+                _Open(dialogs, messageGuid);
                 Assert.AreEqual(subject, ((Control)Get(Page(), "m_edtSubject")).Text);
                 Assert.AreEqual("Текст письма.", ((Control)Get(Page(), "m_richEditMessage")).Text.Trim());
                 Call(Page(), "OnRightButtonClick");
@@ -120,6 +144,75 @@ namespace DRAMEVAN.Tests
                 dialogs.SaveAs = Path.Combine(Path.GetTempPath(), "saved_" + Guid.NewGuid().ToString("N") + ".txt");
                 Call(All((Control)Page()).OfType<MessageFileRow>().Single(), "m_btnOpen_Click");
                 Assert.AreEqual(File.ReadAllText(attachment), File.ReadAllText(dialogs.SaveAs), string.Join("\n", dialogs.Texts));
+            }
+        }
+
+        [TestMethod]
+        public void ReplyToAMessage_IsListedAtOnce_AndReachesTheSenderInItsNextUpdate_WithItsText()
+        {
+            var subject = "Вопрос " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string questionGuid, replyGuid;
+            using (var dialogs = new Dialogs())
+            {
+                LogIn(dialogs, "teplo", "teplo123");
+                _WaitForMessage(SeedMessage, 2);
+                _Write(subject, "Текст вопроса.");
+                questionGuid = _Send(dialogs, "voda");
+            }
+            Close();
+
+            using (var dialogs = new Dialogs())
+            {
+                LogIn(dialogs, "voda", "voda123");
+                _WaitForMessage(questionGuid, 1);
+                _Open(dialogs, questionGuid);
+                // "Ответить ..." turns the page into the reply's draft; "Далее" opens its details, where the sender is checked.
+                Call(Page(), "_OnRightButton1Click");
+                Assert.AreEqual("RE: " + subject, ((Control)Get(Page(), "m_edtSubject")).Text);
+                ((Control)Get(Page(), "m_richEditMessage")).Text = "Ответ на вопрос.";
+                Call(Page(), "OnRightButtonClick");
+                Assert.AreSame(MessageDetailsPage.NavItem, MainForm.Global.CurrentNavItem);
+                replyGuid = _Send(dialogs, null);
+                _AssertListed(replyGuid);
+            }
+            Close();
+
+            using (var dialogs = new Dialogs())
+            {
+                LogIn(dialogs, "teplo", "teplo123");
+                _WaitForMessage(replyGuid, 1);
+                _Open(dialogs, replyGuid);
+                Assert.AreEqual("RE: " + subject, ((Control)Get(Page(), "m_edtSubject")).Text);
+                StringAssert.Contains(((Control)Get(Page(), "m_richEditMessage")).Text, "Ответ на вопрос.");
+            }
+        }
+
+        [TestMethod]
+        public void MessageForwarded_ReachesTheOtherUserInItsNextUpdate_WithItsText()
+        {
+            string forwardGuid;
+            using (var dialogs = new Dialogs())
+            {
+                LogIn(dialogs, "voda", "voda123");
+                _WaitForMessage(SeedMessage, 2);
+                // The seed's message has a file: "Далее" shows it, and "Переслать ..." there opens the copy's details.
+                _Open(dialogs, SeedMessage);
+                Call(Page(), "OnRightButtonClick");
+                Assert.AreSame(MessageAttachementPage.NavItem, MainForm.Global.CurrentNavItem);
+                Call(Page(), "_OnRightButton2Click");
+                Assert.AreSame(MessageDetailsPage.NavItem, MainForm.Global.CurrentNavItem);
+                forwardGuid = _Send(dialogs, "teplo2");
+            }
+            Close();
+
+            using (var dialogs = new Dialogs())
+            {
+                LogIn(dialogs, "teplo2", "teplo456");
+                _WaitForMessage(forwardGuid, 1);
+                _Open(dialogs, forwardGuid);
+                Assert.AreEqual("FW: О сроках представления отчётности", ((Control)Get(Page(), "m_edtSubject")).Text);
+                Assert.AreEqual("Напоминаем, что отчёт о тарифах за 2025 год нужно представить до 31.12.2026.",
+                    ((Control)Get(Page(), "m_richEditMessage")).Text.Trim());
             }
         }
 

@@ -396,6 +396,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Messages
                 Guid = Guid.NewGuid().ToString("D"),
                 ServerGuid = parentMessage.ServerGuid,
                 ServerName = parentMessage.ServerName,
+                UserLogin = parentMessage.UserLogin,
                 ParentGuid = parentMessage.Guid
             };
         }
