@@ -9,6 +9,7 @@ using ClosedXML.Excel;
 using DevExpress.XtraBars.Alerter;
 using DRAMEVAN.Reporting.Client.API.Misc;
 using DRAMEVAN.Reporting.Client.DataSource;
+using DRAMEVAN.Reporting.Client.Desk.Controls.Content;
 using DRAMEVAN.Reporting.Client.Desk.Controls.Pages;
 using DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Document;
 using DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Other;
@@ -197,8 +198,9 @@ namespace DRAMEVAN.Tests
                     Assert.AreEqual(request.Name, ((Control)Get(Page(), "m_edtName")).Text);
                     Call(Page(), "OnRightButtonClick");
                 }
-                // The single-response one opens its response page.
+                // The single-response one opens its response page, which sends it (the server takes it in with the next update).
                 Assert.AreSame(TariffSetResponsePage.NavItem, MainForm.Global.CurrentNavItem);
+                JobsResponsesTests._SendResponse(dialogs, "TSET.CLAIM");
 
                 // The set for several responses: its page opens a new response or a new set of them.
                 MainForm.Global.NavigateTo(TariffSetBlankForSendPage.NavItem, true, new RequestPageData(TariffSet));
@@ -208,6 +210,29 @@ namespace DRAMEVAN.Tests
                 MainForm.Global.NavigateBack();
                 Call(Get(Page(), "m_responsePanel"), "m_btnNewMultipleResponse_Click");
                 Assert.AreSame(TariffSetResponsesPage.NavItem, MainForm.Global.CurrentNavItem);
+
+                // Two workbooks of the set's template, added in one dialog through the page's own row, are signed. The next update
+                // (the claim taken in) reloads the page before they are sent: the page hears of it from the server's event.
+                dialogs.FileToOpen = string.Join(" ", Enumerable.Repeat("TSET.HEAT", 2).Select(code => "\"" + JobsResponsesTests._FilledTemplate(code) + "\""));
+                Call(All((Control)Page()).OfType<MultupleFileAddRow>().Single(), "m_btnLoadFiles_Click");
+                Call(Page(), "OnRightButtonClick");
+                var set = ((List<Response>)Get(Page(), "_responses")).Select(r => r.Guid).ToList();
+                var updated = false;
+                MainForm.Global.ServerManager.MainServer.GotUpdates += (s, e) => updated = true;
+                JobsResponsesTests._WaitForUpdate(_ => updated, "the update after signing");
+
+                // "Назад" lists them signed and unsent; "Отправить набор" of those "Для отправки" takes them to the set's page,
+                // which sends them; the server takes both files in, and "Назад" opens the send page again.
+                Call(Page(), "m_btnLeft_Click");
+                Assert.AreSame(TariffSetBlankForSendPage.NavItem, MainForm.Global.CurrentNavItem, string.Join("\n", dialogs.Texts));
+                ((DevExpress.XtraEditors.ComboBoxEdit)Get(Get(Page(), "m_responsePanel"), "m_cmbFilterSet")).SelectedIndex = 1;
+                Call(Page(), "OnRightButtonClick");
+                dialogs.Texts.Clear();
+                Call(Page(), "OnRightButtonClick");
+                Assert.IsFalse(dialogs.Texts.Any(t => t.Contains("Ошибка")), string.Join("\n", dialogs.Texts));
+                JobsResponsesTests._WaitForUpdate(uow => set.All(g => uow.GetObjectByKey<Response>(g).State == "RECV"), "both files received by the server");
+                Call(Page(), "m_btnLeft_Click");
+                Assert.AreSame(TariffSetBlankForSendPage.NavItem, MainForm.Global.CurrentNavItem, string.Join("\n", dialogs.Texts));
 
                 // The former list of tariff sets points to the requests.
                 MainForm.Global.NavigateTo(TariffSetBlankListPage.NavItem, true, new TariffSetBlankListPageData());

@@ -53,7 +53,7 @@ namespace DRAMEVAN.Tests
             };
         }
 
-        private static void _WaitForUpdate(Func<UnitOfWork, bool> done, string what)
+        internal static void _WaitForUpdate(Func<UnitOfWork, bool> done, string what)
         {
             MainForm.Global.StartUpdatesServer(MainForm.Global.ServerManager.MainServer.ServerId);
             Wait(() =>
@@ -73,11 +73,11 @@ namespace DRAMEVAN.Tests
         /// On the response page: the template's row takes a filled book and signs it (the seed's users send without a
         /// certificate), the page sends the response through the upload dialog; no error and no receipt warning.
         /// </summary>
-        private static string _SendResponse(Dialogs dialogs)
+        internal static string _SendResponse(Dialogs dialogs, string code = "TARIFF.HEAT.2025")
         {
             var page = Page();
             var row = All((Control)page).OfType<ResponseFileRow>().Single(r => Get(r, "_responseFile") != null);
-            dialogs.FileToOpen = _FilledTemplate("TARIFF.HEAT.2025");
+            dialogs.FileToOpen = _FilledTemplate(code);
             Call(row, "m_btnLoadFile_Click");
             Call(row, "m_btnSign_Click");
             var response = (Response)Get(page, "_response");
@@ -89,7 +89,7 @@ namespace DRAMEVAN.Tests
         }
 
         /// <summary>An Excel book as the template asks for: its custom property "Version" holds the template's code.</summary>
-        private static string _FilledTemplate(string code)
+        internal static string _FilledTemplate(string code)
         {
             var path = Path.Combine(Path.GetTempPath(), "resp_" + Guid.NewGuid().ToString("N") + ".xlsx");
             using (var book = SpreadsheetDocument.Create(path, SpreadsheetDocumentType.Workbook))

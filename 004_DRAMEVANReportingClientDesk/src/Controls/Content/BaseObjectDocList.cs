@@ -659,7 +659,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
             // changes below; otherwise it would overwrite every row's flag.
             _preventCheckAllChanging = true;
 
-            if (!(m_gd.DataSource is XPBaseCollection))
+            if (!ShowCheckBoxColumn || !(m_gd.DataSource is XPBaseCollection))
             {
                 m_chk_checkAll.Checked = false;
                 _preventCheckAllChanging = false;
