@@ -53,8 +53,6 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
             m_edtRequestDescription.Text = _request.Description;
             m_edtEndDate.Text = _request.EndDateDescription;
 
-            m_edtComments.Text = string.Empty;
-
             m_edtServer.Text = _request.ServerName;
         }
 
@@ -250,6 +248,10 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
                             response.AdjustState(false);
                         }
                     }
+
+                    // Saved at once: a data update reloads the page from the store, and would drop
+                    // the signatures and hashes.
+                    _SaveData();
 
                     // The file list is refreshed once after the loop so that it shows the new
                     // states.
