@@ -111,9 +111,8 @@ namespace DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer {
                         if (_image == null) {
                             var serverSettings = _dataAccess.LoadServerSettings(ServerId);
                             if (serverSettings.Image != null) {
-                                using (var ms = new MemoryStream(serverSettings.Image)) {
-                                    _image = Image.FromStream(ms);
-                                }
+                                var ms = new MemoryStream(serverSettings.Image);
+                                _image = Image.FromStream(ms);
                             }
                         }
                     }
