@@ -343,7 +343,8 @@ namespace DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer
                             // server here, whatever their timestamp.
                             if (Utils.IsNull(localFile) || Utils.IsNull(localFile.Template))
                             {
-                                localFile = new LocalFileXLS(uow);
+                                if (Utils.IsNull(localFile))
+                                    localFile = new LocalFileXLS(uow);
                                 localFile.Guid = node.ToString("./@id");
                                 localFile.MimeType = node.ToString("./@localFileMime");
                                 localFile.ServerTimeStamp = node.ToInt64("./@timestamp");
