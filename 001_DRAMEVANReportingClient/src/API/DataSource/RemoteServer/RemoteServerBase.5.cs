@@ -44,10 +44,11 @@ namespace DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer
             {
                 user = Data.Global.LoadObject<User>(message.Session, User.GetGuid(ServerId, UserGuid));
 
-                message.Receivers.Add(user);
+                if (user != null)
+                    message.Receivers.Add(user);
             }
 
-            // When the user is not found, LoadObject may return null, and that null is still added
+            // When the user is not found, LoadObject may return null, and nothing is added
             // to Receivers. The commit runs only for a non-null user that has an open transaction.
             if (user != null && user.Session.InTransaction)
                 user.Session.CommitTransaction();
