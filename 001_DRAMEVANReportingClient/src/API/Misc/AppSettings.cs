@@ -189,6 +189,8 @@ namespace DRAMEVAN.Reporting.Client.API.Misc
             this.UseSecuredChannel != val.UseSecuredChannel ||
             this.ServerAddress != val.ServerAddress ||
             this.ServerPort != val.ServerPort ||
+            this.ReserveServerAddress != val.ReserveServerAddress ||
+            this.ReserveServerPort != val.ReserveServerPort ||
             this.IsActive != val.IsActive ||
             this.UserLogin != val.UserLogin ||
             !Utils.CompareArrays(this.UserPassword, val.UserPassword) ||
@@ -208,6 +210,8 @@ namespace DRAMEVAN.Reporting.Client.API.Misc
         this.UseSecuredChannel = src.UseSecuredChannel;
         this.ServerAddress = src.ServerAddress;
         this.ServerPort = src.ServerPort;
+        this.ReserveServerAddress = src.ReserveServerAddress;
+        this.ReserveServerPort = src.ReserveServerPort;
         this.IsActive = src.IsActive;
         this.UserLogin = src.UserLogin;
         // The array reference is shared with src, not cloned, so changing its bytes in place
