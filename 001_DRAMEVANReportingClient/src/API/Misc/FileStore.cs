@@ -35,8 +35,8 @@ namespace DRAMEVAN.Reporting.Client.API.Misc
                 return true;
             }
 
-            // Checks the last path segment against the stricter file-name character set, so a key
-            // cannot contain separators and escape the store folder.
+            // Checks the last path segment against the stricter file-name character set; GetPath
+            // checks the whole key the same way, so a key cannot contain separators.
             if (Path.GetFileName(value).IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
             {
                 return true;
@@ -47,7 +47,7 @@ namespace DRAMEVAN.Reporting.Client.API.Misc
 
         protected virtual string GetPath(string key)
         {
-            if (_ContainsInvalidPathChars(key))
+            if (_ContainsInvalidPathChars(key) || key.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
             {
                 throw new ArgumentException("key");
             }
