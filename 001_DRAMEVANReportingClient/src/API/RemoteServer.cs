@@ -217,12 +217,10 @@ namespace DRAMEVAN.Reporting.Client.API
                             // the database read.
                             if (serverSettings.Image != null)
                             {
-                                // Image.FromStream is fed from a stream closed right after; the
-                                // resulting image must not rely on that stream afterwards.
-                                using (var ms = new MemoryStream(serverSettings.Image))
-                                {
-                                    _image = Image.FromStream(ms);
-                                }
+                                // Image.FromStream needs its source stream for the image's whole
+                                // lifetime, so the stream is left open.
+                                var ms = new MemoryStream(serverSettings.Image);
+                                _image = Image.FromStream(ms);
                             }
                         }
                     }
