@@ -222,7 +222,7 @@ namespace DRAMEVAN.Reporting.Client.API
 		private void _OnRelogin( object sender, LoggedInEventArgs e )
 		{
 			LoggedInMainServer -= this._OnRelogin;
-			if ( e.Succeeded )
+			if ( e.Succeeded && _isConnected )
 			{
 				_UpdateStatus( true, string.Empty );
 			}
@@ -492,7 +492,7 @@ namespace DRAMEVAN.Reporting.Client.API
 				_passwordHash = SafeConvert.ToByteArray( args[1] );
 				UserSessionInfo usi = td.Result as UserSessionInfo;
 				// A call can succeed and still fail the login: ERRR messages from the server leave
-				// _isConnected false, yet the event reports success.
+				// _isConnected false, yet the event reports success; handlers read the ERRR messages.
 				if ( usi != null )
 				{
 					List<AuthMessage> messages = _ProcessLoginResults( usi );
