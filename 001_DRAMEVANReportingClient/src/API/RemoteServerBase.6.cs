@@ -120,7 +120,7 @@ namespace DRAMEVAN.Reporting.Client.API
 
                             if (Utils.IsNull(localFile) || Utils.IsNull(localFile.Template))
                             {
-                                localFile = new LocalFileXLS(uow);
+                                if (Utils.IsNull(localFile)) localFile = new LocalFileXLS(uow);
 
                                 localFile.Guid               = localFileNode.ToString("./@id");
                                 localFile.MimeType           = localFileNode.ToString("./@localFileMime");
