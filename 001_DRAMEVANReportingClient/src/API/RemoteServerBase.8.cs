@@ -756,9 +756,11 @@ namespace DRAMEVAN.Reporting.Client.API {
                                     // is overwritten only when the incoming timestamp is strictly
                                     // newer. That keeps a replayed or older change from undoing a
                                     // newer one.
-                                    if (swState.InstantDate == instantDate && swState.OKTMO == OKTMO && swState.ServerTimeStamp < changeTimestamp) {
-                                        swState.Status = state;
-                                        swState.ServerTimeStamp = changeTimestamp;
+                                    if (swState.InstantDate == instantDate && swState.OKTMO == OKTMO) {
+                                        if (swState.ServerTimeStamp < changeTimestamp) {
+                                            swState.Status = state;
+                                            swState.ServerTimeStamp = changeTimestamp;
+                                        }
                                         found = true;
                                         break;
                                     }
