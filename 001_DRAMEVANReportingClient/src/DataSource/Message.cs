@@ -321,10 +321,12 @@ namespace DRAMEVAN.Reporting.Client.DataSource
 		{
 			switch (importance)
 			{
+				case MessageImportance.Undefined:
+					return "Не определена";
 				case MessageImportance.Normal:
-					return "Черновик";
+					return "Обычная";
 				case MessageImportance.High:
-					return "Входящее";
+					return "Высокая";
 			}
 
 			throw new Exception("Тип неизвестен");
