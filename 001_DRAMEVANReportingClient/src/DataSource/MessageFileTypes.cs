@@ -30,7 +30,7 @@ namespace DRAMEVAN.Reporting.Client.DataSource
         /// <returns>полное имя типа файла на русском языке</returns>
         public static String GetFileTypeName(String fileType)
         {
-            // Maps only body and attachment; Other and any unknown code fall to the default
+            // Maps body, attachment and additional-info; any unknown code falls to the default
             // branch.
             switch (fileType)
             {
@@ -40,9 +40,11 @@ namespace DRAMEVAN.Reporting.Client.DataSource
                 case MessageFileTypes.Attach:
                     return "Прикрепленный файл";
 
+                case MessageFileTypes.Other:
+                    return "Файл доп. информации";
+
                 default:
-                    // Throws for "OTHR" too, even though it is listed in All, so callers must not
-                    // pass every listed type.
+                    // Throws for codes not listed in All.
                     throw new Exception("Тип файла сообщения неизвестен");
             }
         }
