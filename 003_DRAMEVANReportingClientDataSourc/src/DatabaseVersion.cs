@@ -37,10 +37,10 @@ namespace DRAMEVAN.Reporting.Client.DataSource
 
         public Version Version
         {
-            // The property is named Version but is stored under the persistent name
-            // "DatabaseVersion", so the getter and setter must keep using that string.
-            get { return GetPropertyValue<Version>("DatabaseVersion"); }
-            set { SetPropertyValue<Version>("DatabaseVersion", value); }
+            // The property is named Version and is stored under that member name,
+            // so the getter and setter must keep using that string.
+            get { return GetPropertyValue<Version>("Version"); }
+            set { SetPropertyValue<Version>("Version", value); }
         }
 
         public DateTime CreationTime
