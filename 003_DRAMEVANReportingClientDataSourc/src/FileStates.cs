@@ -118,6 +118,8 @@ namespace DRAMEVAN.Reporting.Client.DataSource
 					return "Отклонено";
 				case Actived:
 					return "Активен";
+				case Deleted:
+					return "Удалено";
 				case Archived:
 					return "Помещен в архив администратором";
 				case Uploading:
