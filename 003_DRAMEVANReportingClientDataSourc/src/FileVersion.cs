@@ -84,7 +84,7 @@ namespace DRAMEVAN.Reporting.Client.DataSource
 		    set { SetPropertyValue("FileDate", value); }
 	    }
 
-	    [DisplayNameAttribute("Содержимое загружено")]
+	    [DisplayNameAttribute("Содержимое загружено"), Delayed()]
 	    public bool IsContentLoaded
 	    {
 		    get { return GetDelayedPropertyValue<bool>("IsContentLoaded"); }
@@ -281,20 +281,20 @@ namespace DRAMEVAN.Reporting.Client.DataSource
 	    {
 		    IsContentLoaded = false;
 		    Signature = null;
-            // The transfer reset runs only when no transfer is cached yet, and only if one is
-            // already stored. This path never creates a new transfer.
+            // The transfer reset uses the cached transfer, or the stored one when none is cached
+            // yet. This path never creates a new transfer.
             if (_transfer == null)
             {
                 _transfer = this.Session.GetObjectByKey<FileTransfer>(this.Guid);
-                if (_transfer != null)
-                {
-                    _transfer.State = "NONE";
-                    _transfer.Hash = null;
-                    _transfer.PartSize = 0;
-                    _transfer.DonePartsCount = 0;
-                    _transfer.TotalPartsCount = 0;
-                    _transfer.Ticket = string.Empty;
-                }
+            }
+            if (_transfer != null)
+            {
+                _transfer.State = "NONE";
+                _transfer.Hash = null;
+                _transfer.PartSize = 0;
+                _transfer.DonePartsCount = 0;
+                _transfer.TotalPartsCount = 0;
+                _transfer.Ticket = string.Empty;
             }
 	    }
 
