@@ -136,6 +136,7 @@ namespace DRAMEVAN.Reporting.Client.DataSource
         /// Признак загрузки содержимого
         /// </summary>
         [DisplayName("Содержимое загружено")]
+        [DelayedAttribute()]
         public bool IsContentLoaded
         {
             get
