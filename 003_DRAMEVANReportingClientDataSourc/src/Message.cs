@@ -44,8 +44,8 @@ namespace DRAMEVAN.Reporting.Client.DataSource
         {
             switch (importance)
             {
-                case Normal: return "Черновик";
-                case High: return "Входящее";
+                case Normal: return "Обычная";
+                case High: return "Высокая";
                 default: throw new Exception("Тип неизвестен");
             }
         }
@@ -211,7 +211,10 @@ namespace DRAMEVAN.Reporting.Client.DataSource
                 // Shifts the stored date by the gap between the local clock and the server clock,
                 // using time of day only, so a difference that crosses midnight is not carried
                 // into the date.
-                return MessageDate + (DateTime.Now.TimeOfDay - ServTime.TimeOfDay);
+                TimeSpan offset = DateTime.Now.TimeOfDay - ServTime.TimeOfDay;
+                if (offset > TimeSpan.FromHours(12)) offset -= TimeSpan.FromDays(1);
+                else if (offset < TimeSpan.FromHours(-12)) offset += TimeSpan.FromDays(1);
+                return MessageDate + offset;
             }
         }
 
