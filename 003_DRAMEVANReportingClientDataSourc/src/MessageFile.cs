@@ -16,9 +16,9 @@ namespace DRAMEVAN.Reporting.Client.DataSource
             switch (fileType)
             {
                 case Body: return "Тело сообщения";
-                // Other has no name and throws here along with any unknown code, though it appears
-                // in All.
                 case Attach: return "Прикрепленный файл";
+                case Other: return "Файл доп. информации";
+                // Any unknown code throws here.
                 default: throw new Exception("Тип файла сообщения неизвестен");
             }
         }
