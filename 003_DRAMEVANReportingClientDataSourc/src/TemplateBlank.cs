@@ -385,13 +385,17 @@ namespace DRAMEVAN.Reporting.Client.DataSource
         [NonPersistent]
         public TemplateBlankFileVersion RecentFileVersion {
             get {
-                // Returns null for a file with no versions; otherwise the last element of the
-                // collection in its loaded order, which is taken to be the newest version.
+                // Returns null for a file with no versions; otherwise the version with the highest
+                // Version number (ties broken by the later FileDate), taken to be the newest version.
                 if (TemplateBlankFileVersions.Count <= 0)
                     return null;
-                // The collection's order is whatever XPO loads; no sorting by Version or FileDate
-                // is applied here.
-                return TemplateBlankFileVersions[TemplateBlankFileVersions.Count - 1];
+                // The collection's order is whatever XPO loads, so the newest is found by comparing
+                // Version and FileDate rather than by position.
+                TemplateBlankFileVersion recent = TemplateBlankFileVersions[0];
+                foreach (TemplateBlankFileVersion v in TemplateBlankFileVersions)
+                    if (v.Version > recent.Version || (v.Version == recent.Version && v.FileDate > recent.FileDate))
+                        recent = v;
+                return recent;
             }
         }
 
