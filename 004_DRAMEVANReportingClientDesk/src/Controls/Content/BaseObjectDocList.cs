@@ -595,7 +595,9 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
             string filter = NessesaryFilterPart;
             // RowFilterFormatForSearch must contain a {0} placeholder. Each search word gets its
             // own copy of the mandatory part.
-            string filterFormat = "(" + RowFilterFormatForSearch + ") AND (" + filter + ")";
+            string filterFormat = string.IsNullOrEmpty(filter)
+                ? "(" + RowFilterFormatForSearch + ")"
+                : "(" + RowFilterFormatForSearch + ") AND (" + filter + ")";
             if (!string.IsNullOrWhiteSpace(m_edtSearch.Text))
             {
                 var parts = m_edtSearch.Text.Split(_delimiter, StringSplitOptions.RemoveEmptyEntries);
