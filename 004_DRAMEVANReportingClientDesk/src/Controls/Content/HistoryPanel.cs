@@ -204,9 +204,9 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
                 else if (entity == "RQST_GOT")
                     strEntity = "[<HistoryItem>HistoryItemType] = 'RQST_GOT'";
                 else if (entity == "RESP_ACPT")
-                    strEntity = "[<HistoryItem>HistoryItemType] = 'RESP_ACPT' or " +
+                    strEntity = "([<HistoryItem>HistoryItemType] = 'RESP_ACPT' or " +
                         "[<HistoryItem>HistoryItemType] = 'RESP_RJCT' or " +
-                        "[<HistoryItem>HistoryItemType] = 'RESP_ERRS'";
+                        "[<HistoryItem>HistoryItemType] = 'RESP_ERRS')";
 
                 // Both timestamp bounds are inclusive and passed as parameters. With no type
                 // condition the text is only the range; otherwise "<type> and <range>" is joined.
