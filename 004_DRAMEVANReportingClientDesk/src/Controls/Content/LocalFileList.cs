@@ -399,6 +399,10 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
     {
       List<string> wrongFileExtension = new List<string>();
 
+      if (_request.Templates == null || _request.Templates.Count != 1)
+        throw new Exception("Ответ в составе набора может быть добавлен только для запроса, имеющего один " +
+          "главный файл шаблона");
+
       try
       {
         m_layout.BeginInit();
