@@ -31,6 +31,11 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
         protected CriteriaOperator _serverOp;
 
         /// <summary>
+        /// Признак того, что _serverOp задан для всех серверов
+        /// </summary>
+        private bool _serverOpAllServers;
+
+        /// <summary>
         /// Имя свойства объекта, которое должно быть отображено как основное название
         /// </summary>
         protected override string DisplayNameFieldName
@@ -79,10 +84,9 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
         {
             get 
             {
-                // A single server gives an And of two equality operators, so no " In " appears and
-                // the participant name is shown; the all-servers Or filter gets the server name
-                // instead. Null (no filter set yet) also falls back to the server name.
-                if (_serverOp != null && !_serverOp.ToString().Contains(" In "))
+                // A single server filter shows the participant name; the all-servers filter gets
+                // the server name instead. Null (no filter set yet) also falls back to the server name.
+                if (_serverOp != null && !_serverOpAllServers)
                 {
                     return "SenderWithParticipantName";
                 }
@@ -238,6 +242,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
                                 BinaryOperatorType.Equal),
                             new BinaryOperator("UserLogin", server.Login, BinaryOperatorType.Equal)
                             );
+                    _serverOpAllServers = false;
 
                     var resultOp = GroupOperator.Combine(
                             GroupOperatorType.And,
@@ -275,6 +280,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
                     _serverOp = GroupOperator.Combine(
                             GroupOperatorType.Or,
                              criteriaList);
+                    _serverOpAllServers = true;
 
                     var resultOp = GroupOperator.Combine(
                             GroupOperatorType.And,
