@@ -166,6 +166,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
 
         private void _fileRow_FileStateChanged(object sender, EventArgs e)
         {
+            _OnFileStateChanged();
             _OnFileListChanged();
         }
 
