@@ -163,6 +163,8 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
                         // Процесс пошел!
                         Cursor.Current = Cursors.WaitCursor;
 
+                        byte[] content = Compression.CompressData(File.ReadAllBytes(ofdMain.FileName));
+
                         // Если файл еще не добавлен
                         if (isNew)
                         {
@@ -176,7 +178,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
                         // Only the bare file name is stored; the local folder path is dropped.
                         _messageFile.FileName = Path.GetFileName(ofdMain.FileName);
                         // Content holds the compressed bytes, not the original file.
-                        _messageFile.Content = Compression.CompressData(File.ReadAllBytes(ofdMain.FileName));
+                        _messageFile.Content = content;
                         // FileLength is the compressed size. A 10,000-byte file that compresses to
                         // 3,000 bytes stores 3,000, and that number is what the row displays.
                         _messageFile.FileLength = _messageFile.Content.Length;
