@@ -204,7 +204,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
           // The main file is placed first and its row is selected at the end; only the first main
           // file's row is kept for selection.
           flastSelected = _response.Files.Where(f => f.IsMainFile)
-                                         .Select(f => _AddFileButton(response, f)).FirstOrDefault();
+                                         .Select(f => _AddFileButton(response, f)).ToList().FirstOrDefault();
 
           foreach (var file in _response.Files.Where(file => !file.IsMainFile))
             _AddFileButton(response, file);
@@ -255,7 +255,8 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
         foreach (var response in _responses)
           _AddFileButton(response, response.Files[0]);
 
-        _AddMultipleFileAddButton();
+        if (!ViewOnly)
+          _AddMultipleFileAddButton();
 
         // Добавление "пустого" места под кнопками в списке файлов.
         if (m_layout.Root.Count < (1M * m_layout.Height / 28))
@@ -437,7 +438,14 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
         if ((LciEmpty == null) && (m_layout.Root.Count < (m_layout.Height / 28)))
           LciEmpty = _AddEmptyFileSpace();
 
-        _UpdateFilesGroupText(_response.Files.Count);
+        if (_response != null)
+          _UpdateFilesGroupText(_response.Files.Count);
+        else if (_responses != null)
+        {
+          var deletedFile = fileControl.Tag as ResponseFile;
+          _responses.RemoveAll(r => r.Files.Count == 0 || r.Files.Contains(deletedFile));
+          _UpdateMultipleFilesGroupText();
+        }
       }
       finally
       {
