@@ -179,7 +179,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
                 //Нельзя отобразить пользователя-сервер
                 if (s.Length > 0)
                 {
-                    s.Append(" and ");
+                    s.Insert(0, "(").Append(") and ");
                 }
 
                 // The server account is always excluded, including when no text terms were given.
