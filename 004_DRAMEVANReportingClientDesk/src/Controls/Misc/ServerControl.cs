@@ -105,8 +105,11 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Misc
                 if (m_edtClientCertificate.Properties.DataSource == null)
                     _InitCertificatesList();
 
-                // EditValue gets a new wrapper object around the found certificate.
-                m_edtClientCertificate.EditValue = new CertificateListItem(cert);
+                // EditValue gets the bound list item for the found certificate, or a new wrapper
+                // when the list does not contain it.
+                var items = m_edtClientCertificate.Properties.DataSource as CertificateListItem[];
+                m_edtClientCertificate.EditValue = items?.FirstOrDefault(i => i.Cert.Thumbprint == cert.Thumbprint)
+                                                   ?? new CertificateListItem(cert);
             }
             else
             {
@@ -228,6 +231,9 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Misc
 
         void m_edtUserPassword_Validated(object sender, EventArgs e)
         {
+            if (!_isPasswordChanged)
+                return;
+
             if (_server == null && _settings != null)
             {
                 // The length is stored next to the hash so the mask can be rebuilt with the same
@@ -385,6 +391,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Misc
             // kept so Leave can put it back.
             _prevPassword = m_edtUserPassword.Text;
             m_edtUserPassword.Text = String.Empty;
+            _isPasswordChanged = false;
         }
 
         private void m_edtUserPassword_Leave(object sender, EventArgs e)
@@ -399,6 +406,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Misc
                 // Nothing was typed, so the mask is rebuilt from the stored character count. For
                 // example, a count of 6 gives "******".
                 m_edtUserPassword.Text = new string('*', _server.UserPasswordCharsCount);
+                _isPasswordChanged = false;
             }
             else
             {
@@ -407,6 +415,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Misc
                     // Something was typed but the field ended up empty, so the text from before
                     // Enter comes back.
                     m_edtUserPassword.Text = _prevPassword;
+                    _isPasswordChanged = false;
                 }
             }
         }
