@@ -73,7 +73,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages {
                 throw new ArgumentException( "Передан " + (IsRequest ? "неизвестный запрос." : "неизвестный бланк заявления.") );
             }
 
-            Template = MainForm.Global.DataAccess.LoadObject<Template>(Uow, PageData.Template.Guid);
+            Template = MainForm.Global.DataAccess.LoadObject<Template>(Uow, ( DRAMEVAN.Tools.Common.Helpers.Utils.IsNull( PageData.Template ) ? Request.Templates[ 0 ] : PageData.Template ).Guid);
             // The file list control receives the template's own collection, so changes it makes go
             // into the same session as the template.
             XlsFiles = Template.LocalFiles;
