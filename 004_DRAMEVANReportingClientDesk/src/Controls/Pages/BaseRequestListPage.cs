@@ -464,9 +464,10 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
             var allRequests = new XPCollection<Request>(Uow);
             foreach (Request request in allRequests)
             {
-                if (!serverDates.ContainsKey(request.ServerGuid))
+                var serverGuid = request.ServerGuid ?? "00000000-0000-0000-0000-000000000000";
+                if (!serverDates.ContainsKey(serverGuid))
                 {
-                    serverDates.Add(request.ServerGuid, MainForm.GetServerDate(request));
+                    serverDates.Add(serverGuid, MainForm.GetServer(serverGuid).SysDate);
                 }
             }
             // Формируем фильтр для серверов и их дат
