@@ -68,7 +68,8 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
 			m_edtEndDate.Text = _request.EndDateDescription;
 			m_edtComments.Text = _response.Comments;
 			// For the main server a fixed label is shown instead of the request's server name.
-			m_edtServer.Text = MainForm.GetServer(_request).IsMainServer ? "ZALLENEX" : _request.ServerName;
+			RemoteServerBase requestServer = MainForm.GetServer(_request);
+			m_edtServer.Text = (requestServer != null && requestServer.IsMainServer) ? "ZALLENEX" : _request.ServerName;
 
 			// обновляем состояние
 
@@ -584,6 +585,14 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
 				comment = "(Без комментариев)";
 
 
+			if ((_action == CoordinationAction.Rework || _action == CoordinationAction.Accept)
+				&& !_response.Files.Any(f => f.FileType == "EXCL"))
+			{
+				SetControlsState(true);
+				_action = CoordinationAction.Undefined;
+				return;
+			}
+
 			RemoteServerBase server = MainForm.GetServer(_request);
 
 			switch (_action)
@@ -596,7 +605,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
 					server.GotProcessActionResult += srv_GotReworkActionResult;
 
 					// Only files of type "EXCL" are sent, each by the guid of its most recent
-					// version. When there are none, nothing is sent and the wait cursor stays on.
+					// version. A response without them is handled before the switch.
 					foreach (ResponseFile file in _response.Files.Where(file => file.FileType == "EXCL"))
 						server.CoordinationCoordinate(file.RecentFileVersion.Guid, "RWRK", comment);
 
