@@ -205,9 +205,9 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
 				HtmlHelpSystem.UseHH2TreePics = false;
 				try
 				{
-					// A relative path, so "help.chm" is looked up in the process's current working
-					// directory.
-					help.OpenFile("help.chm", fileFromEngine);
+					// "help.chm" is looked up in the application's startup directory, independent of
+					// the process's current working directory.
+					help.OpenFile(System.IO.Path.Combine(Application.StartupPath, "help.chm"), fileFromEngine);
 					NavigateBrowser(help.DefaultTopic);
 					GC.Collect();
 				}
