@@ -146,6 +146,10 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
 				try
 				{
 					UseWaitCursor = true;
+					MainForm.Global.ServerManager.LoggedInMainServer -= _remoteMainServer_LoggedIn;
+					MainForm.Global.ServerManager.LoggedInServer -= _remoteServer_LoggedIn;
+					MainForm.Global.ServerManager.ReportProgressStartServer -= MainForm.Global.Server_ReportProgressStart;
+					MainForm.Global.ServerManager.ReportProgressServer -= MainForm.Global.Server_ReportProgress;
 					MainForm.Global.ServerManager.LoggedInMainServer += _remoteMainServer_LoggedIn;
 					MainForm.Global.ServerManager.LoggedInServer += _remoteServer_LoggedIn;
 					MainForm.Global.ServerManager.ReportProgressStartServer += MainForm.Global.Server_ReportProgressStart;
