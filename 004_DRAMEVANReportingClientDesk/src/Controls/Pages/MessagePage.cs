@@ -619,7 +619,8 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
             rtf.Select(headerText.Replace("\n", "").Length, rtf.TextLength - headerText.Replace("\n", "").Length);
             // The quoted body gets the selection's font family at one point smaller size, with a
             // 12-pixel indent.
-            rtf.SelectionFont = new Font(rtf.SelectionFont.FontFamily, rtf.SelectionFont.Size - 1);
+            Font bodyFont = rtf.SelectionFont ?? rtf.Font;
+            rtf.SelectionFont = new Font(bodyFont.FontFamily, bodyFont.Size - 1);
             rtf.SelectionIndent = 12;
             return rtf.Rtf;
         }
