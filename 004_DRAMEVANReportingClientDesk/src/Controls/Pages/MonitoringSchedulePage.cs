@@ -89,9 +89,9 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
                 m_scheduler.BeginUpdate();
                 m_scheduler.Start = PageData.StartDate;
                 m_storage.Appointments.Clear();
-                // Resources are added on every call. ProcessDataUpdates re-runs Init, and
-                // Appointments is cleared here but Resources is not, so repeated calls add further
-                // resources with the same ids.
+                m_storage.Resources.Items.Clear();
+                // Resources are added on every call. ProcessDataUpdates re-runs Init, so both
+                // Appointments and Resources are cleared here before they are added again.
                 m_storage.Resources.Add(m_storage.CreateResource("ENRG", "ЭЭ"));
                 m_storage.Resources.Add(m_storage.CreateResource("JKHA", "ЖКХ"));
                 m_storage.Resources.Add(m_storage.CreateResource("GASA", "Газ"));
