@@ -432,7 +432,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Other
             int delayForCheck = 5000;
 
             // Ждем заверешния авторизации на резервном сервере
-            while (MainForm.Global.ServerManager.ReserveServer.IsConnecting && delayCounter < delayForCheck)
+            while (MainForm.Global.ServerManager.ReserveServer != null && MainForm.Global.ServerManager.ReserveServer.IsConnecting && delayCounter < delayForCheck)
             {
                 Thread.Sleep(delayCheckStart);
                 delayCounter += delayCheckStart;
