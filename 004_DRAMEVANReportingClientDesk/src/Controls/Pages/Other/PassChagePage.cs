@@ -129,7 +129,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Other
         {
             linkLabel1.LinkVisited = true;
             // Opens the portal page in the system's default browser.
-            System.Diagnostics.Process.Start("http://portal.example/Users/ChangePassword.aspx");
+            System.Diagnostics.Process.Start("https://portal.example/Users/ChangePassword.aspx");
         }
 
     }
