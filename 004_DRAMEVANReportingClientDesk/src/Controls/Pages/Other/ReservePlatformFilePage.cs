@@ -593,9 +593,9 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Other
       taskData.SetStatus($"Отправка файлов: {_GetCurrentProgress():N2}%\r\n'{rf.FileName}'");
 
       Ticket ticket;
-      // This starts as false. With false, a failed part or signature throws instead of
-      // re-initialising the ticket and retrying.
-      var termiratedTicketInvoking = false;
+      // This is true only when resuming under a stored ticket. With false, a failed part or
+      // signature throws instead of re-initialising the ticket and retrying.
+      var termiratedTicketInvoking = !(rf.TransferState == "CRPT" || Utils.IsEmpty(rf.TransferTicket));
 
       // A new transfer ticket is requested when the file was marked "CRPT" or has no stored
       // ticket. Otherwise the upload resumes under the stored ticket id, continuing from
