@@ -116,7 +116,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Other
         {
             // The rebuilt list's return value is discarded, so the change-detection baseline keeps
             // the values from Init or the last save.
-            _InitServersList();
+            m_progress.Invoke(new Action(() => _InitServersList()));
             MainForm.Global.ServerManager.SetUpdatesStatus -= ServerManager_SetUpdatesStatus;
             m_progress.Invoke(new Action(() =>
             {
