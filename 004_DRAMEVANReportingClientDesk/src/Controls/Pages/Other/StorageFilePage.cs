@@ -922,11 +922,10 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Other
                 Cursor.Current = Cursors.WaitCursor;
                 var failedCount = 0;
                 var successedCount = 0;
-                foreach (var rowHandle in ChoosenRows)
+                foreach (var file in ChoosenRows.Select(handle => (StorageFile) m_gv.GetRow(handle)).ToList())
                 {
                     try
                     {
-                        var file = (StorageFile) m_gv.GetRow(rowHandle);
                         // The state is checked again at delete time, so rows counted as invalid
                         // above are skipped here and do not count as failures.
                         if (file.FileVersion == null || (file.State != "ADDD" && file.State != "SIGN"))
