@@ -64,9 +64,10 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
 			Dictionary<string, DateTime> serverDates = new Dictionary<string, DateTime>();
 			foreach(Request request in Requests)
 			{
-				if(!serverDates.ContainsKey(request.ServerGuid))
+				string serverGuid = request.ServerGuid ?? "00000000-0000-0000-0000-000000000000";
+				if(!serverDates.ContainsKey(serverGuid))
 				{
-					serverDates.Add(request.ServerGuid, MainForm.GetServerDate(request));
+					serverDates.Add(serverGuid, MainForm.GetServer(serverGuid).SysDate);
 				}
 			}
 			string CommonPart = "";
@@ -91,7 +92,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
 			string request_filter = "isnull([<Request>RequestKind],'RQST')='RQST' and " +
 									"isnull([<Request>RequestStatus],'ACTI')='ACTI' and " +
 									"isnull([<Request>ReceiverStatus],'ACTI')='ACTI' and " +
-									"(" + CommonPart +")"
+									"(" + (CommonPart != "" ? CommonPart : "1 = 0") +")"
 			;
 			Requests.Filter = CriteriaOperator.Parse(request_filter, filterParameters.ToArray());
 
