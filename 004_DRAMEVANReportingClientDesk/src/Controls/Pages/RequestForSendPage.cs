@@ -266,6 +266,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
                         // and the outcome reaches the user through _errMessage instead.
                         _UploadExpiredResponse(null, response);
                         if (!_SaveData(response)) return false;
+                        _errMessage = "Разрешение на отправку ответа на запрос с истекшим сроком запрошено.\r\n\r\nОжидайте решения администратора.";
                     }
                     catch (Exception e)
                     {
@@ -310,9 +311,16 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
                 unloadedFilesOnly |= version.RecentState == "SIGN";
             }
             // The response is committed before the upload form opens, so the upload works on saved
-            // data. An exception from _SaveData is not caught here and ends the whole batch in
-            // OnRightButtonClick.
-            if (!_SaveData(response)) return false;
+            // data. An exception from _SaveData counts as a failure of this response only.
+            try
+            {
+                if (!_SaveData(response)) return false;
+            }
+            catch (Exception e)
+            {
+                _errMessage = e.Message;
+                return false;
+            }
             if (unloadedFilesOnly)
             {
                 try
