@@ -248,8 +248,8 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
 
         public override bool CanLeave()
         {
-            // Save failures are swallowed, so an exception never blocks leaving the page. Only an
-            // explicit false result from _SaveData keeps the user here.
+            // A save failure is logged and shown, and leaving proceeds. Only an explicit false
+            // result from _SaveData keeps the user here.
             try
             {
                 if (!this._SaveData())
@@ -257,8 +257,10 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
                     return false;
                 }
             }
-            catch
+            catch (Exception exception)
             {
+                Logging.ApplicationLogger.Error(Errors.FormatError(exception));
+                MsgBox.ShowErrorBox(base.ParentForm, "Ошибка при сохранении состояния репозитория.", exception);
             }
             return true;
         }
