@@ -223,7 +223,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Forms
 		{
 			try
 			{
-				bool tryToRefresh = false;
+				bool tryToRefresh = true;
 				_InitTransfer();
 				// A corrupted or never-started transfer starts again from the first part instead
 				// of resuming.
