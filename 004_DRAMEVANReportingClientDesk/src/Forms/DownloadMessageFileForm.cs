@@ -49,6 +49,10 @@ namespace DRAMEVAN.Reporting.Client.Desk.Forms
                 using (DownloadMessageFileForm form = new DownloadMessageFileForm())
                 {
                     form._LoadData(mf);
+                    if (form.DialogResult == DialogResult.OK)
+                    {
+                        return true;
+                    }
                     return (form.ShowDialog(owner) == DialogResult.OK);
                 }
             }
@@ -177,6 +181,30 @@ namespace DRAMEVAN.Reporting.Client.Desk.Forms
             MainForm.Global.IsNavigatedFromHighImportanceMessage = false;
             this.DialogResult = DialogResult.Cancel;
             this.Close();
+        }
+
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            // A running download is first cancelled, on the user's word as with the cancel button,
+            // and waited for, so the worker never outlives its controls. Closing is refused while
+            // an earlier cancel is still under way.
+            if (m_backgroundWorker.CancellationPending)
+            {
+                e.Cancel = true;
+            }
+            else if (m_backgroundWorker.IsBusy)
+            {
+                this.m_btnCancel_Click(this, EventArgs.Empty);
+                while (m_backgroundWorker.IsBusy && m_backgroundWorker.CancellationPending)
+                {
+                    Application.DoEvents();
+                }
+                if (m_backgroundWorker.IsBusy)
+                {
+                    e.Cancel = true;
+                }
+            }
+            base.OnFormClosing(e);
         }
 
         private void _StartDownload()
