@@ -246,6 +246,10 @@ namespace DRAMEVAN.Reporting.Client.Desk.Forms
                 _DownloadContent(ref refresh);
 				if (m_backgroundWorker.CancellationPending)
 				{
+					if (_fv.Transfer.DonePartsCount > 0)
+					{
+						_fv.Transfer.State = "INPR";
+					}
 					return;
 				}
 			}
