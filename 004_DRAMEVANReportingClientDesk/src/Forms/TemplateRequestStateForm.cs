@@ -1225,9 +1225,10 @@ namespace DRAMEVAN.Reporting.Client.Desk.Forms
         /// <param name="e"></param>
         private void m_btnRefresh_ItemClick(object sender, ItemClickEventArgs e)
         {
-            // Rebuilds the nav lists and resets the current region to the first one. The grid
-            // itself is refilled only through the check inside _FillChildrenNavList.
+            // Rebuilds the nav lists and resets the current region to the first one, then
+            // refills the grid for the current view.
             _RefreshItems();
+            _fillAction(true);
         }
 
         /// <summary>
