@@ -344,6 +344,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Forms
             {
                 ticket = new Proxy.CommonService.Ticket();
                 ticket.TicketId = new Guid(lf.Transfer.Ticket);
+                tryToRefreshTicket = true;
             }
             _UploadContent(request, lf, ref ticket, ref tryToRefreshTicket);
             if (m_backgroundWorker.CancellationPending)
