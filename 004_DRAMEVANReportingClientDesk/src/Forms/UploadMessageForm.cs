@@ -480,6 +480,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Forms
 			{
 				// Инициализируем с указанным тикетом
 				ticket = new Ticket() { TicketId = new Guid(mf.Transfer.Ticket) };
+				tryToRefreshTicket = true;
 			}
 
 			// Загружаем содержимое
@@ -639,9 +640,8 @@ namespace DRAMEVAN.Reporting.Client.Desk.Forms
 				{
 					if (!tryToRefreshTicket)
 					{
-						// This is reached when the flag is false, which is always the case on the
-						// first rejection, because _UploadMessageFile starts with
-						// tryToRefreshTicket = false.
+						// This is reached when the flag is false, which is the case for a newly
+						// issued ticket or once the single refresh of a saved ticket is used.
 						throw new Exception("Ошибка при попытке отправки части файла.");
 					}
 
