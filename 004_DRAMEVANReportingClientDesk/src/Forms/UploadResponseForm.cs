@@ -42,8 +42,8 @@ namespace DRAMEVAN.Reporting.Client.Desk.Forms
                     while (frm.m_backgroundWorker.IsBusy)
                         Application.DoEvents();
 
-                    // _isCanceled is static, so it carries the outcome of the last run across
-                    // instances; a successful completion resets it to false.
+                    // _isCanceled is static; each run resets it at its start and sets it on a
+                    // cancel or an error.
                     return !_isCanceled;
                 }
             }
@@ -177,12 +177,16 @@ namespace DRAMEVAN.Reporting.Client.Desk.Forms
         {
             try
             {
+                // Each run starts as not cancelled; a cancel or an error below marks it.
+                _isCanceled = false;
                 CalcTotals(_response);
                 m_backgroundWorker.ReportProgress(GetCurrentProgress(), "Отправка " + (_isRequest ? "ответа..." : "заявления..."));
                 UploadResponse(_response);
-                // Cancellation after the response itself leaves _isCanceled untouched; only a
-                // cancel between files sets it here.
-                if (m_backgroundWorker.CancellationPending) return;
+                if (m_backgroundWorker.CancellationPending)
+                {
+                    _isCanceled = true;
+                    return;
+                }
 
                 // Files are sent one by one after the response; cancellation is checked only
                 // between files, so the current file always finishes.
@@ -249,11 +253,8 @@ namespace DRAMEVAN.Reporting.Client.Desk.Forms
 
             if (exc != null)
             {
+                _isCanceled = true;
                 MsgBox.ShowErrorBox(this, "Ошибка при отправке файла на сервер.", exc);
-            }
-            else
-            {
-                _isCanceled = false;
             }
 
             UpdateControls(_response, _isRequest);
