@@ -99,6 +99,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Forms
             {
                 // используем имеющийся тикет
                 ticket = new Ticket { TicketId = new Guid(fv.Transfer.Ticket) };
+                tryToRefreshTicket = true;
             }
 
             // передача данных файла
