@@ -269,9 +269,9 @@ namespace DRAMEVAN.Reporting.Client.Desk.Forms
                 }
             }
 
-            // Pending changes are committed, and the unit of work is released once. After that
-            // _uow is null.
-            if (_uow != null)
+            // When the form does close, pending changes are committed, and the unit of work is
+            // released once. After that _uow is null.
+            if (!e.Cancel && _uow != null)
             {
                 _uow.CommitChanges();
                 _uow.Dispose();
@@ -366,6 +366,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Forms
             else
             {
                 ticket = new Ticket { TicketId = new Guid(sf.Transfer.Ticket) };
+                tryToRefreshTicket = true;
             }
 
             _UploadContent(sf, ref ticket, ref tryToRefreshTicket);
