@@ -239,12 +239,22 @@ namespace DRAMEVAN.Reporting.Client.Desk.Misc
                 workbook.SaveAs(path, XlFileFormat.xlWorkbookNormal, Type.Missing, Type.Missing,
                     Type.Missing, Type.Missing, XlSaveAsAccessMode.xlExclusive,
                     Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
-
-                //Quit excel
-                app.Quit();
             }
             finally
             {
+                if (app != null)
+                {
+                    try
+                    {
+                        //Quit excel
+                        app.DisplayAlerts = false;
+                        app.Quit();
+                    }
+                    catch (Exception ex)
+                    {
+                        Logger.Application.Error(ex);
+                    }
+                }
                 // Released in reverse order of creation: sheet, then workbook, then application.
                 _ReleaseObject(sheet);
                 _ReleaseObject(workbook);
@@ -422,12 +432,22 @@ namespace DRAMEVAN.Reporting.Client.Desk.Misc
                 workbook.SaveAs(path, XlFileFormat.xlWorkbookNormal, Type.Missing, Type.Missing,
                     Type.Missing, Type.Missing, XlSaveAsAccessMode.xlExclusive,
                     Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
-
-                //Quit excel
-                app.Quit();
             }
             finally
             {
+                if (app != null)
+                {
+                    try
+                    {
+                        //Quit excel
+                        app.DisplayAlerts = false;
+                        app.Quit();
+                    }
+                    catch (Exception ex)
+                    {
+                        Logger.Application.Error(ex);
+                    }
+                }
                 _ReleaseObject(sheet);
                 _ReleaseObject(workbook);
                 _ReleaseObject(app);
