@@ -33,10 +33,10 @@ namespace DRAMEVAN.Reporting.Client.Desk.Misc
             var ext = Path.GetExtension(filePath);
             if (ext == null)
                 return "";
-            // .xlsm and .xlsb are read from the package with the Open XML SDK, so a file still
-            // open in Excel does not trip the DSOFile error path; all other extensions go through
-            // DSOFile with the error dialog on.
-            if (ext.ToLower().In(".xlsm", ".xlsb"))
+            // .xlsm is read from the package with the Open XML SDK, so a file still
+            // open in Excel does not trip the DSOFile error path; all other extensions (including
+            // binary .xlsb, which the Open XML SDK cannot open) go through DSOFile with the error dialog on.
+            if (ext.ToLower() == ".xlsm")
                 return GetCustomPropertyOpenXml(owner, filePath, propertyName);
             return GetCustomProperty(owner, filePath, propertyName, true);
         }
