@@ -127,9 +127,9 @@ namespace DRAMEVAN.Reporting.Client.Desk.Misc
             if (_mWaitForm != null && _stickedToControl != null)
             {
                 _mWaitForm.Size = _stickedToForm != null && _stickedToForm.IsMdiChild && _anchorControl != null ? _anchorControl.ClientSize : _stickedToControl.ClientSize;
-                // A form's client area starts at its own origin; a child control is offset by its
-                // Location within its parent.
-                Point parentClientAreaLocation = _stickedToControl is Form ? Point.Empty : _stickedToControl.Location;
+                // A form's client area starts at its own origin, as does a child control's when it is
+                // mapped itself; against an anchor a child control is offset by its Location.
+                Point parentClientAreaLocation = _stickedToControl is Form || _anchorControl == null ? Point.Empty : _stickedToControl.Location;
                 _mWaitForm.Location = (_anchorControl ?? _stickedToControl).PointToScreen(parentClientAreaLocation);
             }
         }
