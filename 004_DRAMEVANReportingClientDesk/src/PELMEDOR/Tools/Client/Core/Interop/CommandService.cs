@@ -153,9 +153,24 @@ namespace PELMEDOR.Tools.Client.Core.Interop
         public void Post(string command, string parameters)
         {
             var endpoint = new EndpointAddress(_serviceUri);
-            // A new channel is created on each call and never closed.
+            // A new channel is created on each call and closed after the post.
             var channel = ChannelFactory<ICommandService>.CreateChannel(new NetNamedPipeBinding(), endpoint);
-            channel.Post(command, parameters);
+            var communicationObject = (ICommunicationObject)channel;
+            try
+            {
+                channel.Post(command, parameters);
+            }
+            finally
+            {
+                try
+                {
+                    communicationObject.Close();
+                }
+                catch
+                {
+                    communicationObject.Abort();
+                }
+            }
             // A message box follows each post and blocks the calling thread until dismissed.
             MessageBox.Show("Post " + command + "  " + parameters);
         }
