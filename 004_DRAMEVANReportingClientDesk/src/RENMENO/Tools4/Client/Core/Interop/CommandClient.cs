@@ -14,7 +14,14 @@ namespace RENMENO.Tools4.Client.Core.Interop {
 
         public void Post(string command, string parameters) {
             ICommandService channel = ChannelFactory<ICommandService>.CreateChannel(new NetNamedPipeBinding(), new EndpointAddress(_serviceUri));
-            channel.Post(command, parameters);
+            ICommunicationObject communicationObject = (ICommunicationObject)channel;
+            try {
+                channel.Post(command, parameters);
+                communicationObject.Close();
+            } catch {
+                communicationObject.Abort();
+                throw;
+            }
             // This is reached only if the post call returned without throwing.
             MessageBox.Show("Post " + command + "  " + parameters);
         }
