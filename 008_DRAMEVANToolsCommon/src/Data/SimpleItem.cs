@@ -57,9 +57,8 @@ namespace DRAMEVAN.Tools.Common.Data {
         /// copy values from another
         /// </summary>
         public void Init(SimpleItem<TKey> src) {
-            // OrderNum is not passed, so it falls back to int.MaxValue instead of taking the
-            // source's value.
-            Init(src.ID, src.Name, src.Description, src.State);
+            // OrderNum is passed as well, so the copy keeps the source's sort order.
+            Init(src.ID, src.Name, src.Description, src.State, src.OrderNum);
         }
 
 
