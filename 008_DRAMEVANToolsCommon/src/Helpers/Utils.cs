@@ -662,7 +662,7 @@ namespace DRAMEVAN.Tools.Common.Helpers
             // "::" is replaced before the per-character pass, so a pair becomes a single '-'.
             pathPart = pathPart.Replace("::", "-");
 
-            return Path.GetInvalidPathChars().Aggregate(pathPart,
+            return Path.GetInvalidFileNameChars().Aggregate(pathPart,
                 (current, invalidChar) => current.Replace(invalidChar, '-'));
         }
 
