@@ -67,7 +67,7 @@ namespace DRAMEVAN.Tools.Crypto.API
                 var oCMS = new CmsSigner(certStore.FindCert(cert))
                 {
                     IncludeOption = X509IncludeOption.WholeChain,
-                    DigestAlgorithm = new Oid("1.2.643.7.1.1.2.2")
+                    DigestAlgorithm = new Oid(cert.PublicKey.Oid.Value == "1.2.643.7.1.1.1.2" ? "1.2.643.7.1.1.2.3" : "1.2.643.7.1.1.2.2")
                 };
                 signedCms.ComputeSignature(oCMS, false);
             }
@@ -176,9 +176,15 @@ namespace DRAMEVAN.Tools.Crypto.API
 
         public static void CheckSignature(X509Certificate2 cert, bool checkSignatureOnly)
         {
-            //генерим кейс с использованием алгоритмов подписи сертификата 
-            var oCMS = new SignedCms(new ContentInfo(cert.RawData), true);
-            oCMS.CheckSignature(new X509Certificate2Collection { cert }, checkSignatureOnly);
+            //проверяем подпись сертификата через построение цепочки
+            var chain = new X509Chain();
+            if (checkSignatureOnly)
+            {
+                chain.ChainPolicy.RevocationMode = X509RevocationMode.NoCheck;
+                chain.ChainPolicy.VerificationFlags = X509VerificationFlags.AllFlags;
+            }
+            if (!chain.Build(cert))
+                throw new CryptographicException(string.Join("; ", chain.ChainStatus.Select(s => s.StatusInformation)));
         }
 
         public static string GetIssuerEncodedString(byte[] issuerEncoded)
