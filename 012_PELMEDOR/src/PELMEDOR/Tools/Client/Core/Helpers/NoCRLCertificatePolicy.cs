@@ -11,7 +11,7 @@ namespace PELMEDOR.Tools.Client.Core.Helpers
         public bool CheckValidationResult(ServicePoint sp, X509Certificate cert, WebRequest req, int problem)
         {
             var certificate = cert as X509Certificate2;
-            if (certificate == null)
+            if (certificate == null || problem == unchecked((int)0x800B010F))
             {
                 return false;
             }
