@@ -162,9 +162,9 @@ namespace PELMEDOR.Tools.Client.Core.Helpers
 
             var value = new StringBuilder(EngNumber.ToString(val, 0));
             value.Append(" ");
-            value.Append(val % 10 != 1 ? currencyItem.seniorOther : currencyItem.seniorOne);
+            value.Append(decimal.Floor(val) != 1 ? currencyItem.seniorOther : currencyItem.seniorOne);
             value.Append(((int)Utils.Round((val - Utils.Floor(val)) * 100, 0)).ToString(" 00 "));
-            value.Append(val % 10 != 1 ? currencyItem.juniorOther : currencyItem.juniorOne);
+            value.Append((int)Utils.Round((val - Utils.Floor(val)) * 100, 0) != 1 ? currencyItem.juniorOther : currencyItem.juniorOne);
             return value.ToString();
         }
     }
