@@ -145,8 +145,8 @@ namespace PELMEDOR.Tools.Client.Core.Helpers
                 p.StartInfo.FileName = runningUpdaterPath;
                 p.StartInfo.WorkingDirectory = Path.GetDirectoryName(runningUpdaterPath);
                 p.StartInfo.Arguments = "/l:" + _login;
-                p.StartInfo.Arguments += "/h:" + Hashing.HashToString(_passwordHash);
-                p.StartInfo.Arguments += " /p:" + assemblyInfo.Assembly.Location;
+                p.StartInfo.Arguments += " /h:" + Hashing.HashToString(_passwordHash);
+                p.StartInfo.Arguments += " /p:\"" + assemblyInfo.Assembly.Location + "\"";
                 p.StartInfo.Arguments += " /c:" + remoteConnectionSettingsName;
                 var list = new List<string>(Environment.GetCommandLineArgs());
                 list = list.ConvertAll(x => x.ToLower());
