@@ -30,7 +30,17 @@ namespace PELMEDOR.Tools.Client.Core.Interop
             var binding = new NetNamedPipeBinding();
             var endpoint = new EndpointAddress(_serviceUri);
             var clientChannel = ChannelFactory<ICommandService>.CreateChannel(binding, endpoint);
-            clientChannel.Post(command, parameters);
+            var communicationObject = (ICommunicationObject)clientChannel;
+            try
+            {
+                clientChannel.Post(command, parameters);
+                communicationObject.Close();
+            }
+            catch
+            {
+                communicationObject.Abort();
+                throw;
+            }
         }
     }
 }
