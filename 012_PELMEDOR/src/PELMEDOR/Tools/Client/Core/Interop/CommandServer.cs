@@ -51,6 +51,8 @@ namespace PELMEDOR.Tools.Client.Core.Interop
                     _host.Abort();
                     _host = null;
                 }
+
+                throw;
             }
         }
 
