@@ -71,6 +71,7 @@ namespace PELMEDOR.Tools.Client.CoreForms.Helpers
             }
             catch (VPNTimeoutException)
             {
+                Stop();
                 throw;
             }
             catch (Exception ex)
