@@ -88,12 +88,13 @@ namespace PELMEDOR.Tools.Client.CoreForms.Controls
         /// </summary>
         public void StartTask(bool canCancelTask, AsyncTaskHandler asyncTaskHandler, AsyncTaskHandler doneTaskHandler, object parameters, bool waitUntilIsDone = false, bool showTimer = true)
         {
+            var isStarted = false;
             try
             {
                 if (IsAsyncTaskProcessing)
                 {
-                    // A second start while a task is running fails here and is rewrapped below,
-                    // which also closes the waiting form of the running task.
+                    // A second start while a task is running fails here and is rewrapped below;
+                    // the running task and its waiting form are left as they are.
                     throw new Exception("Уже запущена другая операция.");
                 }
                 if (doneTaskHandler == null)
@@ -104,6 +105,7 @@ namespace PELMEDOR.Tools.Client.CoreForms.Controls
                 // IsAsyncTaskProcessing is already true when the task can report back.
                 _asyncTaskHandler = asyncTaskHandler;
                 _doneTaskHandler = doneTaskHandler;
+                isStarted = true;
                 // -----
                 var taskData = new TaskData(parameters, _TaskDone, _SetStatus);
                 // -----
@@ -115,7 +117,23 @@ namespace PELMEDOR.Tools.Client.CoreForms.Controls
                 _timer.Enabled = true;
                 // The delegate runs on a thread-pool thread; _TaskDone and _SetStatus are called
                 // from whatever thread the task uses.
-                asyncTaskHandler.BeginInvoke(taskData, null, null);
+                asyncTaskHandler.BeginInvoke(taskData, ar =>
+                {
+                    try
+                    {
+                        asyncTaskHandler.EndInvoke(ar);
+                    }
+                    catch (Exception ex)
+                    {
+                        // The task failed before reporting completion: its error goes to the done
+                        // handler, posted to the starting thread like a normal Done.
+                        if (taskData.ResultException == null)
+                        {
+                            taskData.ResultException = ex;
+                        }
+                        taskData.Done();
+                    }
+                }, null);
                 // процесс дожидается завершения задачи
                 while (waitUntilIsDone && !IsTaskDone)
                 {
@@ -126,12 +144,15 @@ namespace PELMEDOR.Tools.Client.CoreForms.Controls
             }
             catch (Exception ex)
             {
-                // Any failure resets the controller to the idle state so a later StartTask is not
-                // refused as already running.
-                _timer.Enabled = false;
-                _asyncTaskHandler = null;
-                _doneTaskHandler = null;
-                _CloseWaitingForm();
+                // A failure after the handlers are set resets the controller to the idle state so a
+                // later StartTask is not refused as already running.
+                if (isStarted)
+                {
+                    _timer.Enabled = false;
+                    _asyncTaskHandler = null;
+                    _doneTaskHandler = null;
+                    _CloseWaitingForm();
+                }
                 // оборачиваем ошибку в новую с пользовательским сообщением...
                 throw new Exception("Непредвиденная ошибка при старте операции.\r\nОбратитесь к Администратору системы.", ex);
             }
