@@ -457,6 +457,10 @@ namespace PELMEDOR.Tools.Client.CoreForms.Controls
                     // Doubled braces survive the first Format; with format "n2" the pattern
                     // becomes "{0} ({1})\r\n{2}: {3:n2}".
                     var hintFormat = String.Format("{{0}} ({{1}})\r\n{{2}}: {{3:{0}}}", ToolTipValueFormat);
+                    if (!m_toolTip.Active)
+                    {
+                        m_toolTip.Active = true;
+                    }
                     m_toolTip.ShowHint(String.Format(hintFormat,
                         SafeConvert.ToString(valueName),
                         e.HitInfo.SeriesPoint.Argument,
