@@ -113,7 +113,7 @@ namespace PELMEDOR.Tools.Client.CoreForms.Controls
 			Properties.Buttons[0].Enabled = Enabled && !Properties.ReadOnly;
 			Properties.Buttons[1].Enabled = fileExists;
 			Properties.Buttons[2].Enabled = fileExists;
-			Properties.Buttons[3].Enabled = fileExists;
+			Properties.Buttons[3].Enabled = fileExists && Enabled && !Properties.ReadOnly;
 		}
 
 		private void _DoubleClick(object sender, EventArgs e)
