@@ -258,11 +258,12 @@ namespace PELMEDOR.Tools.Client.CoreForms.Controls.Map
         if (sPoint.Length > 1)
           pts.Add(new PointF(Convert.ToSingle(sPoint[0], CultureInfo.InvariantCulture), Convert.ToSingle(sPoint[1], CultureInfo.InvariantCulture)));
       }
-      // With no parsed points, DrawBox stays unset before StretchTo is called.
+      // With no parsed points, DrawBox stays unset and is not stretched.
       if (pts.Count > 0)
         DrawBox = new Box(pts[0], pts[0]);
       _points = pts.ToArray();
-      DrawBox.StretchTo(_points);
+      if (DrawBox != null)
+        DrawBox.StretchTo(_points);
     }
 
     #endregion
