@@ -57,8 +57,8 @@ namespace PELMEDOR.Tools.Client.CoreForms.Controls
 		{
 			return new NavBarState[]
 			{
-				NavBarState.Selected, 
-				NavBarState.Disabled,  
+				NavBarState.Pressed, 
+				NavBarState.Pressed,  
 				NavBarState.Hot, 
 				NavBarState.Hot, 
 				NavBarState.Hot,
