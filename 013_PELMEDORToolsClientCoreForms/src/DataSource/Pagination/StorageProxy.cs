@@ -70,7 +70,10 @@ namespace PELMEDOR.Tools.Client.CoreForms.DataSource.Pagination
         WaitingStarted();
       }
 
-      _data.Clear();
+      lock (_data)
+      {
+        _data.Clear();
+      }
       Count = GetTotalCount(WhereClause);
 
       if (WaitingFinished != null)
@@ -175,7 +178,7 @@ namespace PELMEDOR.Tools.Client.CoreForms.DataSource.Pagination
     {
       get
       {
-        if (!_data.ContainsKey(index))
+        if (!_HasRow(index))
         {
           Cursor.Current = Cursors.WaitCursor;
           if (WaitingStarted != null)
@@ -205,7 +208,10 @@ namespace PELMEDOR.Tools.Client.CoreForms.DataSource.Pagination
         }
 
         // Returns null when the row could not be loaded, for example past the end of the table.
-        return _data.ContainsKey(index) ? (object) _data[index] : null;
+        lock (_data)
+        {
+          return _data.ContainsKey(index) ? (object) _data[index] : null;
+        }
       }
       set { throw new System.NotImplementedException(); }
     }
@@ -272,6 +278,14 @@ namespace PELMEDOR.Tools.Client.CoreForms.DataSource.Pagination
       start = Math.Max(start, 0);
     }
 
+    private bool _HasRow(int index)
+    {
+      lock (_data)
+      {
+        return _data.ContainsKey(index);
+      }
+    }
+
     private bool _IsPreloadRequired(int index)
     {
       return _IsNextPreloadRequired(index) || _IsPrevPreloadRequired(index);
@@ -314,7 +328,10 @@ namespace PELMEDOR.Tools.Client.CoreForms.DataSource.Pagination
       {
         var item = new T();
         item.Load(row);
-        _data[index] = item;
+        lock (_data)
+        {
+          _data[index] = item;
+        }
         index++;
       }
     }
@@ -327,10 +344,15 @@ namespace PELMEDOR.Tools.Client.CoreForms.DataSource.Pagination
       }
 
       var tpl = (Tuple<int, int>) doWorkEventArgs.Argument;
-      _PreloadDataBulk(tpl.Item1, tpl.Item2);
-
-      // Cleared before the finished event fires, so handlers already see the load as done.
-      _backgroundIsWorking = false;
+      try
+      {
+        _PreloadDataBulk(tpl.Item1, tpl.Item2);
+      }
+      finally
+      {
+        // Cleared before the finished event fires, so handlers already see the load as done.
+        _backgroundIsWorking = false;
+      }
 
       if (BackgroudWorkFinished != null)
       {
