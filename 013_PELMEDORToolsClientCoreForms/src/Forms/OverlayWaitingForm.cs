@@ -25,10 +25,9 @@ namespace PELMEDOR.Tools.Client.CoreForms.Forms
         /// </summary>
         private AlertInfo                 _alertInfo;
         /// <summary>
-        /// This field is static, so every instance drives whichever animation control the most
-        /// recently constructed form created. Each constructor replaces it.
+        /// Each instance drives the animation control that its own constructor created.
         /// </summary>
-        private static WaitingAnimation   _animationControl;
+        private WaitingAnimation          _animationControl;
         private Action<DialogResult>      _messageResultHandler;
         /// <summary>
         /// The colour schemes are static, built on first use and shared by all forms. The static
