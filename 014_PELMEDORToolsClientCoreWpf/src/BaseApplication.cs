@@ -637,6 +637,7 @@ namespace PELMEDOR.Tools.Client.CoreWpf
 
               Data.Init(AppSettings.Connection.Current);
               Data.Login(StartupParameters.Login, StartupParameters.PasswordHash);
+              AppSettings.MainWindow.Login = Data.User.Login;
               Data.LoadUserSettings();
             }
             else if (!ShowLoginWindow(
