@@ -21,8 +21,8 @@ namespace PELMEDOR.Tools.Client.DataSource.Helpers
         private bool _isCancelled;
 
         /// <summary>
-        /// Storing an Oracle connection disposes the MSS connection currently held, but the field
-        /// still refers to it.
+        /// Storing an Oracle connection disposes the MSS connection currently held and clears
+        /// the reference to it.
         /// </summary>
         public void SetCurrentConnection(OraConnection cn)
         {
@@ -30,12 +30,13 @@ namespace PELMEDOR.Tools.Client.DataSource.Helpers
             {
                 _oraConnection = cn;
                 _mssConnection?.Dispose();
+                _mssConnection = null;
             }
         }
 
         /// <summary>
-        /// Storing an MSS connection disposes the Oracle connection currently held, but the field
-        /// still refers to it.
+        /// Storing an MSS connection disposes the Oracle connection currently held and clears
+        /// the reference to it.
         /// </summary>
         public void SetCurrentConnection(MssConnection cn)
         {
@@ -43,6 +44,7 @@ namespace PELMEDOR.Tools.Client.DataSource.Helpers
             {
                 _mssConnection = cn;
                 _oraConnection?.Dispose();
+                _oraConnection = null;
             }
         }
 
