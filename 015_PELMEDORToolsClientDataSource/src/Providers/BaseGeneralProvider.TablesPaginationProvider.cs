@@ -38,8 +38,8 @@ namespace PELMEDOR.Tools.Client.DataSource.Providers
         {
             var parametrs = new List<OraParameter>();
 
-            // With the default startPos of -1, none of the paging parameters are bound, not even
-            // the table name. Only p_cur_user and the output cursor are passed.
+            // With the default startPos of -1, the position, length and clause parameters are not
+            // bound. Only p_cur_user, the table name, the id column and the output cursor are passed.
             if (startPos != -1)
             {
                 var start = new OraParameter("p_cur_start_pos", OraDbType.Int32);
@@ -60,6 +60,11 @@ namespace PELMEDOR.Tools.Client.DataSource.Providers
                 
                 if (!string.IsNullOrEmpty(orderClause))
                     parametrs.Add(new OraParameter("p_order_clause", OraDbType.VarChar) { Value = orderClause });
+            }
+            else
+            {
+                parametrs.Add(new OraParameter("p_table_name", OraDbType.VarChar) { Value = tableName });
+                parametrs.Add(new OraParameter("p_id_column_name", OraDbType.VarChar) { Value = idColumnName });
             }
 
             return LoadDataTable(null, _CreateProcName("PAGINATION", "get_data"), "Не удалось получить данные по странице", parametrs.ToArray());
