@@ -126,7 +126,7 @@ namespace PELMEDOR.Tools.Common.Core.Configuration
         protected override void DoLoad(SafeXmlNode node, string settingsVersion, bool mergeSettings)
         {
             // Every child element becomes a section named after its element name.
-            var childNodes = node.Node.ChildNodes.Cast<XmlNode>().Select(x => new SafeXmlNode(x));
+            var childNodes = node.Node.ChildNodes.Cast<XmlNode>().Where(x => x.NodeType == XmlNodeType.Element).Select(x => new SafeXmlNode(x));
  
             foreach (var childNode in childNodes)
             {
