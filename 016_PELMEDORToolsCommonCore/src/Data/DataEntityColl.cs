@@ -128,6 +128,9 @@ namespace PELMEDOR.Tools.Common.Core.Data
         /// <param name="item"> Объект. </param>
         public virtual void Remove(TValue item) {
             lock (this) {
+                TValue stored;
+                if (_dic.TryGetValue(item.Key, out stored))
+                    item = stored;
                 _dic.Remove(item.Key);
                 _list.Remove(item);
                 if (item is IDisposable) {
@@ -158,8 +161,9 @@ namespace PELMEDOR.Tools.Common.Core.Data
         public virtual void ReplaceKey(TKey oldKey, TKey newKey) {
             lock (this) {
                 var item = _dic[oldKey];
+                if (_dic.Comparer.Equals(oldKey, newKey)) return;
+                _dic.Add(newKey, item);
                 _dic.Remove(oldKey);
-                _dic[newKey] = item;
             }
         }
 
