@@ -404,15 +404,18 @@ namespace PELMEDOR.Tools.Common.Core.Data
             bitsNull.Length = colCount;
 
             var pkCount = br.ReadInt32();
-            // Key ordinals are read only for new tables. For an existing table with pkCount > 0
-            // those ints are not consumed, so the following reads would start at the wrong
-            // position.
-            if (isNewTable && pkCount > 0)
+            // Key ordinals are always consumed from the stream, but the key is applied only to
+            // new tables.
+            if (pkCount > 0)
             {
                 var pkColumns = new DataColumn[pkCount];
                 for (var i = 0; i < pkCount; i++)
-                    pkColumns[i] = dt.Columns[br.ReadInt32()];
-                dt.PrimaryKey = pkColumns;
+                {
+                    var ordinal = br.ReadInt32();
+                    pkColumns[i] = isNewTable ? dt.Columns[ordinal] : null;
+                }
+                if (isNewTable)
+                    dt.PrimaryKey = pkColumns;
             }
 
             var storingVersions = br.ReadByte();
@@ -902,10 +905,7 @@ namespace PELMEDOR.Tools.Common.Core.Data
                         bw.Write((short)rawValues[i]);
                         break;
                     case TypeCode.UInt16:
-                        // UInt16 values are taken from GetInt16 rather than from the boxed value.
-                        // Values of 32768 and above would need that value to come back as a
-                        // negative short.
-                        bw.Write((ushort)rd.GetInt16(i));
+                        bw.Write((ushort)rawValues[i]);
                         break;
                     case TypeCode.Int32:
                         bw.Write((int)rawValues[i]);
