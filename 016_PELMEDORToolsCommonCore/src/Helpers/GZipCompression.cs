@@ -33,7 +33,7 @@ namespace PELMEDOR.Tools.Common.Core.Helpers
         }
 
         /// <summary>
-        /// Reads GetBuffer directly, which assumes the stream's data starts at buffer offset 0.
+        /// Reads the sample block through the stream and restores its position afterwards.
         /// </summary>
         public static bool CanTryCompressWhole(MemoryStream inStream)
         {
@@ -47,7 +47,12 @@ namespace PELMEDOR.Tools.Common.Core.Helpers
                 using (GZipStream stream = new GZipStream(memStream, CompressionMode.Compress, true))
                 {
                     //Compress only one 128K block
-                    stream.Write(inStream.GetBuffer(), (int)(inStream.Length) / 2 - 128 * 1024 / 2, 128 * 1024);
+                    byte[] inBuffer = new byte[128 * 1024];
+                    long savedPosition = inStream.Position;
+                    inStream.Position = (int)(inStream.Length) / 2 - 128 * 1024 / 2;
+                    int readBytes = inStream.Read(inBuffer, 0, inBuffer.Length);
+                    inStream.Position = savedPosition;
+                    stream.Write(inBuffer, 0, readBytes);
                     stream.Flush();
                 }
                 return (memStream.Length < 91750L);
