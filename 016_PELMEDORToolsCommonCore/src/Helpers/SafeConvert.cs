@@ -148,6 +148,13 @@ namespace PELMEDOR.Tools.Common.Core.Helpers
 				return defaultValue;
 			try
 			{
+				if (value is string)
+				{
+					double parsed;
+					if (Double.TryParse((string)value, NumberStyles.Float, CultureInfo.CurrentCulture, out parsed)
+						|| Double.TryParse((string)value, NumberStyles.Float, CultureInfo.InvariantCulture, out parsed))
+						return parsed;
+				}
 				return Convert.ToDouble(value);
 			}
 			catch
