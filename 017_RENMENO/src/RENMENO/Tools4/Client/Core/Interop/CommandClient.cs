@@ -17,12 +17,22 @@ namespace RENMENO.Tools4.Client.Core.Interop
 
         public void Post(string command, string parameters)
         {
-            // A new channel per post; it is never closed here, and a missing server makes the call
+            // A new channel per post; it is closed after the call, and a missing server makes the call
             // throw.
             var proxy =
                 ChannelFactory<ICommandService>.CreateChannel(new NetNamedPipeBinding(),
                     new EndpointAddress(_serviceUri));
-            proxy.Post(command, parameters);
+            var channel = (ICommunicationObject)proxy;
+            try
+            {
+                proxy.Post(command, parameters);
+                channel.Close();
+            }
+            catch
+            {
+                channel.Abort();
+                throw;
+            }
         }
 
     }
