@@ -1161,8 +1161,9 @@ namespace RENMENO.Tools4.Client.DataSource.Providers
         da.Fill(ds);
         return ds.Tables[0];
       }
-      catch (Exception)
+      catch (Exception ex)
       {
+        throw ProcessException(exceptionMessage, ex);
       }
       finally
       {
