@@ -812,14 +812,14 @@ namespace RENMENO.Tools4.Client.DataSource.Providers
 		{
 			CheckLoggedIn();
 			const int retryAttempts = 5;
-			for (int attempt = retryAttempts; attempt > 0;)
+			for (int attempt = retryAttempts; attempt >= 0;)
 				try
 				{
 					return func();
 				}
 				catch (Exception ex)
 				{
-				    ProcessRemoteException(ex, attempt-- > 0);
+				    ProcessRemoteException(ex, --attempt > 0);
 					Thread.Sleep(2000);
 				}
 			throw new CommonException("Не удается восстановить соединение с сервером.\r\nПопробуйте повторить операцию.");
@@ -832,7 +832,7 @@ namespace RENMENO.Tools4.Client.DataSource.Providers
 		{
 			CheckLoggedIn();
 			const int retryAttempts = 5;
-			for (int attempt = retryAttempts; attempt > 0;)
+			for (int attempt = retryAttempts; attempt >= 0;)
 				try
 				{
 					action();
@@ -840,7 +840,7 @@ namespace RENMENO.Tools4.Client.DataSource.Providers
 				}
 				catch (Exception ex)
 				{
-				    ProcessRemoteException(ex, attempt-- > 0);
+				    ProcessRemoteException(ex, --attempt > 0);
 					Thread.Sleep(2000);
 				}
 			throw new CommonException("Не удается восстановить соединение с сервером.\r\nПопробуйте повторить операцию.");
