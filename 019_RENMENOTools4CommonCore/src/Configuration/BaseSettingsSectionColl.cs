@@ -45,7 +45,7 @@ namespace RENMENO.Tools4.Common.Core.Configuration
         protected override void DoLoad(SafeXmlNode node, string settingsVersion, bool mergeSettings)
         {
             // One section is created for each child element, named after that element.
-            foreach (var child in node.Node.ChildNodes.Cast<XmlNode>().Select(x => new SafeXmlNode(x)))
+            foreach (var child in node.Node.ChildNodes.Cast<XmlNode>().Where(x => x.NodeType == XmlNodeType.Element).Select(x => new SafeXmlNode(x)))
             {
                 var section = CreateSettingsSection(child.Node.Name);
                 section.Load(node, settingsVersion, mergeSettings);
