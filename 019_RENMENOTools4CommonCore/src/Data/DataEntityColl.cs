@@ -138,13 +138,42 @@ namespace RENMENO.Tools4.Common.Core.Data
         {
             lock (this)
             {
-                // Both removals are silent when the item is absent, yet the item is still
-                // disposed, even if it was never in the collection.
-                _dic.Remove(item.Key);
+                // A different instance with a stored key removes the stored item; nothing is
+                // removed or disposed when neither the item nor its key is stored.
+                TKey key;
+                if (!TryFindKey(item, out key))
+                {
+                    TValue stored;
+                    if (!_dic.TryGetValue(item.Key, out stored))
+                        return;
+                    key = item.Key;
+                    item = stored;
+                }
+                _dic.Remove(key);
                 _list.Remove(item);
                 object disposable = item;
                 (disposable as IDisposable)?.Dispose();
             }
+        }
+
+        private bool TryFindKey(TValue item, out TKey key)
+        {
+            TValue stored;
+            if (_dic.TryGetValue(item.Key, out stored) && EqualityComparer<TValue>.Default.Equals(stored, item))
+            {
+                key = item.Key;
+                return true;
+            }
+            foreach (KeyValuePair<TKey, TValue> pair in _dic)
+            {
+                if (EqualityComparer<TValue>.Default.Equals(pair.Value, item))
+                {
+                    key = pair.Key;
+                    return true;
+                }
+            }
+            key = default(TKey);
+            return false;
         }
 
         public virtual TValue Replace(TValue item)
@@ -170,8 +199,8 @@ namespace RENMENO.Tools4.Common.Core.Data
                 TValue value = _dic[(oldKey)];
                 _dic.Remove(oldKey);
                 // Only the dictionary changes, so the item's own Key property still holds the old
-                // value; later calls that look up by item.Key, such as Remove(TValue) or Replace,
-                // then use the old key.
+                // value; Remove(TValue) finds the item by its stored entry, while Replace looks up
+                // by item.Key and so uses the old key.
                 _dic[newKey] = value;
             }
         }
@@ -418,7 +447,7 @@ namespace RENMENO.Tools4.Common.Core.Data
         {
             lock (this)
             {
-                if(!Contains(item.Key))
+                if(!Contains(item.Key) && !_list.Contains(item))
                     return false;
                 Remove(item);
                 return true;
