@@ -473,16 +473,17 @@ namespace RENMENO.Tools4.Common.Core.Data
             bitsNull.Length = numCols;
 
             var primaryKeyLength = _ReadCount(br, sizeof(int));
-            if (dtFrameEmpty && primaryKeyLength > 0)
+            if (primaryKeyLength > 0)
             {
                 var primaryKey = new DataColumn[primaryKeyLength];
                 for (int ixPKey = 0; ixPKey < primaryKeyLength; ixPKey++)
                 {
                     // The ordinals refer to the table's column positions, which for a blank frame
                     // equal the serialized order.
-                    primaryKey[ixPKey] = dt.Columns[br.ReadInt32()];
+                    var keyOrdinal = br.ReadInt32();
+                    if (dtFrameEmpty) primaryKey[ixPKey] = dt.Columns[keyOrdinal];
                 }
-                dt.PrimaryKey = primaryKey;
+                if (dtFrameEmpty) dt.PrimaryKey = primaryKey;
             }
 
             byte haveVersions = br.ReadByte();
