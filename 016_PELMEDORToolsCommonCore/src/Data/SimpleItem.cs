@@ -54,9 +54,10 @@ namespace PELMEDOR.Tools.Common.Core.Data
 
         public override bool Equals(object obj)
         {
-            // Two objects count as equal when their hash codes match. A null argument is compared
-            // against the hash of the integer 0.
-            return GetHashCode() == (obj ?? 0).GetHashCode();
+            // Two objects count as equal when both are items with the same key type and equal IDs.
+            // A null argument never counts as equal.
+            var other = obj as SimpleItem<TKey>;
+            return other != null && System.Collections.Generic.EqualityComparer<TKey>.Default.Equals(ID, other.ID);
         }
 
         public override int GetHashCode()
