@@ -404,9 +404,14 @@ namespace RENMENO.Tools4.Common.Core.Helpers
                 {
                     using (GZipStream compressionStream = new GZipStream(compressedStream, CompressionMode.Compress, true))
                     {
-                        // GetBuffer exposes the underlying array. Offsets are valid only if the
-                        // stream's data starts at index 0 of that buffer.
-                        compressionStream.Write(inStream.GetBuffer(), pos1 - 1024 * 64, 1024 * 128);
+                        // The 128KB sample is read through the stream, and the position is
+                        // restored afterwards.
+                        long oldPos = inStream.Position;
+                        byte[] bytes = new byte[1024 * 128];
+                        inStream.Position = pos1 - 1024 * 64;
+                        int read = inStream.Read(bytes, 0, bytes.Length);
+                        inStream.Position = oldPos;
+                        compressionStream.Write(bytes, 0, read);
                         compressionStream.Flush();
                     }
                     return compressedStream.Length < kThreshold;
