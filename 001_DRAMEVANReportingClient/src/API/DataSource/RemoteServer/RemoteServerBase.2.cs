@@ -827,7 +827,7 @@ namespace DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer
         {
             // Detached first, so each security fault causes at most one status update.
             LoggedInMainServer -= _OnRelogin;
-            if (e.Succeeded)
+            if (e.Succeeded && _isConnected)
             {
                 _UpdateStatus(true, string.Empty);
             }
