@@ -827,17 +827,18 @@ namespace DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer
                                 string oktmo = node.ToString("./@oktmo");
 
                                 // A status is matched by instant date plus OKTMO and is updated
-                                // only if the incoming timestamp is newer. If a status matches but
-                                // its timestamp is not older, isAdded stays false and a further
-                                // status is appended.
+                                // only if the incoming timestamp is newer. A matched status that
+                                // is not older is left as it is, and no further status is appended.
                                 foreach (TemplateRequestStatus templateRequestStatus in templateRequest.StatusCollection)
                                 {
                                     if (templateRequestStatus.InstantDate == instantDate &&
-                                        templateRequestStatus.OKTMO == oktmo &&
-                                        templateRequestStatus.ServerTimeStamp < statusTimeStamp)
+                                        templateRequestStatus.OKTMO == oktmo)
                                     {
-                                        templateRequestStatus.Status = state;
-                                        templateRequestStatus.ServerTimeStamp = statusTimeStamp;
+                                        if (templateRequestStatus.ServerTimeStamp < statusTimeStamp)
+                                        {
+                                            templateRequestStatus.Status = state;
+                                            templateRequestStatus.ServerTimeStamp = statusTimeStamp;
+                                        }
                                         isAdded = true;
                                         break;
                                     }
