@@ -245,6 +245,7 @@ namespace DRAMEVAN.Reporting.Client.DataSource {
 		/// Изображение флага региона сервера
 		/// </summary>
 		[DisplayName( "Изображение флага региона сервера" )]
+		[Delayed]
 		public byte[] Image {
 			// Delayed property: the image is read from the database only on first access and not
 			// with the rest of the object.
