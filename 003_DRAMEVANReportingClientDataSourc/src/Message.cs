@@ -38,12 +38,13 @@ namespace DRAMEVAN.Reporting.Client.DataSource
         public const string High = "HIGH";
 
         /// <summary>
-        /// Only Normal and High have names; Undefined and any other value throw.
+        /// Each level listed in All has a name; any other value throws.
         /// </summary>
         public static string GetImportanceName(string importance)
         {
             switch (importance)
             {
+                case Undefined: return "Не определена";
                 case Normal: return "Обычная";
                 case High: return "Высокая";
                 default: throw new Exception("Тип неизвестен");
