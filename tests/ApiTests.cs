@@ -153,6 +153,60 @@ namespace DRAMEVAN.Tests
         }
 
         [TestMethod]
+        public void Relogin_RefusedWithAnErrorMessage_LeavesTheServerDisconnected()
+        {
+            var server = _NewServer("Сервер повторного входа");
+            var refused = new UserSessionInfo
+            {
+                SessionKey = Guid.NewGuid(),
+                ServiceInfo = "<serviceInfo><authMessage severity=\"ERRR\" code=\"FAIL\" message=\"Нет доступа\"/></serviceInfo>"
+            };
+            var messages = (List<RemoteServerBase.AuthMessage>)_Invoke(server, "_ProcessLoginResults", refused);
+            _Invoke(server, "_OnRelogin", server, new RemoteServerBase.LoggedInEventArgs(true, messages));
+            Assert.IsFalse(server.IsConnected);
+        }
+
+        [TestMethod]
+        public void LocalFileUpdate_RebuildsAStoredFileThatHasNoTemplate()
+        {
+            var server = _NewServer("Сервер ЛФ");
+            string fileId = Guid.NewGuid().ToString("D"), templateId = Guid.NewGuid().ToString("D");
+            using (var uow = Data.Global.CreateUnitOfWork())
+            {
+                new Template(uow) { Guid = templateId };
+                new LocalFileXLS(uow) { Guid = fileId, FileName = "old.xls" };
+                uow.CommitChanges();
+            }
+            var xml = "<update timestamp=\"1\"><localFile id=\"" + fileId + "\" templateId=\"" + templateId + "\" localFileName=\"new.xls\" timestamp=\"2\"/></update>";
+
+            Assert.AreEqual(true, _Invoke(server, "_ProcessLocalFilesUpdates", xml));
+            using (var uow = Data.Global.CreateUnitOfWork())
+            {
+                var file = uow.GetObjectByKey<LocalFileXLS>(fileId);
+                Assert.AreEqual("new.xls", file.FileName);
+                Assert.AreEqual(templateId, file.Template.Guid);
+            }
+        }
+
+        [TestMethod]
+        public void TemplateParticipantState_AnOlderChangeForTheSameDateAndOktmo_AddsNoStatusRow()
+        {
+            var server = _NewServer("Сервер состояний");
+            string templateId = Guid.NewGuid().ToString("D");
+            Func<long, string, string> xml = (timestamp, state) =>
+                "<update timestamp=\"" + timestamp + "\"><request templateId=\"" + templateId + "\" participantId=\"p1\" requestId=\"r1\" periodicity=\"MNTH\"" +
+                " instantDate=\"01.03.2020 0:00:00\" oktmo=\"45000000\" state=\"" + state + "\" timestamp=\"" + timestamp + "\"/></update>";
+
+            Assert.AreEqual(true, _Invoke(server, "_ProcessTemplateParticipantStateUpdates", xml(10, "SENT")));
+            Assert.AreEqual(true, _Invoke(server, "_ProcessTemplateParticipantStateUpdates", xml(5, "ACTI")));
+            using (var uow = Data.Global.CreateUnitOfWork())
+            {
+                var status = uow.GetObjectByKey<TemplateRequest>(templateId + "_p1").StatusCollection.Single();
+                Assert.AreEqual("SENT", status.Status);
+            }
+        }
+
+        [TestMethod]
         public void UpdateTimeStamps_AreKeptPerServerAndPerKind()
         {
             var first = _NewServer("Первый");
