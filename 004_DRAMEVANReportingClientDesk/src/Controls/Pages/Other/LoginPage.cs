@@ -199,6 +199,10 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Other
 			try {
                 UseWaitCursor = true;
 
+                MainForm.Global.ServerManager.LoggedInMainServer -= this._remoteMainServer_LoggedIn;
+                MainForm.Global.ServerManager.LoggedInServer -= this._remoteServer_LoggedIn;
+                MainForm.Global.ServerManager.ReportProgressStartServer -= MainForm.Global.Server_ReportProgressStart;
+                MainForm.Global.ServerManager.ReportProgressServer -= MainForm.Global.Server_ReportProgress;
                 MainForm.Global.ServerManager.LoggedInMainServer += this._remoteMainServer_LoggedIn;
                 MainForm.Global.ServerManager.LoggedInServer += this._remoteServer_LoggedIn;
 
