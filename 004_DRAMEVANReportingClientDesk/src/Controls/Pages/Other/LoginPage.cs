@@ -155,7 +155,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Other
 			        "Вы желаете сделать это сейчас?", "Авторизация на сервере",
 			        MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
 				if (dlgResult == DialogResult.OK) {
-					Process.Start("http://portal.example/Users/ChangePassword.aspx");
+					Process.Start("https://portal.example/Users/ChangePassword.aspx");
 				}
 				// No login is attempted whatever the user answers.
 				return;
