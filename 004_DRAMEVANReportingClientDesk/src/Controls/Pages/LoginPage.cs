@@ -132,7 +132,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
 					"Вы желаете сделать это сейчас?", Environment.NewLine),
 					"Авторизация на сервере", MessageBoxButtons.OKCancel, MessageBoxIcon.Question) == DialogResult.OK)
 				{
-					System.Diagnostics.Process.Start("http://portal.example/Users/ChangePassword.aspx");
+					System.Diagnostics.Process.Start("https://portal.example/Users/ChangePassword.aspx");
 				}
 			}
 			else
