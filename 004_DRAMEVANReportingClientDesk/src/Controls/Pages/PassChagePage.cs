@@ -124,7 +124,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
         private void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             this.linkLabel1.LinkVisited = true;
-            System.Diagnostics.Process.Start(@"http://portal.example/Users/ChangePassword.aspx");
+            System.Diagnostics.Process.Start(@"https://portal.example/Users/ChangePassword.aspx");
         }
 	}
 }
