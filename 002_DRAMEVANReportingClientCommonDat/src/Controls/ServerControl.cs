@@ -247,6 +247,9 @@ namespace DRAMEVAN.Reporting.Client.CommonData.Controls
         /// </summary>
         private void m_edtUserPassword_Validated(object sender, EventArgs e)
         {
+            if (!_isPasswordChanged)
+                return;
+
             if (_server == null && _settings != null)
             {
                 _settings.UserPasswordCharsCount = m_edtUserPassword.Text.Length;
@@ -527,8 +530,9 @@ namespace DRAMEVAN.Reporting.Client.CommonData.Controls
         private void m_edtUserPassword_Enter(object sender, EventArgs e)
         {
             _prevPassword = m_edtUserPassword.Text;
-            // Raises TextChanged, which sets _isPasswordChanged whenever the field held text.
+            // Raises TextChanged; clearing is no edit, so the changed flag is reset after it.
             m_edtUserPassword.Text = string.Empty;
+            _isPasswordChanged = false;
         }
         /// <summary>
         /// Acts only in server mode. Without edits the asterisk placeholder is rebuilt from the
@@ -541,12 +545,14 @@ namespace DRAMEVAN.Reporting.Client.CommonData.Controls
             if (!_isPasswordChanged)
             {
                 m_edtUserPassword.Text = new string('*', _server.UserPasswordCharsCount);
+                _isPasswordChanged = false;
             }
             else
             {
                 if (m_edtUserPassword.Text == string.Empty)
                 {
                     m_edtUserPassword.Text = _prevPassword;
+                    _isPasswordChanged = false;
                 }
             }
         }
