@@ -182,6 +182,38 @@ namespace DRAMEVAN.Tests
         }
 
         [TestMethod]
+        public void Login_RetriedAfterAWrongPassword_HandlesTheLoginEventsOnce()
+        {
+            using (var dialogs = new Dialogs())
+            {
+                Start();
+                TypeLogin("teplo", "wrong");
+                Assert.IsFalse(((Control)Get(Page(), "m_btnLogin")).Enabled, "the login runs");
+                Wait(() => ((Control)Get(Page(), "m_btnLogin")).Enabled, "the refused login");
+                Assert.IsFalse(Desk.ServerManager.MainServer.IsConnected, string.Join("; ", dialogs.Texts));
+                TypeLogin("teplo", "teplo123");
+                Wait(() => Desk.CurrentNavItem == MainMenuPage.NavItem, "the main menu: " + string.Join("; ", dialogs.Texts));
+                Assert.AreEqual(1, ((Delegate)Get(Desk.ServerManager, "ReportProgressServer")).GetInvocationList().Length);
+                Assert.AreEqual(1, ((Delegate)Get(Desk.ServerManager, "ReportProgressStartServer")).GetInvocationList().Length);
+            }
+        }
+
+        [TestMethod]
+        public void Settings_TabbingThroughThePasswordKeepsTheStoredOne()
+        {
+            var hash = Utils.GetStringHash("secret");
+            Start(connection => { connection.UserPassword = hash; connection.UserPasswordCharsCount = 6; });
+            Call(Page(), "OnRightButtonClick");
+            Assert.AreSame(SettingsPage.NavItem, Desk.CurrentNavItem);
+            var server = Get(Page(), "m_server");
+            // Entered and left without typing: the events the field gets in that order.
+            Call(server, "m_edtUserPassword_Enter");
+            Call(server, "m_edtUserPassword_Leave");
+            Call(server, "m_edtUserPassword_Validated");
+            CollectionAssert.AreEqual(hash, ((AppSettings.ConnectionSettings)Get(server, "_settings")).UserPassword);
+        }
+
+        [TestMethod]
         public void PasswordChange_OpensThePortalAddress()
         {
             Start();
