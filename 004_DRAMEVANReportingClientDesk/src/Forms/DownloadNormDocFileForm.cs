@@ -273,7 +273,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Forms
 		{
 			try
 			{
-				bool tryToRefresh = false;
+				bool tryToRefresh = true;
 				this._InitTransfer();
 
                 // A corrupted or never-started transfer is fetched again from the first part.
@@ -285,7 +285,11 @@ namespace DRAMEVAN.Reporting.Client.Desk.Forms
 				}
                 _DownloadContent(ref tryToRefresh);
 				if (m_backgroundWorker.CancellationPending)
+				{
+					if (_fnd.Transfer.DonePartsCount > 0)
+						_fnd.Transfer.State = "INPR";
 					return;
+				}
 			}
 			catch (Exception exc)
 			{
