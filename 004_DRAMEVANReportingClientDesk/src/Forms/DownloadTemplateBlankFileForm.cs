@@ -230,7 +230,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Forms
 		{
 			try
 			{
-				Boolean refresh = false;
+				Boolean refresh = true;
 
 				_InitTransfer();
 
