@@ -233,10 +233,14 @@ namespace DRAMEVAN.Reporting.Client.Desk.Forms
 					tryToRefresh = false;
 				}
 				_DownloadContent(ref tryToRefresh);
-				// On cancel the state is left as it was; RunWorkerCompleted reports it as
-				// cancelled and shows no error.
+				// A cancel after some parts marks the transfer in progress, so the next start
+				// resumes from the stored parts.
 				if (m_backgroundWorker.CancellationPending == true)
 				{
+					if (_fnd.Transfer.DonePartsCount > 0)
+					{
+						_fnd.Transfer.State = "INPR";
+					}
 					return;
 				}
 			}
