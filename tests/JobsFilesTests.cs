@@ -98,6 +98,47 @@ namespace DRAMEVAN.Tests
         }
 
         [TestMethod]
+        public void StorageFiles_UploadWindowClosedAndTheCancelRefused_GoesOnToTheEnd()
+        {
+            using (var dialogs = new Dialogs())
+            {
+                LogIn(dialogs, "teplo", "teplo123");
+                Call(Page(), "m_btnFileStorage_Click");
+                var page = Page();
+                Wait(() => (bool)Get(page, "_mfaControlInited"), "the storage list");
+                // Small parts, so the upload still runs when its window is closed.
+                AppSettings.Global.Common.FileUploadPartSize = 1000;
+                dialogs.FileToOpen = Path.Combine(_temp, "storage_" + Guid.NewGuid().ToString("N") + ".bin");
+                var content = new byte[250000];
+                new Random().NextBytes(content);
+                File.WriteAllBytes(dialogs.FileToOpen, content);
+                Call(Get(page, "m_msfr_add"), "m_btnLoadFiles_Click");
+                Func<StorageFile> added = () => _Rows<StorageFile>(page).Single(f => f.FileName == Path.GetFileName(dialogs.FileToOpen));
+                ((GridView)Get(page, "m_gv")).FocusedRowHandle = Array.IndexOf(_Rows<StorageFile>(page), added());
+                Call(page, "m_btnSign_Click");
+
+                // The window's close while it sends; its question "cancel?" gets "No" from Dialogs.
+                var closed = false;
+                using (var timer = new Timer { Interval = 100 })
+                {
+                    timer.Tick += (s, e) =>
+                    {
+                        var form = Application.OpenForms.OfType<UploadStorageFilesForm>().FirstOrDefault();
+                        if (closed || form == null || !((System.ComponentModel.BackgroundWorker)Get(form, "m_backgroundWorker")).IsBusy)
+                            return;
+                        closed = true;
+                        form.Close();
+                    };
+                    timer.Start();
+                    Call(page, "OnRightButtonClick");
+                    Wait(() => added().State == "RECV", "the file received by the server: " + string.Join("; ", dialogs.Texts));
+                }
+                Assert.IsTrue(closed);
+                Assert.IsFalse(dialogs.Texts.Any(t => t.Contains("Ошибка")), string.Join("; ", dialogs.Texts));
+            }
+        }
+
+        [TestMethod]
         public void MonitoringSchedule_ShowsTheServersMonitoringAndOpensItsRequest()
         {
             // The monitoring request of the stand-in goes to the child organisation.
