@@ -32,6 +32,7 @@ namespace RENMENO.Tools4.Client.Core.Interop {
                     _host.Abort();
                     _host = null;
                 }
+                throw;
             }
         }
 
