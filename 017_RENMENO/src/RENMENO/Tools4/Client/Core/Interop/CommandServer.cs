@@ -39,13 +39,14 @@ namespace RENMENO.Tools4.Client.Core.Interop
             }
             catch (Exception)
             {
-                // Any failure to open leaves the server stopped and silent; callers cannot tell
-                // whether Start succeeded.
+                // A failure to open leaves the server stopped and is passed on to the caller.
                 if (_host != null)
                 {
                     _host.Abort();
                     _host = null;
                 }
+
+                throw;
             }
         }
 
