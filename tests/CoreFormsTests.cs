@@ -1,7 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using PELMEDOR.Tools.Client.CoreForms.Controls;
+using PELMEDOR.Tools.Client.CoreForms.DataSource.Pagination;
 using PELMEDOR.Tools.Client.CoreForms.Helpers;
+using PELMEDOR.Tools.Client.DataSource.Pagination;
+using PELMEDOR.Tools.Client.DataSource.Providers;
 using PELMEDOR.Tools.Common.Core.Helpers;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 
@@ -80,6 +87,59 @@ namespace DRAMEVAN.Tests
             {
                 SynchronizationContext.SetSynchronizationContext(previous);
             }
+        }
+
+        [TestMethod]
+        public void AsyncTaskController_KeepsTheRunningTaskOnASecondStart_AndGivesItsErrorToTheDoneHandler()
+        {
+            var previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            try
+            {
+                using (var controller = new AsyncTaskController())
+                using (var release = new ManualResetEvent(false))
+                {
+                    var done = new List<TaskData>();
+                    controller.StartTask(false, data => { release.WaitOne(); throw new InvalidOperationException("нет связи"); }, done.Add, null);
+                    Assert.ThrowsException<Exception>(() => controller.StartTask(false, data => data.Done(), done.Add, null));
+                    Assert.IsTrue(controller.IsAsyncTaskProcessing, "the second start leaves the running task");
+
+                    release.Set();
+                    for (var until = DateTime.Now.AddSeconds(10); done.Count == 0 && DateTime.Now < until; Thread.Sleep(10))
+                        Application.DoEvents();
+                    Assert.AreEqual(1, done.Count);
+                    Assert.AreEqual("нет связи", done[0].ResultException.Message);
+                    Assert.IsFalse(controller.IsAsyncTaskProcessing);
+                }
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(previous);
+            }
+        }
+
+        private sealed class Row : IDataItem
+        {
+            public void Load(DataRow row) { }
+        }
+
+        private sealed class FailingPages : ITablesPaginationProvider
+        {
+            public DataTable GetPaginationData(string tableName, string idColumnName, string whereClause, string orderClause, int startPos = -1, int length = 1)
+            {
+                throw new DataException("нет связи");
+            }
+            public int GetPaginationDataCount(string tableName, string whereClause) { return 10; }
+            public DataTable GetPaginationUniqValuesDataTable(string tableName, string columnName, string whereClause) { return null; }
+            public DataTable GetPaginationSummaries(string tableName, string summariesClause, string whereClause) { return null; }
+        }
+
+        [TestMethod]
+        public void StorageProxy_EndsItsWaitWhenThePageLoadFails()
+        {
+            var run = Task.Run(() => new StorageProxy<Row>(4, "DOCS", "ID", new FailingPages())[0]);
+            Assert.IsTrue(run.Wait(10000), "the wait for the failed page load never ends");
+            Assert.IsNull(run.Result);
         }
     }
 }
