@@ -38,6 +38,14 @@ namespace DRAMEVAN.Tests
             Assert.AreEqual("файла", RusNumberCore.Case(103, "файл", "файла", "файлов"));
         }
 
+        [TestMethod]
+        public void EngCurrency_TakesUnitWordsFromTheWholeAmountAndTheCents()
+        {
+            Assert.AreEqual("eleven US dollars 00 cents", EngCurrency.ToString(11m));
+            Assert.AreEqual("one US dollar 50 cents", EngCurrency.ToString(1.50m));
+            Assert.AreEqual("two US dollars 01 cent", EngCurrency.ToString(2.01m));
+        }
+
         /// <summary>
         /// The parameters come from the process command line, so this runs the test program again
         /// with "/l: /h: /cmd: /cmdparams:" on its command line and reads what the child parsed.
