@@ -1003,6 +1003,7 @@ namespace PELMEDOR.Tools.Client.CoreForms
                                 AppSettings.Connection.Current = AppSettings.Connection.Default;
                                 Data.Init(AppSettings.Connection.Current);
                                 Data.Login(StartupParameters.Login, StartupParameters.PasswordHash);
+                                AppSettings.MainWindow.Login = Data.User.Login;
                                 Data.LoadUserSettings();
                             }
                             else
