@@ -1186,8 +1186,8 @@ namespace RENMENO.Tools4.Client.DataSource.Providers
     public DataTable GetPaginationData(string tableName, string idColumnName, string whereClause, string orderClause, int startPos = -1, int length = 1)
     {
       var parameters = new List<OraParameter>();
-      // With the default startPos of -1, no paging, table or filter parameters are sent at all;
-      // only p_cur_user and the output cursor reach the procedure.
+      // With the default startPos of -1, no paging or filter parameters are sent; only
+      // p_cur_user, the table name, the id column and the output cursor reach the procedure.
       if (startPos != -1)
       {
         parameters.Add(new OraParameter("p_cur_start_pos", OraDbType.Int32) { Value = startPos });
@@ -1200,6 +1200,11 @@ namespace RENMENO.Tools4.Client.DataSource.Providers
           parameters.Add(new OraParameter("p_where_clause", OraDbType.VarChar) { Value = whereClause });
         if (!string.IsNullOrEmpty(orderClause))
           parameters.Add(new OraParameter("p_order_clause", OraDbType.VarChar) { Value = orderClause });
+      }
+      else
+      {
+        parameters.Add(new OraParameter("p_table_name", OraDbType.VarChar) { Value = tableName });
+        parameters.Add(new OraParameter("p_id_column_name", OraDbType.VarChar) { Value = idColumnName });
       }
       return LoadDataTable(null, _CreateProcName("PAGINATION", "get_data"), "Не удалось получить данные по странице", parameters.ToArray());
     } // GetPaginationData()
