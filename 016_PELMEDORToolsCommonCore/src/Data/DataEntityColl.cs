@@ -131,6 +131,13 @@ namespace PELMEDOR.Tools.Common.Core.Data
                 TValue stored;
                 if (_dic.TryGetValue(item.Key, out stored))
                     item = stored;
+                else
+                    // An item moved by ReplaceKey is stored under a key other than its own.
+                    foreach (var pair in _dic)
+                        if (EqualityComparer<TValue>.Default.Equals(pair.Value, item)) {
+                            _dic.Remove(pair.Key);
+                            break;
+                        }
                 _dic.Remove(item.Key);
                 _list.Remove(item);
                 if (item is IDisposable) {
