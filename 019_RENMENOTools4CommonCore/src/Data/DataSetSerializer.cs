@@ -1072,9 +1072,7 @@ namespace RENMENO.Tools4.Common.Core.Data
                         case TypeCode.Int16:
                             bw.Write((short)rawValues[ixCol]); break;
                         case TypeCode.UInt16:
-                            // UInt16 is read through GetInt16 and reinterpreted, unlike the other
-                            // types, which come from GetValues.
-                            bw.Write((ushort)rd.GetInt16(ixCol)); break;
+                            bw.Write((ushort)rawValues[ixCol]); break;
                         case TypeCode.Int32:
                             bw.Write((int)rawValues[ixCol]); break;
                         case TypeCode.UInt32:
