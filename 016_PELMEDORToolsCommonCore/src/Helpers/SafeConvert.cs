@@ -121,6 +121,13 @@ namespace PELMEDOR.Tools.Common.Core.Helpers
 				return defaultValue;
 			try
 			{
+				if (value is string)
+				{
+					decimal parsed;
+					if (Decimal.TryParse((string)value, NumberStyles.Float, CultureInfo.CurrentCulture, out parsed)
+						|| Decimal.TryParse((string)value, NumberStyles.Float, CultureInfo.InvariantCulture, out parsed))
+						return parsed;
+				}
 				return Convert.ToDecimal(value);
 			}
 			catch
@@ -178,6 +185,13 @@ namespace PELMEDOR.Tools.Common.Core.Helpers
 				return defaultValue;
 			try
 			{
+				if (value is string)
+				{
+					float parsed;
+					if (Single.TryParse((string)value, NumberStyles.Float, CultureInfo.CurrentCulture, out parsed)
+						|| Single.TryParse((string)value, NumberStyles.Float, CultureInfo.InvariantCulture, out parsed))
+						return parsed;
+				}
 				return Convert.ToSingle(value);
 			}
 			catch
