@@ -72,6 +72,13 @@ namespace RENMENO.Tools4.Common.Core.Helpers
             {
                 try
                 {
+                    if (value is string)
+                    {
+                        decimal parsed;
+                        if (decimal.TryParse((string)value, NumberStyles.Float, CultureInfo.CurrentCulture, out parsed)
+                            || decimal.TryParse((string)value, NumberStyles.Float, CultureInfo.InvariantCulture, out parsed))
+                            return parsed;
+                    }
                     return Convert.ToDecimal(value);
                 }
                 catch
@@ -98,6 +105,13 @@ namespace RENMENO.Tools4.Common.Core.Helpers
             {
                 try
                 {
+                    if (value is string)
+                    {
+                        double parsed;
+                        if (double.TryParse((string)value, NumberStyles.Float, CultureInfo.CurrentCulture, out parsed)
+                            || double.TryParse((string)value, NumberStyles.Float, CultureInfo.InvariantCulture, out parsed))
+                            return parsed;
+                    }
                     return Convert.ToDouble(value);
                 }
                 catch
@@ -124,6 +138,13 @@ namespace RENMENO.Tools4.Common.Core.Helpers
             {
                 try
                 {
+                    if (value is string)
+                    {
+                        float parsed;
+                        if (float.TryParse((string)value, NumberStyles.Float, CultureInfo.CurrentCulture, out parsed)
+                            || float.TryParse((string)value, NumberStyles.Float, CultureInfo.InvariantCulture, out parsed))
+                            return parsed;
+                    }
                     return Convert.ToSingle(value);
                 }
                 catch
