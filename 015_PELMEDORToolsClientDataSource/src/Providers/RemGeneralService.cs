@@ -757,9 +757,8 @@ namespace PELMEDOR.Tools.Client.DataSource.Providers
     protected TResult RemoteCall<TResult>(Func<TResult> func)
     {
       CheckLoggedIn();
-      // Allows up to 5 attempts with 2 s between them. The post-decrement passes true for the 5th
-      // failure too (1 > 0), so the loop then ends and the generic error below is thrown. That is
-      // about 10 s in total.
+      // Allows up to 5 attempts with 2 s between them. The first 4 failures are retried silently;
+      // the 5th tries a relogin (or throws), and after a relogin the call is tried once more.
       var tryToRelogin = 5;
       do
       {
@@ -769,13 +768,13 @@ namespace PELMEDOR.Tools.Client.DataSource.Providers
         }
         catch (Exception ex)
         {
-          ProcessRemoteException(ex, tryToRelogin-- > 0);
+          ProcessRemoteException(ex, --tryToRelogin > 0);
           // The pause also follows a successful re-login.
           Thread.Sleep(2000);
           //Ничего не делаем - пытаемся ещё раз подключиться
           //Циклимся на 5 раз
         }
-      } while (tryToRelogin > 0);
+      } while (tryToRelogin >= 0);
 
       //Если сюда дошли, то можно забить - пользователем не удалось восстановит сессию
       throw new CommonException(String.Format("Не удается восстановить соединение с сервером.\r\nПопробуйте повторить операцию."));
@@ -798,12 +797,12 @@ namespace PELMEDOR.Tools.Client.DataSource.Providers
         }
         catch (Exception ex)
         {
-          ProcessRemoteException(ex, tryToRelogin-- > 0);
+          ProcessRemoteException(ex, --tryToRelogin > 0);
           Thread.Sleep(2000);
           //Ничего не делаем - пытаемся ещё раз подключиться
           //Циклимся на 5 раз
         }
-      } while (tryToRelogin > 0);
+      } while (tryToRelogin >= 0);
 
       //Если сюда дошли, то можно забить - пользователем не удалось восстановит сессию
       throw new CommonException(String.Format("Не удается восстановить соединение с сервером.\r\nПопробуйте повторить операцию."));
