@@ -603,9 +603,8 @@ namespace PELMEDOR.Tools.Client.DataSource.MssClient
         }
 
         /// <summary>
-        /// Up to 5 attempts, 2 s apart. Because count-- &gt; 0 is evaluated while count is still
-        /// positive, doNotThrow is always true here, so communication errors are retried silently
-        /// and the message below is thrown after the fifth failure.
+        /// Up to 5 attempts, 2 s apart. The first 4 communication errors are retried silently; the
+        /// 5th tries a relogin (or throws), and after a relogin the call is tried once more.
         /// </summary>
         protected TResult RemoteCall<TResult>(Func<TResult> func)
         {
@@ -614,7 +613,7 @@ namespace PELMEDOR.Tools.Client.DataSource.MssClient
             // giving up.
             int count = 5;
 
-            while (count > 0)
+            while (count >= 0)
             {
                 try
                 {
@@ -622,7 +621,7 @@ namespace PELMEDOR.Tools.Client.DataSource.MssClient
                 }
                 catch (Exception x)
                 {
-                    ProcessRemoteException(x, count-- > 0);
+                    ProcessRemoteException(x, --count > 0);
                     Thread.Sleep(2000);
                 }
             }
@@ -639,7 +638,7 @@ namespace PELMEDOR.Tools.Client.DataSource.MssClient
             CheckLoggedIn();
             int count = 5;
 
-            while (count > 0)
+            while (count >= 0)
             {
                 try
                 {
@@ -648,7 +647,7 @@ namespace PELMEDOR.Tools.Client.DataSource.MssClient
                 }
                 catch (Exception x)
                 {
-                    ProcessRemoteException(x, count-- > 0);
+                    ProcessRemoteException(x, --count > 0);
                     Thread.Sleep(2000);
                 }
             }
