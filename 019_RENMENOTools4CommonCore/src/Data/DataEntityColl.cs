@@ -197,11 +197,14 @@ namespace RENMENO.Tools4.Common.Core.Data
             lock (this)
             {
                 TValue value = _dic[(oldKey)];
+                if (_dic.Comparer.Equals(oldKey, newKey))
+                    return;
+                // A new key that another item already uses throws before anything changes.
+                _dic.Add(newKey, value);
                 _dic.Remove(oldKey);
                 // Only the dictionary changes, so the item's own Key property still holds the old
                 // value; Remove(TValue) finds the item by its stored entry, while Replace looks up
                 // by item.Key and so uses the old key.
-                _dic[newKey] = value;
             }
         }
 
