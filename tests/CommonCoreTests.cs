@@ -1,7 +1,12 @@
 using System;
 using System.Data;
+using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
+using System.Xml;
+using PELMEDOR.Tools.Common.Core.Configuration;
 using PELMEDOR.Tools.Common.Core.Data;
 using PELMEDOR.Tools.Common.Core.Helpers;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
@@ -101,6 +106,95 @@ namespace DRAMEVAN.Tests
             Assert.AreEqual(7, SafeConvert.ToInt32(3000000000L, 7));
             Assert.AreEqual(42, SafeConvert.ToInt32("42"));
             Assert.AreEqual(Guid.Empty, SafeConvert.ToGuid("not a guid"));
+        }
+
+        [TestMethod]
+        public void DataSetSerializer_LoadsKeyedTableIntoTableWithColumns()
+        {
+            var ds = new DataSet("set");
+            var t = ds.Tables.Add("rows");
+            t.Columns.Add("id", typeof(int));
+            t.Columns.Add("name", typeof(string));
+            t.PrimaryKey = new[] { t.Columns["id"] };
+            t.Rows.Add(1, "a");
+            t.Rows.Add(2, "b");
+            ds.AcceptChanges();
+
+            var copy = new DataSet();
+            var ct = copy.Tables.Add("rows");
+            ct.Columns.Add("id", typeof(int));
+            ct.Columns.Add("name", typeof(string));
+            DataSetSerializer.Deserialize(copy, DataSetSerializer.Serialize(ds));
+
+            Assert.AreEqual(2, ct.Rows.Count);
+            Assert.AreEqual("b", ct.Rows[1]["name"]);
+        }
+
+        [TestMethod]
+        public void DataSetSerializer_WritesUInt16FromReader()
+        {
+            var t = new DataTable("rows");
+            t.Columns.Add("n", typeof(ushort));
+            t.Rows.Add((ushort)40000);
+            var copy = new DataSet();
+            using (var rd = t.CreateDataReader())
+                DataSetSerializer.Deserialize(copy, DataSetSerializer.Serialize(rd));
+            Assert.AreEqual((ushort)40000, copy.Tables[0].Rows[0]["n"]);
+        }
+
+        [TestMethod]
+        public void GZipCompression_CompressesLargeStreamOverOwnArray()
+        {
+            var data = new byte[2 * 1024 * 1024];
+            bool isCompressed;
+            var packed = GZipCompression.CompressData(new MemoryStream(data), 0.8, out isCompressed);
+            Assert.IsTrue(isCompressed && packed.Length < data.Length);
+        }
+
+        [TestMethod]
+        public void SafeConvert_ReadsDottedDecimalUnderDotGroupingCulture()
+        {
+            var culture = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                Assert.AreEqual(2.5, SafeConvert.ToDouble("2.5"));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [TestMethod]
+        public void SimpleItem_ItemWithIdZeroIsNotNull()
+        {
+            Assert.IsFalse(new SimpleIntItem(0, "none") == null);
+            Assert.IsFalse(new SimpleIntItem(5, "five").Equals(5));
+        }
+
+        class Leaf : BaseSettingsSection
+        {
+            public string Text;
+            public Leaf(string name) : base(name) { }
+            protected override void DoLoad(SafeXmlNode node, string settingsVersion, bool mergeSettings) { Text = node.Node.InnerText; }
+            protected override void DoSave(SafeXmlNode node) { }
+        }
+
+        class Leaves : BaseSettingsSectionColl<Leaf>
+        {
+            public Leaves() : base("leaves") { }
+            protected override Leaf CreateSettingsSection(string nodeName) { return new Leaf(nodeName); }
+        }
+
+        [TestMethod]
+        public void SettingsSectionColl_LoadsPastCommentInCollection()
+        {
+            var doc = new XmlDocument();
+            doc.LoadXml("<root><leaves><!-- note --><a>1</a></leaves></root>");
+            var leaves = new Leaves();
+            leaves.Load(new SafeXmlNode(doc.DocumentElement), "1", false);
+            Assert.AreEqual("1", leaves["a"].Text);
         }
     }
 }
