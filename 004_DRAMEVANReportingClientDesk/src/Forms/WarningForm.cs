@@ -96,7 +96,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Forms
                 // being followed.
                 if ( url.Contains( "HELP_FILE" ) )
                 {
-                   Help.ShowHelp( null, "help.chm", "ustanovka_lichnogo_sertif.htm" );
+                   Help.ShowHelp( null, System.IO.Path.Combine( Application.StartupPath, "help.chm" ), "ustanovka_lichnogo_sertif.htm" );
                 }
                 else if ( e.Url.IsAbsoluteUri &&
                           ( e.Url.Scheme == Uri.UriSchemeHttp || e.Url.Scheme == Uri.UriSchemeHttps ) )
