@@ -354,7 +354,7 @@ namespace DRAMEVAN.Reporting.Client.API
         UpdateServerCertificateResult data = new UpdateServerCertificateResult();
         // Info code 2 supplies the certificate bytes and code 4 supplies its name. Either one may
         // be null, which is logged but does not fail the task.
-        data.CertData = ServiceManagerService.GetServerInfo(2).Info;
+        data.CertData = ServiceManagerService.GetServerInfo(ServerInfoCodes.ServerCertificate).Info;
         data.CertDN = ServiceManagerService.GetServerInfo(4).Info;
         if (data.CertData == null)
         {

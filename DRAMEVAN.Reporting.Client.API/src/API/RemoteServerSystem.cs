@@ -380,7 +380,7 @@ namespace DRAMEVAN.Reporting.Client.API
 				var _parameters = (object[])taskData.Parameters;
 
 				this._OnSetUpdatesStatus("server_updates", 10);
-				var reply = ServiceManagerService.GetServerInfo( 1 );
+				var reply = ServiceManagerService.GetServerInfo( ServerInfoCodes.RegionServerInfo );
 				// The channel is closed right after the reply arrives and before the payload is
 				// decompressed and parsed.
 				this._CloseChannel(ServiceManagerService.InnerChannel);

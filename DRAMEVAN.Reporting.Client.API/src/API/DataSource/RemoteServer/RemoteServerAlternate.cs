@@ -300,7 +300,7 @@ namespace DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer
                 this._OnSetUpdatesStatus("server_updates", 10);
 
                 // свежие данные с сервака                               
-                ServerInfo info = ServiceManagerService.GetServerInfo(1);
+                ServerInfo info = ServiceManagerService.GetServerInfo(ServerInfoCodes.RegionServerInfo);
                 // The channel is closed right after the call, before decompression and parsing, so
                 // a parse error never leaves it open.
                 this._CloseChannel(ServiceManagerService.InnerChannel);
