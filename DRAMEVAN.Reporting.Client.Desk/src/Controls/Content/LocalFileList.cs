@@ -134,7 +134,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
         _AddFileButton(_template, null);
 
           /* < Этот кусок дописывают пустые строчки, чтобы кнопка добавления файла оставалась внизу. > */
-        if (m_layout.Root.Count < (1m * m_layout.Height / 28))
+        if (m_layout.Root.Count < (1m * m_layout.Height / FileItemHeight))
         {
           LciEmpty = _AddEmptyFileSpace();
         }
@@ -165,7 +165,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
 
         _AddMultipleFileAddButton();
 
-        if (m_layout.Root.Count < (1m * m_layout.Height / 28))
+        if (m_layout.Root.Count < (1m * m_layout.Height / FileItemHeight))
         {
           LciEmpty = _AddEmptyFileSpace();
         }
@@ -208,9 +208,9 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
       layoutItem.Control = pnlFile;
       // Rows are stacked by their position in the root group: the third row, index 2, starts at y
       // = 56.
-      layoutItem.Location = new Point(0, iIndex * 28);
+      layoutItem.Location = new Point(0, iIndex * FileItemHeight);
       layoutItem.Padding = new Padding(1);
-      layoutItem.Size = new Size(700, 28);
+      layoutItem.Size = new Size(700, FileItemHeight);
       layoutItem.TextVisible = false;
       m_layout.Root.Items.AddRange(new BaseLayoutItem[] { layoutItem });
       layoutItem.EndInit();
@@ -230,9 +230,9 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
       m_layout.Controls.Add(pnlFile);
       pnlFile.TabIndex = iIndex;
       layoutItem.Control = pnlFile;
-      layoutItem.Location = new Point(0, iIndex * 28);
+      layoutItem.Location = new Point(0, iIndex * FileItemHeight);
       layoutItem.Padding = new Padding(1);
-      layoutItem.Size = new Size(700, 28);
+      layoutItem.Size = new Size(700, FileItemHeight);
       layoutItem.TextVisible = false;
       m_layout.Root.Items.AddRange(new BaseLayoutItem[] { layoutItem });
       layoutItem.EndInit();
@@ -291,7 +291,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
 
         _AddFileButton(_template, null);
 
-        if (m_layout.Root.Count < m_layout.Height / 28)
+        if (m_layout.Root.Count < m_layout.Height / FileItemHeight)
         {
           LciEmpty = _AddEmptyFileSpace();
         }
@@ -338,7 +338,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
 
         // A filler is added only when none exists yet, so deleting several files in a row never
         // stacks more than one filler.
-        if (LciEmpty == null && m_layout.Root.Count < m_layout.Height / 28)
+        if (LciEmpty == null && m_layout.Root.Count < m_layout.Height / FileItemHeight)
         {
           LciEmpty = _AddEmptyFileSpace();
         }
@@ -380,7 +380,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
 
         _AddMultipleFileAddButton();
 
-        if (m_layout.Root.Count < (1m * m_layout.Height / 28))
+        if (m_layout.Root.Count < (1m * m_layout.Height / FileItemHeight))
         {
           LciEmpty = _AddEmptyFileSpace();
         }
@@ -432,7 +432,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
 
         _AddMultipleFileAddButton();
 
-        if (m_layout.Root.Count < (1m * m_layout.Height / 28))
+        if (m_layout.Root.Count < (1m * m_layout.Height / FileItemHeight))
         {
           LciEmpty = _AddEmptyFileSpace();
         }

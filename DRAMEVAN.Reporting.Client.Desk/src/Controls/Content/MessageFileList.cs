@@ -70,7 +70,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
                 // Rows are 28 px high; an empty filler is added while the rows don't fill the
                 // control, e.g. height 200 allows about 7 rows. The 1m factor keeps the fraction,
                 // unlike the integer division used in the handlers.
-                if (m_layout.Root.Count < 1m * m_layout.Height / 28)
+                if (m_layout.Root.Count < 1m * m_layout.Height / FileItemHeight)
                 {
                     LciEmpty = _AddEmptyFileSpace();
                 }
@@ -95,9 +95,9 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
             m_layout.Controls.Add(fileRow);
             fileRow.TabIndex = index;
             layoutItem.Control = fileRow;
-            layoutItem.Location = new System.Drawing.Point(0, index * 28);
+            layoutItem.Location = new System.Drawing.Point(0, index * FileItemHeight);
             layoutItem.Padding = new DevExpress.XtraLayout.Utils.Padding(1);
-            layoutItem.Size = new System.Drawing.Size(700, 28);
+            layoutItem.Size = new System.Drawing.Size(700, FileItemHeight);
             layoutItem.TextVisible = false;
             this.m_layout.Root.Items.AddRange(new DevExpress.XtraLayout.BaseLayoutItem[] {
                             layoutItem});
@@ -144,7 +144,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
                 // another file can be added.
                 _AddMessageFileButton(_message, null);
 
-                if (m_layout.Root.Count < m_layout.Height / 28)
+                if (m_layout.Root.Count < m_layout.Height / FileItemHeight)
                 {
                     LciEmpty = _AddEmptyFileSpace();
                 }
@@ -207,7 +207,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
                 m_layout.Root.Remove(layoutItem);
 
                 // A filler is added only if none exists, so at most one empty space is present.
-                if ((LciEmpty == null) && (m_layout.Root.Count < m_layout.Height / 28))
+                if ((LciEmpty == null) && (m_layout.Root.Count < m_layout.Height / FileItemHeight))
                 {
                    LciEmpty = _AddEmptyFileSpace();
                 } 

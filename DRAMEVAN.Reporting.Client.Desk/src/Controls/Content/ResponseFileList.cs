@@ -162,7 +162,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
           _AddMultipleFileAddButton();
 
         // Добавление "пустого" места под кнопками в списке файлов.
-        if (m_layout.Root.Count < (1M * m_layout.Height / 28))
+        if (m_layout.Root.Count < (1M * m_layout.Height / FileItemHeight))
           LciEmpty = _AddEmptyFileSpace();
       }
       finally
@@ -227,7 +227,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
           _AddFileButton(response, null);
 
         // Добавление "пустого" места под кнопками в списке файлов.
-        if (m_layout.Root.Count < (1M * m_layout.Height / 28))
+        if (m_layout.Root.Count < (1M * m_layout.Height / FileItemHeight))
           LciEmpty = _AddEmptyFileSpace();
 
       }
@@ -259,7 +259,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
           _AddMultipleFileAddButton();
 
         // Добавление "пустого" места под кнопками в списке файлов.
-        if (m_layout.Root.Count < (1M * m_layout.Height / 28))
+        if (m_layout.Root.Count < (1M * m_layout.Height / FileItemHeight))
           LciEmpty = _AddEmptyFileSpace();
 
         // Задание начального текста заголовка группы файлов.
@@ -299,9 +299,9 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
       lci.Control = fileRow;
       // Items are stacked by their count at insertion time, so position and tab order follow the
       // order in which rows are added.
-      lci.Location = new Point(0, rowIndex * 28);
+      lci.Location = new Point(0, rowIndex * FileItemHeight);
       lci.Padding = new Padding(1, 1, 1, 1);
-      lci.Size = new Size(700, 28);
+      lci.Size = new Size(700, FileItemHeight);
       lci.TextVisible = false;
       m_layout.Root.Items.AddRange(new BaseLayoutItem[] { lci });
 
@@ -323,9 +323,9 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
       fileRow.TabIndex = rowIndex;
 
       lci.Control = fileRow;
-      lci.Location = new Point(0, rowIndex * 28);
+      lci.Location = new Point(0, rowIndex * FileItemHeight);
       lci.Padding = new Padding(1, 1, 1, 1);
-      lci.Size = new Size(700, 28);
+      lci.Size = new Size(700, FileItemHeight);
       lci.TextVisible = false;
       m_layout.Root.Items.AddRange(new BaseLayoutItem[] { lci });
 
@@ -390,7 +390,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
           _AddFileButton(_response, null);
 
         // Добавление "пустого" места под кнопками в списке файлов.
-        if (m_layout.Root.Count < (m_layout.Height / 28))
+        if (m_layout.Root.Count < (m_layout.Height / FileItemHeight))
           LciEmpty = _AddEmptyFileSpace();
 
         _UpdateFilesGroupText(_response.Files.Count);
@@ -435,7 +435,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
 
         // Filler is added only if none exists yet, so repeated deletions never add a second empty
         // item.
-        if ((LciEmpty == null) && (m_layout.Root.Count < (m_layout.Height / 28)))
+        if ((LciEmpty == null) && (m_layout.Root.Count < (m_layout.Height / FileItemHeight)))
           LciEmpty = _AddEmptyFileSpace();
 
         if (_response != null)
@@ -524,7 +524,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
 
         _AddMultipleFileAddButton();
 
-        if (m_layout.Root.Count < (1M * m_layout.Height / 28))
+        if (m_layout.Root.Count < (1M * m_layout.Height / FileItemHeight))
           LciEmpty = _AddEmptyFileSpace();
 
         _UpdateMultipleFilesGroupText();

@@ -180,7 +180,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
                 }
 
                 // если файлов мало, и они не занимают область вертикально, то заполняем пустое пространство данными формы
-                if (m_layout.Root.Count < (1m*m_layout.Height/28))
+                if (m_layout.Root.Count < (1m*m_layout.Height/_fileItemHeight))
                 {
                     _lciEmpty = _AddEmptyFileSpace();
                 }
@@ -232,9 +232,9 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
             fileRow.MouseWheel += ctl_MouseWheel;
 
             lci.Control = fileRow;
-            lci.Location = new Point(0, index * 28);
+            lci.Location = new Point(0, index * _fileItemHeight);
             lci.Padding = new Padding(1);
-            lci.Size = new Size(700, 28);
+            lci.Size = new Size(700, _fileItemHeight);
             lci.TextVisible = false;
             m_layout.Root.Items.AddRange(new BaseLayoutItem[] { lci });
             ((ISupportInitialize)lci).EndInit();
@@ -264,9 +264,9 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
             fileRow.TabIndex = index;
 
             lci.Control = fileRow;
-            lci.Location = new Point(0, index * 28);
+            lci.Location = new Point(0, index * _fileItemHeight);
             lci.Padding = new Padding(1);
-            lci.Size = new Size(700, 28);
+            lci.Size = new Size(700, _fileItemHeight);
             lci.TextVisible = false;
             m_layout.Root.Items.AddRange(new BaseLayoutItem[] { lci });
             ((ISupportInitialize)lci).EndInit();
@@ -323,9 +323,9 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Content
             button.TabIndex = index;
 
             lci.Control = button;
-            lci.Location = new Point(0, index*28);
+            lci.Location = new Point(0, index*_fileItemHeight);
             lci.Padding = new DevExpress.XtraLayout.Utils.Padding(1);
-            lci.Size = new Size(700, 28);
+            lci.Size = new Size(700, _fileItemHeight);
             lci.TextVisible = false;
             lci.ControlAlignment = ContentAlignment.MiddleCenter;
             m_layout.Root.Items.AddRange(new BaseLayoutItem[] {lci});
