@@ -44,14 +44,14 @@ namespace DRAMEVAN.Reporting.Client.Desk.Misc.Helpers
 						}
 						catch (Exception exp)
 						{
-							Logger.Certificates.Error((object)Errors.FormatErrorWithComment(exp, string.Format("Не удалось установить сертификат: {0}", ci.Name)));
+							Logger.Certificates.Error(Errors.FormatErrorWithComment(exp, string.Format("Не удалось установить сертификат: {0}", ci.Name)));
 						}
 					}
 				}
 			}
 			catch (Exception exp) 
 			{
-				Logger.Certificates.Error((object)Errors.FormatError(exp));
+				Logger.Certificates.Error(Errors.FormatError(exp));
 			}
 		}
 
@@ -77,7 +77,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Misc.Helpers
 			}
 			catch (Exception exp)
 			{
-				Logger.Certificates.Error((object)Errors.FormatErrorWithComment(exp, string.Format("Не удалось установить сертификат: {0}", ci.Name)));
+				Logger.Certificates.Error(Errors.FormatErrorWithComment(exp, string.Format("Не удалось установить сертификат: {0}", ci.Name)));
 			}
 		}
 
