@@ -36,7 +36,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Misc
         public void Init(DRAMEVAN.Reporting.Client.API.Misc.AppSettings.ConnectionSettings settings, bool isSystem)
         {
             _settings = settings;
-            _SetServerInfo(_settings.ServerAddress, _GetCurrentTransportTypeIndex(), (decimal)_settings.ServerPort,
+            _SetServerInfo(_settings.ServerAddress, _GetCurrentTransportTypeIndex(), _settings.ServerPort,
                            _settings.ClientCertificateCredentials, _settings.UserLogin,
                            _settings.UserPassword, _settings.UserPasswordCharsCount, isSystem);
         }
