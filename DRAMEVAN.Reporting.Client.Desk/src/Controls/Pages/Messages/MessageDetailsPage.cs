@@ -282,12 +282,12 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages.Messages
             // The count shown is Files.Count - 1, so with 3 files the message reports 2 attached
             // files. The same success text is shown even if some files failed to sign, because
             // _SignMessageFile only reports its errors.
-            if (((IList<MessageFile>)_message.Files).Count > 1)
+            if (_message.Files.Count > 1)
             {
                 if (certificate == null)
-                    MsgBox.ShowInfoBox(this.ParentForm, $"Сообщение '{message.Subject}' и прикрепленные файлы ({((IList<MessageFile>)_message.Files).Count - 1}) успешно подписаны простой подписью без сертификата.");
+                    MsgBox.ShowInfoBox(this.ParentForm, $"Сообщение '{message.Subject}' и прикрепленные файлы ({_message.Files.Count - 1}) успешно подписаны простой подписью без сертификата.");
                 else
-                    MsgBox.ShowInfoBox(this.ParentForm, $"Сообщение '{message.Subject}' и прикрепленные файлы ({((IList<MessageFile>)_message.Files).Count - 1}) успешно подписаны сертификатом '{certificate.Subject}'.");
+                    MsgBox.ShowInfoBox(this.ParentForm, $"Сообщение '{message.Subject}' и прикрепленные файлы ({_message.Files.Count - 1}) успешно подписаны сертификатом '{certificate.Subject}'.");
             }
             else
             {
