@@ -173,22 +173,22 @@ namespace DRAMEVAN.Reporting.Client.Desk
 
             // Builds the path under the earlier product and folder names, so settings left there
             // are carried into the current per-user and common locations.
-            var target1 = target.Replace("ZALLENEX", "OBRONO").Replace(" - АРМ Специалиста", string.Empty);
+            var oldTarget = target.Replace("ZALLENEX", "OBRONO").Replace(" - АРМ Специалиста", string.Empty);
 
-            var source1 = source.Replace("ZALLENEX", "OBRONO").Replace(" - АРМ Специалиста", string.Empty);
+            var oldSource = source.Replace("ZALLENEX", "OBRONO").Replace(" - АРМ Специалиста", string.Empty);
 
 
                 // The target path ends with a backslash, so GetDirectoryName returns the folder
                 // itself. For example, "C:\ProgramData\Co\Prod\" gives "C:\ProgramData\Co\Prod",
                 // so this checks the Prod folder rather than its parent.
-                if (Directory.Exists(Path.GetDirectoryName(target1)))
+                if (Directory.Exists(Path.GetDirectoryName(oldTarget)))
                 {
-                    foreach (string directory in Directory.GetDirectories(target1))
-                        _CopySubDirectories(directory, source1 + @"\" + directory.Replace(target1, string.Empty));
+                    foreach (string directory in Directory.GetDirectories(oldTarget))
+                        _CopySubDirectories(directory, oldSource + @"\" + directory.Replace(oldTarget, string.Empty));
 
-                    if (Directory.Exists(source1))
-                        foreach (string directory in Directory.GetDirectories(source1))
-                            _CopySubDirectories(directory, target + @"\" + directory.Replace(source1, string.Empty));
+                    if (Directory.Exists(oldSource))
+                        foreach (string directory in Directory.GetDirectories(oldSource))
+                            _CopySubDirectories(directory, target + @"\" + directory.Replace(oldSource, string.Empty));
                 }
 
 
