@@ -49,14 +49,12 @@ namespace DRAMEVAN.Tools.Crypto
 
 		public unsafe string GetLastErrorMessage()
 		{
-			string text = Module1.adz(m_Base);
-			return text;
+			return Module1.adz(m_Base);
 		}
 
 		public unsafe string GetPersonalCertName()
 		{
-			string text = Module1.aea(m_Base);
-			return text;
+			return Module1.aea(m_Base);
 		}
 
 		/// <summary>
@@ -90,8 +88,7 @@ namespace DRAMEVAN.Tools.Crypto
 			{
 				throw new Exception(Module1.adz(m_Base));
 			}
-			byte[] array2 = array;
-			return array2;
+			return array;
 		}
 
 		public unsafe void CoSignFileDetached(string certName, string oldSignFile, string newSignFile, string dataFile)
@@ -109,8 +106,7 @@ namespace DRAMEVAN.Tools.Crypto
 			{
 				throw new Exception(Module1.adz(m_Base));
 			}
-			byte[] array2 = array;
-			return array2;
+			return array;
 		}
 
 		/// <summary>
@@ -125,8 +121,7 @@ namespace DRAMEVAN.Tools.Crypto
 			{
 				throw new Exception(Module1.adz(m_Base));
 			}
-			CSignature[] array2 = array;
-			return array2;
+			return array;
 		}
 
 		public unsafe CSignature[] VerifyMem(byte[] sign)
@@ -136,8 +131,7 @@ namespace DRAMEVAN.Tools.Crypto
 			{
 				throw new Exception(Module1.adz(m_Base));
 			}
-			CSignature[] array2 = array;
-			return array2;
+			return array;
 		}
 
 		public unsafe CSignature[] VerifyFileDetached(string signFile, string dataFile)
@@ -147,8 +141,7 @@ namespace DRAMEVAN.Tools.Crypto
 			{
 				throw new Exception(Module1.adz(m_Base));
 			}
-			CSignature[] array2 = array;
-			return array2;
+			return array;
 		}
 
 		public unsafe CSignature[] VerifyMemDetached(byte[] sign, byte[] data)
@@ -158,8 +151,7 @@ namespace DRAMEVAN.Tools.Crypto
 			{
 				throw new Exception(Module1.adz(m_Base));
 			}
-			CSignature[] array2 = array;
-			return array2;
+			return array;
 		}
 
 		/// <summary>
@@ -180,8 +172,7 @@ namespace DRAMEVAN.Tools.Crypto
 			{
 				throw new Exception(Module1.adz(m_Base));
 			}
-			byte[] array2 = array;
-			return array2;
+			return array;
 		}
 
 		public unsafe void DecryptFileA(string encFile, string decFile)
@@ -199,8 +190,7 @@ namespace DRAMEVAN.Tools.Crypto
 			{
 				throw new Exception(Module1.adz(m_Base));
 			}
-			byte[] array2 = array;
-			return array2;
+			return array;
 		}
 
 		/// <summary>
@@ -210,15 +200,13 @@ namespace DRAMEVAN.Tools.Crypto
 		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool AddCrl(byte[] crl)
 		{
-			bool result = Module1.aeq(m_Base, crl);
-			return result;
+			return Module1.aeq(m_Base, crl);
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool AddCert(byte[] cert, string friendlyName, string storeName)
 		{
-			bool result = Module1.aer(m_Base, cert, friendlyName, storeName);
-			return result;
+			return Module1.aer(m_Base, cert, friendlyName, storeName);
 		}
 
 		/// <summary>
@@ -227,14 +215,12 @@ namespace DRAMEVAN.Tools.Crypto
 		/// </summary>
 		public unsafe CCertificate AddCert2(byte[] cert, string friendlyName, string storeName)
 		{
-			CCertificate result = Module1.aes(m_Base, cert, friendlyName, storeName);
-			return result;
+			return Module1.aes(m_Base, cert, friendlyName, storeName);
 		}
 
 		public unsafe string AddPersonalCertFile(string fileName)
 		{
-			string result = Module1.aet(m_Base, fileName);
-			return result;
+			return Module1.aet(m_Base, fileName);
 		}
 
 		/// <summary>
@@ -242,20 +228,17 @@ namespace DRAMEVAN.Tools.Crypto
 		/// </summary>
 		public unsafe string[] GetLocalCertificates(string friendlyNamePattern)
 		{
-			string[] result = Module1.aeu(m_Base, friendlyNamePattern);
-			return result;
+			return Module1.aeu(m_Base, friendlyNamePattern);
 		}
 
 		public unsafe CCertificate[] GetLocalCertificates2(string friendlyNamePattern)
 		{
-			CCertificate[] result = Module1.aev(m_Base, friendlyNamePattern);
-			return result;
+			return Module1.aev(m_Base, friendlyNamePattern);
 		}
 
 		public unsafe string GetSignatureStatusString(uint errorStatus)
 		{
-			string result = Module1.aew(m_Base, errorStatus);
-			return result;
+			return Module1.aew(m_Base, errorStatus);
 		}
 
 		/// <summary>
@@ -268,8 +251,7 @@ namespace DRAMEVAN.Tools.Crypto
 			{
 				throw new Exception(Module1.adz(m_Base));
 			}
-			CCertificate[] result = array;
-			return result;
+			return array;
 		}
 
 		/// <summary>
@@ -277,16 +259,12 @@ namespace DRAMEVAN.Tools.Crypto
 		/// </summary>
 		public unsafe CCertificate FindCertificate(string name)
 		{
-			CCertificate cCertificate = Module1.aey(m_Base, name);
-			CCertificate result = cCertificate;
-			return result;
+			return Module1.aey(m_Base, name);
 		}
 
 		public unsafe CCertEnhKeyUsage[] GetCertEnhancedKeyUsages(string certName)
 		{
-			CCertEnhKeyUsage[] array = Module1.afa(m_Base, certName);
-			CCertEnhKeyUsage[] result = array;
-			return result;
+			return Module1.afa(m_Base, certName);
 		}
 
 		/// <summary>
