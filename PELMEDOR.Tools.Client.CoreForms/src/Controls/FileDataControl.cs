@@ -56,24 +56,24 @@ namespace PELMEDOR.Tools.Client.CoreForms.Controls
 
 			Properties.Buttons.Add(new EditorButton(DevExpress.XtraEditors.Controls.ButtonPredefines.Close, "Выбрать файл")
 			{
-				Tag = (string)"choose"
+				Tag = "choose"
 			});
 
 			Properties.Buttons.Add(new EditorButton(DevExpress.XtraEditors.Controls.ButtonPredefines.Glyph, "Открыть файл")
 			{
-				Tag = (string)"open",
+				Tag = "open",
 				Image = CommonResources.view_12
 			});
 
 			Properties.Buttons.Add(new EditorButton(DevExpress.XtraEditors.Controls.ButtonPredefines.Glyph, "Сохранить файл")
 			{
-				Tag = (string)"save",
+				Tag = "save",
 				Image = CommonResources.save_12
 			});
 
 			Properties.Buttons.Add(new EditorButton(DevExpress.XtraEditors.Controls.ButtonPredefines.Right, "Удалить файл")
 			{
-				Tag = (string)"delete",
+				Tag = "delete",
 				Visible = _isDeleteButtonVisible
 			});
 		}

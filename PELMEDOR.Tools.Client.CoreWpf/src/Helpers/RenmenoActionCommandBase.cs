@@ -87,7 +87,7 @@ namespace PELMEDOR.Tools.Client.CoreWpf.Helpers
 					this.canExecuteChanged.Remove(r);
 					continue;
 				}
-				handler((object)this, EventArgs.Empty);
+				handler(this, EventArgs.Empty);
 			}
 		}
 		#endregion
