@@ -491,7 +491,7 @@ namespace PELMEDOR.Tools.Client.DataSource.MssClient
                 root.AppendChild(blobElement);
                 chunkDataProcessor.AddRawData(item.Value);
             }
-            return RawDataCompressor.CompressXml(xd, 1, SupportSmartDataCompression);
+            return RawDataCompressor.CompressXml(xd, CompressionType.GZip, SupportSmartDataCompression);
         }
 
         private static void _ParseDataSetBlobInfo(ChunkDataProcessor chunkDataProcessor, RawData BlobDataSetInfo,

@@ -315,7 +315,7 @@ namespace PELMEDOR.Tools.Client.DataSource.MssClient
             }
             ThrowIfCommandCancelled();
             // Compression follows what the service reports it supports.
-            return new CommandParameters(RawDataCompressor.CompressXml(xml, 1, _remoteService.SupportSmartDataCompression), rawBlobContent);
+            return new CommandParameters(RawDataCompressor.CompressXml(xml, CompressionType.GZip, _remoteService.SupportSmartDataCompression), rawBlobContent);
         }
 
         /// <summary>
@@ -333,7 +333,7 @@ namespace PELMEDOR.Tools.Client.DataSource.MssClient
             var cmdNode = new SafeXmlNode(rootNode.OwnerDocument.CreateNode(System.Xml.XmlNodeType.Element, "Command", string.Empty));
             rootNode.AppendChild(cmdNode);
             cmdNode.AddAttribute("CommandKey", remoteCommandKey);
-            return new CommandParameters(RawDataCompressor.CompressXml(xml, 1, _remoteService.SupportSmartDataCompression), null);
+            return new CommandParameters(RawDataCompressor.CompressXml(xml, CompressionType.GZip, _remoteService.SupportSmartDataCompression), null);
         }
 
         /// <summary>
@@ -401,7 +401,7 @@ namespace PELMEDOR.Tools.Client.DataSource.MssClient
                             rawBlobContent = new Dictionary<string, RawData>();
                         // The indexer overwrites, so a repeated parameter name keeps only the last
                         // buffer.
-                        rawBlobContent[parameter.ParameterName] = RawDataCompressor.Compress(buffer, 1, _remoteService.SupportSmartDataCompression);
+                        rawBlobContent[parameter.ParameterName] = RawDataCompressor.Compress(buffer, CompressionType.GZip, _remoteService.SupportSmartDataCompression);
                     }
                     break;
                 case SqlDbType.Char:

@@ -234,7 +234,7 @@ namespace PELMEDOR.Tools.Client.DataSource.Oracle
 
             // The XML goes through the same compressor as blob data, with the service's
             // SupportSmartDataCompression flag.
-            return new CommandParameters(RawDataCompressor.CompressXml(docParams, 1, _remoteService.SupportSmartDataCompression), blobContent);
+            return new CommandParameters(RawDataCompressor.CompressXml(docParams, CompressionType.GZip, _remoteService.SupportSmartDataCompression), blobContent);
         }
 
         /// <summary>
@@ -251,7 +251,7 @@ namespace PELMEDOR.Tools.Client.DataSource.Oracle
             docParamsRootNode.AppendChild(cmdNode);
             cmdNode.AddAttribute("CommandKey", remoteCommandKey);
 
-            return new CommandParameters(RawDataCompressor.CompressXml(docParams, 1, _remoteService.SupportSmartDataCompression), null);
+            return new CommandParameters(RawDataCompressor.CompressXml(docParams, CompressionType.GZip, _remoteService.SupportSmartDataCompression), null);
         }
 
 
@@ -340,7 +340,7 @@ namespace PELMEDOR.Tools.Client.DataSource.Oracle
                         {
                             rawBlobContent = new Dictionary<string, RawData>();
                         }
-                        rawBlobContent[parameter.ParameterName] = RawDataCompressor.Compress(blobValue, 1, _remoteService.SupportSmartDataCompression);
+                        rawBlobContent[parameter.ParameterName] = RawDataCompressor.Compress(blobValue, CompressionType.GZip, _remoteService.SupportSmartDataCompression);
                     }
                     break;
                 // Any type without a branch above fails the whole request before anything is sent.

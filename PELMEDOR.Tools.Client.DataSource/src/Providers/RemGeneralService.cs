@@ -606,7 +606,7 @@ namespace PELMEDOR.Tools.Client.DataSource.Providers
 
       // The root element name must match the one _ParseDataSetBlobInfo and RunUtility check on the
       // server's replies.
-      return RawDataCompressor.CompressXml(xmlDocument, 1, SupportSmartDataCompression);
+      return RawDataCompressor.CompressXml(xmlDocument, CompressionType.GZip, SupportSmartDataCompression);
     }
 
     /// <summary>
@@ -687,7 +687,7 @@ namespace PELMEDOR.Tools.Client.DataSource.Providers
       if (fillCommand != null)
         fillCommand(cmdParams);
 
-      var rawData = RawDataCompressor.CompressXml(xmlDocument, 1, SupportSmartDataCompression);
+      var rawData = RawDataCompressor.CompressXml(xmlDocument, CompressionType.GZip, SupportSmartDataCompression);
       // The request is sent compressed only if the server reported support at login. The reply is
       // unpacked whatever its form.
       xmlDocument = RawDataCompressor.DecompressXml(RemoteCall(() => Channel.RunUtility(SessionKey, rawData)));

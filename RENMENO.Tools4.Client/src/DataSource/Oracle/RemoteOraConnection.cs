@@ -249,7 +249,7 @@ namespace RENMENO.Tools4.Client.DataSource.Oracle
 			ThrowIfCommandCancelled();
 			// Parameter metadata and scalar values travel as compressed XML; blob contents travel
 			// separately in rawBlobContent, keyed by parameter name.
-			return new CommandParameters(RawDataCompressor.CompressXml(doc, 1, _remoteService.SupportSmartDataCompression), rawBlobContent);
+			return new CommandParameters(RawDataCompressor.CompressXml(doc, CompressionType.GZip, _remoteService.SupportSmartDataCompression), rawBlobContent);
 			}
 
 		/// <summary>
@@ -265,7 +265,7 @@ namespace RENMENO.Tools4.Client.DataSource.Oracle
 			rootNode.AppendChild(commandNode);
 			commandNode.AddAttribute(CommandParameterName.CommandKeyAttr, remoteCommandKey);
 
-			return new CommandParameters(RawDataCompressor.CompressXml(doc, 1, _remoteService.SupportSmartDataCompression));
+			return new CommandParameters(RawDataCompressor.CompressXml(doc, CompressionType.GZip, _remoteService.SupportSmartDataCompression));
 			}
 
 		protected override Stream InternalCreateLobStream()
@@ -351,7 +351,7 @@ namespace RENMENO.Tools4.Client.DataSource.Oracle
 					if (rawBlobContent == null)
 						rawBlobContent = new Dictionary<string, RawData>();
 					// A repeated parameter name overwrites the earlier blob entry.
-					rawBlobContent[parameter.ParameterName] = RawDataCompressor.Compress(bytes, 1, _remoteService.SupportSmartDataCompression);
+					rawBlobContent[parameter.ParameterName] = RawDataCompressor.Compress(bytes, CompressionType.GZip, _remoteService.SupportSmartDataCompression);
 					break;
 				#endregion
 

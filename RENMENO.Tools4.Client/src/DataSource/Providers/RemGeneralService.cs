@@ -660,7 +660,7 @@ namespace RENMENO.Tools4.Client.DataSource.Providers
                 chunkDataProcessor.AddRawData(pair.Value);
 	        }
 
-	        return RawDataCompressor.CompressXml(xmlDoc, 1, SupportSmartDataCompression);
+	        return RawDataCompressor.CompressXml(xmlDoc, CompressionType.GZip, SupportSmartDataCompression);
 	    }
 	    /// <summary>
 	    /// Splits the received byte stream using the manifest. The DataSet bytes come first, from
@@ -753,7 +753,7 @@ namespace RENMENO.Tools4.Client.DataSource.Providers
             if (fillCommand != null)
                 fillCommand(utilityNode);
 
-            RawData parameters = RawDataCompressor.CompressXml(xmlDoc, 1, SupportSmartDataCompression);
+            RawData parameters = RawDataCompressor.CompressXml(xmlDoc, CompressionType.GZip, SupportSmartDataCompression);
             RawData res = RemoteCall(() => Channel.RunUtility(SessionKey, parameters));
 
             xmlDoc = RawDataCompressor.DecompressXml(res);
