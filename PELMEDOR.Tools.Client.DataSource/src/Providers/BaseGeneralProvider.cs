@@ -962,7 +962,7 @@ namespace PELMEDOR.Tools.Client.DataSource.Providers
         {
             // Oracle error 1013 is turned into AsyncTaskCancelledException with the message
             // "operation cancelled by user". All other errors are wrapped with the given text.
-            if (ex is PELMEDOR.Tools.Common.DataSource.Oracle.OraException && ((PELMEDOR.Tools.Common.DataSource.Oracle.OraException)ex).Code == 1013)
+            if (ex is OraException && ((OraException)ex).Code == OraException.UserRequestedCancelCode)
             {
                 return new AsyncTaskCancelledException("Операция прервана пользователем.");
             }
@@ -979,7 +979,7 @@ namespace PELMEDOR.Tools.Client.DataSource.Providers
         {
             // Same mapping as ProcessException, but non-cancellation errors are wrapped in
             // CommonException.
-            if (ex is PELMEDOR.Tools.Common.DataSource.Oracle.OraException && ((PELMEDOR.Tools.Common.DataSource.Oracle.OraException)ex).Code == 1013)
+            if (ex is OraException && ((OraException)ex).Code == OraException.UserRequestedCancelCode)
             {
                 return new AsyncTaskCancelledException("Операция прервана пользователем.");
             }
