@@ -63,11 +63,11 @@ namespace PELMEDOR.Tools.Client.CoreForms.Controls.Map
             {
                 case 1:
                 case 2:
-                    _AddRenderB(graphics);
+                    _AddRatioLegend(graphics);
                     break;
                 case 0:
                 case 5:
-                    _AddRenderA(graphics);
+                    _AddSizeLegend(graphics);
                     break;
             }
             
@@ -79,25 +79,25 @@ namespace PELMEDOR.Tools.Client.CoreForms.Controls.Map
             
           
         }
-        private static void _AddRenderA(System.Drawing.Graphics graphics)
+        private static void _AddSizeLegend(System.Drawing.Graphics graphics)
         {
             var Size = 5;
             // The marker sits just below the base legend height, close to the left edge; with a
             // width of 100 and a size of 5, X = 10 + 5 - 1.5 = 13.5.
             var center = new PointF(_width / 10 + Size - 1.5f , _height + Size +1);
-            using (var graphicsPath = new PathGradientBrush(InfoBox.CircleGradientPath, WrapMode.Tile))
+            using (var gradientBrush = new PathGradientBrush(InfoBox.CircleGradientPath, WrapMode.Tile))
             {
-                graphicsPath.CenterPoint = new PointF(0.3f, -0.3f);
-                graphicsPath.CenterColor = Color.FromArgb(200, Color.White);
-                graphicsPath.SurroundColors = new[] { Color.FromArgb(200, Color.SteelBlue) };
+                gradientBrush.CenterPoint = new PointF(0.3f, -0.3f);
+                gradientBrush.CenterColor = Color.FromArgb(200, Color.White);
+                gradientBrush.SurroundColors = new[] { Color.FromArgb(200, Color.SteelBlue) };
 
                     // The gradient path is sized for a unit circle, so it is scaled by the radius
                     // and moved to the centre, with the centre given in scaled units.
-                    graphicsPath.Transform = new Matrix();
-                    graphicsPath.ScaleTransform(Size , Size);
-                    graphicsPath.TranslateTransform(1f * center.X / Size, 1f * center.Y / Size);
+                    gradientBrush.Transform = new Matrix();
+                    gradientBrush.ScaleTransform(Size , Size);
+                    gradientBrush.TranslateTransform(1f * center.X / Size, 1f * center.Y / Size);
 
-                  graphics.FillEllipse(graphicsPath, center.X - Size, center.Y - Size, 2*Size, 2*Size);   
+                  graphics.FillEllipse(gradientBrush, center.X - Size, center.Y - Size, 2*Size, 2*Size);   
             }
 
 
@@ -105,7 +105,7 @@ namespace PELMEDOR.Tools.Client.CoreForms.Controls.Map
             graphics.DrawString("Размер соответсвует\nобъему генерации", Helpers.EditorHelpers.CreateDefaultFont(5, FontStyle.Regular), Brushes.Black
                 , _width / 10 * 2, _height );
         }
-        private static void _AddRenderB(System.Drawing.Graphics graphics)
+        private static void _AddRatioLegend(System.Drawing.Graphics graphics)
         {
             using (var gridFont = Helpers.EditorHelpers.CreateDefaultFont(5, FontStyle.Regular))
             {
