@@ -295,9 +295,9 @@ namespace PELMEDOR.Tools.Client.CoreForms.Forms
             get
             {
                 CreateParams cp = base.CreateParams;
-                // 0x80 is WS_EX_TOOLWINDOW, which keeps the overlay out of the Alt+Tab list.
+                // WS_EX_TOOLWINDOW keeps the overlay out of the Alt+Tab list.
                 // ShowInTaskbar is false as well.
-                cp.ExStyle |= 0x80;
+                cp.ExStyle |= WinApi.WS_EX_TOOLWINDOW;
                 return cp;
             }
         }
