@@ -676,7 +676,7 @@ namespace PELMEDOR.Tools.Client.CoreForms.Forms
         {
             switch (m.Msg)
             {
-                case (int)WinApi.WM_NCACTIVATE:
+                case WinApi.WM_NCACTIVATE:
                     _WmNCActivate(ref m);
                     break;
                 default:
