@@ -14,8 +14,8 @@ using Microsoft.VisualStudio.TestTools.UnitTesting;
 namespace DRAMEVAN.Tests
 {
     /// <summary>
-    /// The rules of 001's data and server layer the jobs rest on: server XML becomes local entities,
-    /// the login reply sets the session, and each server keeps its own sync points.
+    /// The rules of DRAMEVAN.Reporting.Client.API's data and server layer the jobs rest on: server XML becomes local
+    /// entities, the login reply sets the session, and each server keeps its own sync points.
     /// The update XML and the login reply are fed to the methods that process them (they are private:
     /// reached by reflection); the login+update cycle against the server stand-in is tested apart.
     /// </summary>

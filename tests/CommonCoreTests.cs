@@ -14,7 +14,7 @@ using Microsoft.VisualStudio.TestTools.UnitTesting;
 namespace DRAMEVAN.Tests
 {
     /// <summary>
-    /// 016 PELMEDOR.Tools.Common.Core: the serializer and compressor the data-source layer sends its data through.
+    /// PELMEDOR.Tools.Common.Core: the serializer and compressor the data-source layer sends its data through.
     /// </summary>
     [TestClass]
     public class CommonCoreTests

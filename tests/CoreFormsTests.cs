@@ -15,7 +15,7 @@ using Microsoft.VisualStudio.TestTools.UnitTesting;
 namespace DRAMEVAN.Tests
 {
     /// <summary>
-    /// 013 PELMEDOR.Tools.Client.CoreForms: TaskData, what the desk's waiting tasks report progress and cancel through.
+    /// PELMEDOR.Tools.Client.CoreForms: TaskData, what the desk's waiting tasks report progress and cancel through.
     /// </summary>
     [TestClass]
     public class CoreFormsTests

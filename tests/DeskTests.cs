@@ -12,9 +12,9 @@ using Microsoft.VisualStudio.TestTools.UnitTesting;
 namespace DRAMEVAN.Tests
 {
     /// <summary>
-    /// The desk's navigation (004 MainForm): the history behind Back/Forward, and the start parameter
-    /// ModuleCode that opens a section after the automatic login (004 LoginPage). Real pages over the
-    /// local data of a test user; the window itself is not shown.
+    /// The desk's navigation (DRAMEVAN.Reporting.Client.Desk MainForm): the history behind Back/Forward, and the
+    /// start parameter ModuleCode that opens a section after the automatic login (DRAMEVAN.Reporting.Client.Desk
+    /// LoginPage). Real pages over the local data of a test user; the window itself is not shown.
     /// </summary>
     [TestClass]
     public class DeskTests

@@ -1,7 +1,7 @@
-// Tests of the desk's Office jobs (004 Misc/OfficeHelpers over the stand-ins in stubs/OfficeInterop and
-// stubs/DSOFile): the request list's Excel export writes a workbook whose rows hold the requests (read back
-// with ClosedXML), and the response-file check reads a template's custom properties from an .xlsx (made
-// here with DocumentFormat.OpenXml).
+// Tests of the desk's Office jobs (DRAMEVAN.Reporting.Client.Desk Misc/OfficeHelpers over the stand-ins in
+// stubs/OfficeInterop and stubs/DSOFile): the request list's Excel export writes a workbook whose rows hold the
+// requests (read back with ClosedXML), and the response-file check reads a template's custom properties from an
+// .xlsx (made here with DocumentFormat.OpenXml).
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -18,8 +18,8 @@ using PELMEDOR.Tools.Server.Core.Service;
 namespace DRAMEVAN.Tests
 {
     /// <summary>
-    /// 012 PELMEDOR.Tools.Client.Core (start-up parameters, numbers in words) and
-    /// 015 PELMEDOR.Tools.Client.DataSource (commands of a remote Oracle connection through the application server stand-in).
+    /// PELMEDOR.Tools.Client.Core (start-up parameters, numbers in words) and
+    /// PELMEDOR.Tools.Client.DataSource (commands of a remote Oracle connection through the application server stand-in).
     /// </summary>
     [TestClass]
     public class PelmedorTests

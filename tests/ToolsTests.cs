@@ -10,7 +10,7 @@ using Microsoft.Win32;
 namespace DRAMEVAN.Tests
 {
     /// <summary>
-    /// 008 DRAMEVAN.Tools.Common: settings in the registry, transfer hashes, compressed strings, XML attributes.
+    /// DRAMEVAN.Tools.Common: settings in the registry, transfer hashes, compressed strings, XML attributes.
     /// </summary>
     [TestClass]
     public class ToolsTests

@@ -9,7 +9,7 @@ using Microsoft.VisualStudio.TestTools.UnitTesting;
 namespace DRAMEVAN.Tests
 {
     /// <summary>
-    /// 006 Updater: the bookkeeping of downloaded parts and the hash check of the combined update file.
+    /// DRAMEVAN.Reporting.Client.Updater: the bookkeeping of downloaded parts and the hash check of the combined update file.
     /// </summary>
     [TestClass]
     public class UpdaterTests

@@ -1,6 +1,7 @@
 // Tests of the local object store the desk's jobs read and write (the XPO stand-in in stubs/DevExpress/Xpo),
-// through the project's own entities (001/003): generated keys, aggregated associations delete with their owner,
-// and the criteria the pages filter by select the right objects.
+// through the project's own entities (DRAMEVAN.Reporting.Client.API and DRAMEVAN.Reporting.Client.DataSource):
+// generated keys, aggregated associations delete with their owner, and the criteria the pages filter by select
+// the right objects.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,7 +1,7 @@
-// Stand-in for the application server's IGeneralService (015's contract): sessions of the seed's users,
-// transactions on the SQLite database, and commands in the chunked protocol that RemGeneralService.ExecuteCommand
-// speaks (InitCommand, SendCommandChunkData, RunCommand, GetCommandChunkData, FinalizeCommand). Only the
-// operations 015's remote data path calls do work.
+// Stand-in for the application server's IGeneralService (PELMEDOR.Tools.Client.DataSource's contract): sessions of
+// the seed's users, transactions on the SQLite database, and commands in the chunked protocol that
+// RemGeneralService.ExecuteCommand speaks (InitCommand, SendCommandChunkData, RunCommand, GetCommandChunkData,
+// FinalizeCommand). Only the operations PELMEDOR.Tools.Client.DataSource's remote data path calls do work.
 using System;
 using System.Collections.Generic;
 using System.ServiceModel;

@@ -1,6 +1,7 @@
-// Stand-in for the application server that 015's remote data path talks to (RemGeneralService with
-// RemoteOraConnection or RemoteMssConnection): a console program self-hosting 015's IGeneralService on this
-// machine. Its database is SQLite, made in memory at start from appserver-seed.sql.
+// Stand-in for the application server that PELMEDOR.Tools.Client.DataSource's remote data path talks to
+// (RemGeneralService with RemoteOraConnection or RemoteMssConnection): a console program self-hosting that
+// project's IGeneralService on this machine. Its database is SQLite, made in memory at start from
+// appserver-seed.sql.
 //
 //   mono PELMEDOR.AppServer.Stub.exe [--port 8090] [--tcp-port 8091] [--seed appserver-seed.sql]
 //

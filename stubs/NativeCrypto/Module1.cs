@@ -1,7 +1,7 @@
-// Stand-in for the native crypto provider that 010's C++/CLI wrapper (DRAMEVAN.Tools.Crypto) was linked against.
+// Stand-in for the native crypto provider that the C++/CLI wrapper DRAMEVAN.Tools.Crypto was linked against.
 // The provider (a Windows CSP with GOST algorithms) can't be had here: every engine entry point fails and leaves
 // "no provider" as the engine's last error, which CryptoService reports through GetLastErrorMessage.
-// Compiled into 010's project (the entry points are internal to that assembly).
+// Compiled into DRAMEVAN.Tools.Crypto's project (the entry points are internal to that assembly).
 using System;
 using System.Runtime.InteropServices;
 using DRAMEVAN.Tools.Crypto;

@@ -1,6 +1,7 @@
-// Stand-in for the reporting server that the desk (001/004) and the updater (006) talk to: a console
-// program self-hosting the WCF contracts of DRAMEVAN.Reporting.Client.Proxy (005) on 127.0.0.1. It
-// stores what clients send in memory and serves it back; its starting data comes from seed.xml.
+// Stand-in for the reporting server that the desk (DRAMEVAN.Reporting.Client.API and DRAMEVAN.Reporting.Client.Desk)
+// and the updater (DRAMEVAN.Reporting.Client.Updater) talk to: a console program self-hosting the WCF contracts of
+// DRAMEVAN.Reporting.Client.Proxy on 127.0.0.1. It stores what clients send in memory and serves it back;
+// its starting data comes from seed.xml.
 //
 //   mono DRAMEVAN.ReportingServer.Stub.exe [--port 8080] [--tcp-port 8081] [--seed seed.xml]
 //

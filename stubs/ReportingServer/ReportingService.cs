@@ -1,5 +1,5 @@
 // Stand-in for the reporting server's services: one instance implementing the contracts of
-// DRAMEVAN.Reporting.Client.Proxy (005) over the in-memory store. Only the operations the desk
+// DRAMEVAN.Reporting.Client.Proxy over the in-memory store. Only the operations the desk
 // and the updater call do work.
 using System;
 using System.Collections.Generic;

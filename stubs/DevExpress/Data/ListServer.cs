@@ -1,6 +1,6 @@
 // Stand-in for DevExpress.Data's server-mode list contract (DevExpress WinForms), written from
-// its one implementer (013's ServerModeDataSource). It needs DevExpress.Data.Filtering
-// (CriteriaOperator, Aggregate) from the XPO part, so it builds together with Xpo/.
+// its one implementer (PELMEDOR.Tools.Client.CoreForms's ServerModeDataSource). It needs
+// DevExpress.Data.Filtering (CriteriaOperator, Aggregate) from the XPO part, so it builds together with Xpo/.
 using System;
 using System.Collections;
 using System.Collections.Generic;

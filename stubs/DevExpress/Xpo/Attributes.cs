@@ -1,5 +1,6 @@
 // Stand-in for DevExpress XPO (the persistent-class attributes), written from the callers in this
-// repository (001/003 entities); the real library is not served by any registry here.
+// repository (DRAMEVAN.Reporting.Client.API and DRAMEVAN.Reporting.Client.DataSource entities); the real
+// library is not served by any registry here.
 using System;
 
 namespace DevExpress.Xpo

@@ -1,5 +1,6 @@
 // Stand-in for DevExpress XPO (data layers and the connection entry point), written from the callers
-// in this repository (001 API/Datasystem.cs); the real library is not served by any registry here.
+// in this repository (DRAMEVAN.Reporting.Client.API/src/API/Datasystem.cs); the real library is not served
+// by any registry here.
 using System;
 using DevExpress.Xpo.DB;
 using DevExpress.Xpo.DB.Helpers;

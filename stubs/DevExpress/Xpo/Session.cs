@@ -1,5 +1,6 @@
 // Stand-in for DevExpress XPO (sessions and units of work), written from the callers in this
-// repository (001 sync jobs, 004 pages and forms); the real library is not served by any registry here.
+// repository (DRAMEVAN.Reporting.Client.API sync jobs, DRAMEVAN.Reporting.Client.Desk pages and forms); the
+// real library is not served by any registry here.
 // A session keeps an identity map (one object per key), tracks new, changed and deleted objects and
 // many-to-many link changes, and writes them to the store as one batch on commit.
 using System;

@@ -1,5 +1,6 @@
 // Stand-in for DevExpress XPO (collections of persistent objects), written from the callers in this
-// repository (001 sync jobs, 004 pages and lists); the real library is not served by any registry here.
+// repository (DRAMEVAN.Reporting.Client.API sync jobs, DRAMEVAN.Reporting.Client.Desk pages and lists); the
+// real library is not served by any registry here.
 // A collection loads the objects of a class (or of an owner's association) on first use, keeps those
 // passing Criteria, and shows those passing Filter in Sorting order; grids bind to it as a list.
 using System;

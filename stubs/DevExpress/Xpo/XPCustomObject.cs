@@ -1,5 +1,6 @@
 // Stand-in for DevExpress XPO (the persistent object base class), written from the callers in this
-// repository (the 001/003 entities); the real library is not served by any registry here.
+// repository (the DRAMEVAN.Reporting.Client.API and DRAMEVAN.Reporting.Client.DataSource entities); the real
+// library is not served by any registry here.
 using System;
 using System.Collections.Generic;
 using System.Linq;

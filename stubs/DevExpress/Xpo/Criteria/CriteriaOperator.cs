@@ -1,5 +1,6 @@
 // Stand-in for DevExpress.Data.Filtering (criteria operators), written from the callers in this
-// repository (004 pages and lists, 013); the real library is not served by any registry here.
+// repository (DRAMEVAN.Reporting.Client.Desk pages and lists, PELMEDOR.Tools.Client.CoreForms); the real
+// library is not served by any registry here.
 // Operators are built in code or parsed from text (CriteriaOperator.Parse); ToString gives text that
 // parses back to the same criteria. ExpressionEvaluator (Helpers) evaluates them against objects.
 using System;

@@ -1,6 +1,6 @@
 // Stand-in for DevExpress.Data.Filtering's CriteriaToWhereClauseHelper, written from its callers in
-// 013 (DataSource/Pagination: the grid's server-mode filter is sent to the pagination procedures as
-// where-clause text); the real library is not served by any registry here.
+// PELMEDOR.Tools.Client.CoreForms (DataSource/Pagination: the grid's server-mode filter is sent to the
+// pagination procedures as where-clause text); the real library is not served by any registry here.
 // The callers take a clause string (their procedures accept no bind values), so constants are written as
 // Oracle literals: text with its quotes doubled, dates through TO_DATE, numbers in invariant form.
 using System;

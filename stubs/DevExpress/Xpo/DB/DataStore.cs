@@ -1,5 +1,6 @@
 // Stand-in for DevExpress XPO (the data store side: DevExpress.Xpo.DB), written from the callers in
-// this repository (001 API/Datasystem.cs); the real library is not served by any registry here.
+// this repository (DRAMEVAN.Reporting.Client.API/src/API/Datasystem.cs); the real library is not served
+// by any registry here.
 // The connection provider is a file store of its own (FileDataStore): every object of a data
 // layer lives in one file at the connection string's database path.
 using System;
