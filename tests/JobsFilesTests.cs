@@ -36,6 +36,21 @@ namespace DRAMEVAN.Tests
             Directory.CreateDirectory(_temp);
         }
 
+        /// <summary>
+        /// "Загрузить файлы..." on the storage page with a new file picked in its dialog; its content (not to be packed
+        /// smaller) takes several parts of the upload. Gives the file's row as the page shows it now.
+        /// </summary>
+        private static Func<StorageFile> _AddFile(Dialogs dialogs, object page)
+        {
+            dialogs.FileToOpen = Path.Combine(_temp, "storage_" + Guid.NewGuid().ToString("N") + ".bin");
+            var content = new byte[250000];
+            new Random().NextBytes(content);
+            File.WriteAllBytes(dialogs.FileToOpen, content);
+            Call(Get(page, "m_msfr_add"), "m_btnLoadFiles_Click");
+            var name = Path.GetFileName(dialogs.FileToOpen);
+            return () => _Rows<StorageFile>(page).Single(f => f.FileName == name);
+        }
+
         /// <summary>The rows a page's grid shows.</summary>
         private static T[] _Rows<T>(object page)
         {
@@ -55,13 +70,7 @@ namespace DRAMEVAN.Tests
                 Wait(() => (bool)Get(page, "_mfaControlInited"), "the storage list");
 
                 // "Загрузить файлы...": the file picked in its dialog is added.
-                // Its content (not to be packed smaller) takes several parts of the upload.
-                dialogs.FileToOpen = Path.Combine(_temp, "storage_" + Guid.NewGuid().ToString("N") + ".bin");
-                var content = new byte[250000];
-                new Random().NextBytes(content);
-                File.WriteAllBytes(dialogs.FileToOpen, content);
-                Call(Get(page, "m_msfr_add"), "m_btnLoadFiles_Click");
-                Func<StorageFile> added = () => _Rows<StorageFile>(page).Single(f => f.FileName == Path.GetFileName(dialogs.FileToOpen));
+                var added = _AddFile(dialogs, page);
                 Assert.AreEqual("ADDD", added().State);
 
                 var grid = (GridView)Get(page, "m_gv");
@@ -108,12 +117,7 @@ namespace DRAMEVAN.Tests
                 Wait(() => (bool)Get(page, "_mfaControlInited"), "the storage list");
                 // Small parts, so the upload still runs when its window is closed.
                 AppSettings.Global.Common.FileUploadPartSize = 1000;
-                dialogs.FileToOpen = Path.Combine(_temp, "storage_" + Guid.NewGuid().ToString("N") + ".bin");
-                var content = new byte[250000];
-                new Random().NextBytes(content);
-                File.WriteAllBytes(dialogs.FileToOpen, content);
-                Call(Get(page, "m_msfr_add"), "m_btnLoadFiles_Click");
-                Func<StorageFile> added = () => _Rows<StorageFile>(page).Single(f => f.FileName == Path.GetFileName(dialogs.FileToOpen));
+                var added = _AddFile(dialogs, page);
                 ((GridView)Get(page, "m_gv")).FocusedRowHandle = Array.IndexOf(_Rows<StorageFile>(page), added());
                 Call(page, "m_btnSign_Click");
 

@@ -53,6 +53,24 @@ namespace DRAMEVAN.Tests
             };
         }
 
+        /// <summary>A self-signed RSA certificate (DER) valid from yesterday for 30 days.</summary>
+        internal static byte[] _SelfSignedCertificate(string subject)
+        {
+            var random = new Org.BouncyCastle.Security.SecureRandom();
+            var keys = new Org.BouncyCastle.Crypto.Generators.RsaKeyPairGenerator();
+            keys.Init(new Org.BouncyCastle.Crypto.KeyGenerationParameters(random, 1024));
+            var pair = keys.GenerateKeyPair();
+            var generator = new Org.BouncyCastle.X509.X509V3CertificateGenerator();
+            var name = new Org.BouncyCastle.Asn1.X509.X509Name(subject);
+            generator.SetSerialNumber(Org.BouncyCastle.Math.BigInteger.ProbablePrime(64, random));
+            generator.SetIssuerDN(name);
+            generator.SetSubjectDN(name);
+            generator.SetNotBefore(DateTime.UtcNow.Date.AddDays(-1));
+            generator.SetNotAfter(DateTime.UtcNow.Date.AddDays(30));
+            generator.SetPublicKey(pair.Public);
+            return generator.Generate(new Org.BouncyCastle.Crypto.Operators.Asn1SignatureFactory("SHA256WITHRSA", pair.Private, random)).GetEncoded();
+        }
+
         internal static void _WaitForUpdate(Func<UnitOfWork, bool> done, string what)
         {
             MainForm.Global.StartUpdatesServer(MainForm.Global.ServerManager.MainServer.ServerId);
@@ -224,19 +242,7 @@ namespace DRAMEVAN.Tests
         [TestMethod]
         public void PersonalCertificate_IsCheckedAgainstServerTime()
         {
-            var random = new Org.BouncyCastle.Security.SecureRandom();
-            var keys = new Org.BouncyCastle.Crypto.Generators.RsaKeyPairGenerator();
-            keys.Init(new Org.BouncyCastle.Crypto.KeyGenerationParameters(random, 1024));
-            var pair = keys.GenerateKeyPair();
-            var generator = new Org.BouncyCastle.X509.X509V3CertificateGenerator();
-            var name = new Org.BouncyCastle.Asn1.X509.X509Name("CN=JobsResponsesTests");
-            generator.SetSerialNumber(Org.BouncyCastle.Math.BigInteger.ProbablePrime(64, random));
-            generator.SetIssuerDN(name);
-            generator.SetSubjectDN(name);
-            generator.SetNotBefore(DateTime.UtcNow.Date.AddDays(-1));
-            generator.SetNotAfter(DateTime.UtcNow.Date.AddDays(30));
-            generator.SetPublicKey(pair.Public);
-            var der = generator.Generate(new Org.BouncyCastle.Crypto.Operators.Asn1SignatureFactory("SHA256WITHRSA", pair.Private, random)).GetEncoded();
+            var der = _SelfSignedCertificate("CN=JobsResponsesTests");
             // Into the user's store as the certificate dialog would put it (CryptoHelper.AddCertificate names it, which mono
             // refuses); the program's store is opened anew, as at its start.
             var certificate = new X509Certificate2(der);

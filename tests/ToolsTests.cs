@@ -54,19 +54,7 @@ namespace DRAMEVAN.Tests
         [TestMethod]
         public void CryptoCore_ChecksTheSignatureOfACertificate()
         {
-            var random = new Org.BouncyCastle.Security.SecureRandom();
-            var keys = new Org.BouncyCastle.Crypto.Generators.RsaKeyPairGenerator();
-            keys.Init(new Org.BouncyCastle.Crypto.KeyGenerationParameters(random, 1024));
-            var pair = keys.GenerateKeyPair();
-            var generator = new Org.BouncyCastle.X509.X509V3CertificateGenerator();
-            var name = new Org.BouncyCastle.Asn1.X509.X509Name("CN=ToolsTests");
-            generator.SetSerialNumber(Org.BouncyCastle.Math.BigInteger.One);
-            generator.SetIssuerDN(name);
-            generator.SetSubjectDN(name);
-            generator.SetNotBefore(DateTime.UtcNow.Date.AddDays(-1));
-            generator.SetNotAfter(DateTime.UtcNow.Date.AddDays(30));
-            generator.SetPublicKey(pair.Public);
-            var der = generator.Generate(new Org.BouncyCastle.Crypto.Operators.Asn1SignatureFactory("SHA256WITHRSA", pair.Private, random)).GetEncoded();
+            var der = JobsResponsesTests._SelfSignedCertificate("CN=ToolsTests");
 
             DRAMEVAN.Tools.Crypto.API.CryptoCore.CheckSignature(new System.Security.Cryptography.X509Certificates.X509Certificate2(der), true);
         }
