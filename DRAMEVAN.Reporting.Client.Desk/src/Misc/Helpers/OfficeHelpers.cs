@@ -242,24 +242,30 @@ namespace DRAMEVAN.Reporting.Client.Desk.Misc
             }
             finally
             {
-                if (app != null)
-                {
-                    try
-                    {
-                        //Quit excel
-                        app.DisplayAlerts = false;
-                        app.Quit();
-                    }
-                    catch (Exception ex)
-                    {
-                        Logger.Application.Error(ex);
-                    }
-                }
+                _QuitExcel(app);
                 // Released in reverse order of creation: sheet, then workbook, then application.
                 _ReleaseObject(sheet);
                 _ReleaseObject(workbook);
                 _ReleaseObject(app);
                 System.Threading.Thread.CurrentThread.CurrentCulture = sysCI;
+            }
+        }
+
+        /// <summary>
+        /// Quits Excel, also when the export failed, without asking to save; a failure is logged.
+        /// </summary>
+        private static void _QuitExcel(Application app)
+        {
+            if (app == null)
+                return;
+            try
+            {
+                app.DisplayAlerts = false;
+                app.Quit();
+            }
+            catch (Exception ex)
+            {
+                Logger.Application.Error(ex);
             }
         }
 
@@ -435,19 +441,7 @@ namespace DRAMEVAN.Reporting.Client.Desk.Misc
             }
             finally
             {
-                if (app != null)
-                {
-                    try
-                    {
-                        //Quit excel
-                        app.DisplayAlerts = false;
-                        app.Quit();
-                    }
-                    catch (Exception ex)
-                    {
-                        Logger.Application.Error(ex);
-                    }
-                }
+                _QuitExcel(app);
                 _ReleaseObject(sheet);
                 _ReleaseObject(workbook);
                 _ReleaseObject(app);
