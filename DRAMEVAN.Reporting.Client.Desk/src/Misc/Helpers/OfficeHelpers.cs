@@ -380,12 +380,10 @@ namespace DRAMEVAN.Reporting.Client.Desk.Misc
                 workbook.SaveAs(path, XlFileFormat.xlWorkbookNormal, Type.Missing, Type.Missing,
                     Type.Missing, Type.Missing, XlSaveAsAccessMode.xlExclusive,
                     Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
-
-                //Quit excel
-                app.Quit();
             }
             finally
             {
+                _QuitExcel(app);
                 _ReleaseObject(sheet);
                 _ReleaseObject(workbook);
                 _ReleaseObject(app);
