@@ -167,6 +167,32 @@ namespace DRAMEVAN.Tests
         }
 
         [TestMethod]
+        public void ResponseSet_ShowsTheResponsesStoredComment_AndLeavingKeepsIt()
+        {
+            using (var dialogs = _Dialogs())
+            {
+                LogIn(dialogs, "teplo2", "teplo456");
+                _WaitForHeatRequest("teplo2");
+
+                // A response with a filled book and a comment, saved as the page is left for the response set.
+                MainForm.Global.NavigateTo(ResponsePage.NavItem, true, new ResponsePageData(HeatRequest, string.Empty));
+                var page = Page();
+                dialogs.FileToOpen = _FilledTemplate("TARIFF.HEAT.2025");
+                Call(All((Control)page).OfType<ResponseFileRow>().Single(r => Get(r, "_responseFile") != null), "m_btnLoadFile_Click");
+                ((Control)Get(page, "m_edtComments")).Text = "Данные за квартал уточнены";
+                var response = (Response)Get(page, "_response");
+                ((Control)Get(page, "m_btnLeft")).Select();
+                MainForm.Global.NavigateTo(ResponsesPage.NavItem, true, new ResponsePageData(HeatRequest, new List<Response> { response }));
+                Assert.AreSame(ResponsesPage.NavItem, MainForm.Global.CurrentNavItem);
+
+                Assert.AreEqual("Данные за квартал уточнены", ((Control)Get(Page(), "m_edtComments")).Text);
+                MainForm.Global.NavigateTo(MainMenuPage.NavItem);
+                using (var uow = MainForm.Global.DataAccess.CreateUnitOfWork())
+                    Assert.AreEqual("Данные за квартал уточнены", uow.GetObjectByKey<Response>(response.Guid).Comments);
+            }
+        }
+
+        [TestMethod]
         public void ChildResponse_IsCoordinatedByTheHeadOrganisation_AndTheChildGetsTheDecision()
         {
             using (var dialogs = _Dialogs())

@@ -52,6 +52,8 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
             m_edtRequestName.Text = _request.Name;
             m_edtRequestDescription.Text = _request.Description;
             m_edtEndDate.Text = _request.EndDateDescription;
+            // The responses share one comment: the box starts with what they hold, so saving keeps it.
+            m_edtComments.Text = string.Join(Environment.NewLine, _responses.Select(r => r.Comments).Where(c => !string.IsNullOrEmpty(c)).Distinct());
 
             m_edtServer.Text = _request.ServerName;
         }
