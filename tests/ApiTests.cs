@@ -207,6 +207,21 @@ namespace DRAMEVAN.Tests
         }
 
         [TestMethod]
+        public void ServerTimeUpdate_CalledWhileASyncIsInFlight_LeavesThatSyncsGuardAndTimer()
+        {
+            var server = _NewServer("Сервер времени");
+            var guard = typeof(RemoteServerBase).GetField("_timeIsUpdating", BindingFlags.NonPublic | BindingFlags.Instance);
+            var timer = (System.Timers.Timer)typeof(RemoteServerBase).GetField("_timer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server);
+            // A sync in flight has raised the guard and stopped the timer until its server call returns.
+            guard.SetValue(server, true);
+
+            server.UpdateServerTime(new PELMEDOR.Tools.Client.CoreForms.Helpers.TaskData(null));
+
+            Assert.IsTrue((bool)guard.GetValue(server), "the guard stays with the sync that raised it");
+            Assert.IsFalse(timer.Enabled, "the timer stays stopped while that sync waits on the server");
+        }
+
+        [TestMethod]
         public void UpdateTimeStamps_AreKeptPerServerAndPerKind()
         {
             var first = _NewServer("Первый");

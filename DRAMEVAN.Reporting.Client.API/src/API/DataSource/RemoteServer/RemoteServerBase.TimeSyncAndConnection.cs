@@ -128,12 +128,14 @@ namespace DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer
         /// </summary>
         public void UpdateServerTime(TaskData taskData)
         {
+            // Checked before the try, so a call that finds a sync in flight leaves the flag and
+            // the timer to the call that set them.
+            if (_timeIsUpdating)
+            {
+                return;
+            }
             try
             {
-                if (_timeIsUpdating)
-                {
-                    return;
-                }
                 // The flag is raised before any early exit and cleared only after a successful
                 // server read. Any failure therefore leaves SysTime retrying the sync on its next
                 // read.
@@ -173,7 +175,7 @@ namespace DRAMEVAN.Reporting.Client.API.DataSource.RemoteServer
             finally
             {
                 _timeIsUpdating = false;
-                // The finally block runs on every exit path, including both early returns above,
+                // The finally block runs on every exit path, including the early return inside the try,
                 // so the flag is cleared and the timer restarted even then.
                 _timer.Start();
             }
