@@ -167,6 +167,33 @@ namespace DRAMEVAN.Tests
         }
 
         [TestMethod]
+        public void ResponseSet_SentFromItsPage_EachResponseIsStoredAsSent()
+        {
+            using (var dialogs = _Dialogs())
+            {
+                LogIn(dialogs, "teplo2", "teplo456");
+                _WaitForHeatRequest("teplo2");
+
+                // A new set of responses: two workbooks of the template added in one dialog, signed, then sent together.
+                MainForm.Global.NavigateTo(RequestForSendPage.NavItem, true, new RequestPageData(HeatRequest));
+                Call(Get(Page(), "m_responsePanel"), "m_btnNewMultipleResponse_Click");
+                Assert.AreSame(ResponsesPage.NavItem, MainForm.Global.CurrentNavItem);
+                dialogs.FileToOpen = string.Join(" ", Enumerable.Repeat("TARIFF.HEAT.2025", 2).Select(code => "\"" + _FilledTemplate(code) + "\""));
+                Call(All((Control)Page()).OfType<MultupleFileAddRow>().Single(), "m_btnLoadFiles_Click");
+                Call(Page(), "OnRightButtonClick");
+                var set = ((List<Response>)Get(Page(), "_responses")).Select(r => r.Guid).ToList();
+                Assert.AreEqual(2, set.Count, string.Join("\n", dialogs.Texts));
+                dialogs.Texts.Clear();
+                Call(Page(), "OnRightButtonClick");
+                Assert.IsFalse(dialogs.Texts.Any(t => t.Contains("Ошибка")), string.Join("\n", dialogs.Texts));
+
+                // Each response of the set, the last one too, is stored as sent.
+                using (var uow = MainForm.Global.DataAccess.CreateUnitOfWork())
+                    CollectionAssert.AreEqual(new[] { "SENT", "SENT" }, set.Select(g => uow.GetObjectByKey<Response>(g).StatePersistent).ToList());
+            }
+        }
+
+        [TestMethod]
         public void ChildResponse_IsCoordinatedByTheHeadOrganisation_AndTheChildGetsTheDecision()
         {
             using (var dialogs = _Dialogs())

@@ -252,10 +252,10 @@ namespace DRAMEVAN.Reporting.Client.Desk.Forms
 
                     // Changes are committed only after the record and all its files were sent; a
                     // cancel or exception before this point leaves the whole record uncommitted.
-                    Uow.CommitChanges();
                     response.AdjustTransferState();
                     response.AdjustState(true);
                     response.Request.AdjustState(false);
+                    Uow.CommitChanges();
 
                     // Все заявки загружены.
                     if (CurResponsePos == _responsesGuids.Count - 1)
