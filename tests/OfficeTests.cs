@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using ClosedXML.Excel;
 using DevExpress.Xpo;
 using DevExpress.Xpo.DB;
@@ -91,6 +92,19 @@ namespace DRAMEVAN.Tests
             Assert.AreEqual("2.1", OfficeHelpers.GetCustomProperty(null, path, "CurrentVersion"));
             Assert.AreEqual("2.1", OfficeHelpers.GetCustomPropertyExcel(null, path, "CurrentVersion"));
             Assert.AreEqual("", OfficeHelpers.GetCustomProperty(null, File.ReadAllBytes(path), "Absent"));
+        }
+
+        [TestMethod]
+        public void ResponseFileCheckOfAnUnreadableXlsm_WarnsAndGivesNoTemplateCode()
+        {
+            var path = TempFile(".xlsm");
+            File.WriteAllText(path, "not a workbook");
+
+            using (var dialogs = new Dialogs())
+            {
+                Assert.AreEqual("", OfficeHelpers.GetCustomProperty(null, path, "Version"));
+                StringAssert.Contains(dialogs.Texts.Single(), "закройте его и повторите попытку");
+            }
         }
     }
 }

@@ -34,10 +34,22 @@ namespace DRAMEVAN.Reporting.Client.Desk.Misc
             if (ext == null)
                 return "";
             // .xlsm is read from the package with the Open XML SDK, so a file still
-            // open in Excel does not trip the DSOFile error path; all other extensions (including
-            // binary .xlsb, which the Open XML SDK cannot open) go through DSOFile with the error dialog on.
+            // open in Excel does not trip the DSOFile error path; a package that cannot be read
+            // (locked by the editor or corrupt) gets the warning and the empty result of that path.
+            // All other extensions (including binary .xlsb, which the Open XML SDK cannot open) go
+            // through DSOFile with the error dialog on.
             if (ext.ToLower() == ".xlsm")
-                return GetCustomPropertyOpenXml(owner, filePath, propertyName);
+            {
+                try
+                {
+                    return GetCustomPropertyOpenXml(owner, filePath, propertyName);
+                }
+                catch (Exception)
+                {
+                    MsgBox.ShowWarningBox(owner, "Ошибка при загрузке файла.\r\nЕсли загружаемый документ открыт в редакторе, закройте его и повторите попытку.");
+                    return "";
+                }
+            }
             return GetCustomProperty(owner, filePath, propertyName, true);
         }
 

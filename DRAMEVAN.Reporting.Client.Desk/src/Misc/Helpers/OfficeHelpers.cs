@@ -48,7 +48,16 @@ namespace DRAMEVAN.Reporting.Client.Desk.Misc
             var extension = Path.GetExtension(filePath).ToLower();
             if (extension == ".xlsm")
             {
-                return GetCustomPropertyOpenXml(owner, filePath, propertyName);
+                try
+                {
+                    return GetCustomPropertyOpenXml(owner, filePath, propertyName);
+                }
+                catch (Exception)
+                {
+                    MsgBox.ShowWarningBox(owner,
+                    String.Format("Ошибка при загрузке файла.\r\nЕсли загружаемый документ открыт в редакторе, закройте его и повторите попытку."));
+                    return String.Empty;
+                }
             }
             return GetCustomProperty(owner, filePath, propertyName, true);
         }
