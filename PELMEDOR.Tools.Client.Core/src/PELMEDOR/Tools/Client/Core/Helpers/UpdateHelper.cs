@@ -173,7 +173,7 @@ namespace PELMEDOR.Tools.Client.Core.Helpers
                     // Создаем условие безопасности для группы Users
                     var usersSid = new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null);
                     var fileSystemAccessRule = new FileSystemAccessRule(usersSid.Translate(typeof (NTAccount)),
-                                                                        FileSystemRights.FullControl,
+                                                                        FileSystemRights.Modify,
                                                                         InheritanceFlags.ContainerInherit |
                                                                         InheritanceFlags.ObjectInherit,
                                                                         PropagationFlags.None,
@@ -206,7 +206,7 @@ namespace PELMEDOR.Tools.Client.Core.Helpers
                    fullControl.IsInherited == accessRule.IsInherited &&
                    fullControl.PropagationFlags == accessRule.PropagationFlags &&
                    ((fullControl.FileSystemRights & accessRule.FileSystemRights) ==
-                    FileSystemRights.FullControl);
+                    fullControl.FileSystemRights);
         }
 
         /// <summary>
