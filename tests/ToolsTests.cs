@@ -103,5 +103,31 @@ namespace DRAMEVAN.Tests
             XmlUtils.SetAttribute(root, "empty", "  ");
             Assert.AreEqual("<root name=\"value\" />", doc.OuterXml);
         }
+
+        [TestMethod]
+        public void WaitControl_KeepsTheRunningTaskOnASecondStart()
+        {
+            var previous = System.Threading.SynchronizationContext.Current;
+            System.Threading.SynchronizationContext.SetSynchronizationContext(new System.Windows.Forms.WindowsFormsSynchronizationContext());
+            try
+            {
+                using (var control = new DRAMEVAN.Tools.Client.Controls.WaitControl())
+                using (var release = new System.Threading.ManualResetEvent(false))
+                {
+                    var done = 0;
+                    control.StartTask(data => { release.WaitOne(); data.Done(); }, data => done++, null);
+                    Assert.ThrowsException<Exception>(() => control.StartTask(data => data.Done(), data => done++, null));
+
+                    release.Set();
+                    for (var until = DateTime.Now.AddSeconds(10); done == 0 && DateTime.Now < until; System.Threading.Thread.Sleep(10))
+                        System.Windows.Forms.Application.DoEvents();
+                    Assert.AreEqual(1, done, "the running task's done handler is called once");
+                }
+            }
+            finally
+            {
+                System.Threading.SynchronizationContext.SetSynchronizationContext(previous);
+            }
+        }
     }
 }

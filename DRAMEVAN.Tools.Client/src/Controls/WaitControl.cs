@@ -36,11 +36,13 @@ namespace DRAMEVAN.Tools.Client.Controls
     }
 
 		/// <summary>
-		/// Runs the job on a thread-pool thread and starts the elapsed-time display. Any failure
-		/// clears both handlers, stops the timer and is rethrown wrapped.
+		/// Runs the job on a thread-pool thread and starts the elapsed-time display. A failure after
+		/// the handlers are set clears them and stops the timer; a start refused while a task runs
+		/// leaves that task as it is. Each failure is rethrown wrapped.
 		/// </summary>
 		public bool StartTask(AsyncTaskHandler asyncTaskHandler, AsyncTaskHandler doneTaskHandler, object parameters)
 		{
+			bool isStarted = false;
 			try
 			{
 				if (_asyncTaskHandler != null)
@@ -50,6 +52,7 @@ namespace DRAMEVAN.Tools.Client.Controls
 
 				_asyncTaskHandler = asyncTaskHandler;
 				_doneTaskHandler = doneTaskHandler;
+				isStarted = true;
 
 				// _TaskDone and _SetStatus touch controls, so they have to run on the UI thread.
 				TaskData taskData = new TaskData(parameters,
@@ -65,9 +68,12 @@ namespace DRAMEVAN.Tools.Client.Controls
 			}
 			catch(Exception ex) 
 			{
-				m_timer.Enabled = false;
-				_asyncTaskHandler = null;
-				_doneTaskHandler = null;
+				if (isStarted)
+				{
+					m_timer.Enabled = false;
+					_asyncTaskHandler = null;
+					_doneTaskHandler = null;
+				}
 				throw new Exception("Непредвиденная ошибка при старте операции.\r\nОбратитесь к Администратору системы.", ex);
 			}
 		}
