@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Drawing;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using PELMEDOR.Tools.Client.CoreForms.Controls;
+using PELMEDOR.Tools.Client.CoreForms.Controls.Map;
 using PELMEDOR.Tools.Client.CoreForms.DataSource.Pagination;
 using PELMEDOR.Tools.Client.CoreForms.Helpers;
 using PELMEDOR.Tools.Client.DataSource.Pagination;
@@ -140,6 +142,15 @@ namespace DRAMEVAN.Tests
             var run = Task.Run(() => new StorageProxy<Row>(4, "DOCS", "ID", new FailingPages())[0]);
             Assert.IsTrue(run.Wait(10000), "the wait for the failed page load never ends");
             Assert.IsNull(run.Result);
+        }
+
+        [TestMethod]
+        public void Province_CopyOfAProvinceWithAStyle_GetsItsOwnCopyOfTheStyle()
+        {
+            var source = new Province("77") { ShapeStyle = new ShapeStyle(Color.Red, Color.Black) };
+            var copy = new Province(source);
+            Assert.AreEqual(source.ShapeStyle, copy.ShapeStyle);
+            Assert.AreNotSame(source.ShapeStyle, copy.ShapeStyle);
         }
     }
 }

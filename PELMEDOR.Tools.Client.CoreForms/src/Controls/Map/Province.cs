@@ -61,10 +61,10 @@ namespace PELMEDOR.Tools.Client.CoreForms.Controls.Map
         Info = new ProvinceInfo(province.Info);
       Visible = province.Visible;
       CenterPoint = province.CenterPoint;
+      _nestedProvinceRefs = new Dictionary<string, Province>();
       ShapeStyle = province.ShapeStyle;
       AllowHotTrack = province.AllowHotTrack;
       _shape = province._shape;
-      _nestedProvinceRefs = new Dictionary<string, Province>();
     }
 
     System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
