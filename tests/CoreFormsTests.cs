@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using System.Xml;
 using PELMEDOR.Tools.Client.CoreForms.Controls;
 using PELMEDOR.Tools.Client.CoreForms.Controls.Map;
 using PELMEDOR.Tools.Client.CoreForms.DataSource.Pagination;
@@ -151,6 +152,17 @@ namespace DRAMEVAN.Tests
             var copy = new Province(source);
             Assert.AreEqual(source.ShapeStyle, copy.ShapeStyle);
             Assert.AreNotSame(source.ShapeStyle, copy.ShapeStyle);
+        }
+
+        [TestMethod]
+        public void SvgPath_LowercaseCommandsMoveFromTheCurrentPoint()
+        {
+            var doc = new XmlDocument();
+            doc.LoadXml("<path id=\"77\" d=\"m 10,10 l 5,0 v 5 z m 20,0 h 5 c 0,5 5,5 5,0 z\" />");
+            var svgPath = typeof(Province).Assembly.GetType("PELMEDOR.Tools.Client.CoreForms.Controls.Map.SvgPath");
+            var shape = Activator.CreateInstance(svgPath, new SafeXmlNode(doc.DocumentElement));
+            var box = (Box)svgPath.GetProperty("DrawBox").GetValue(shape);
+            CollectionAssert.AreEqual(new[] { 10f, 10f, 40f, 15f }, new[] { box.Left, box.Top, box.Right, box.Bottom });
         }
     }
 }

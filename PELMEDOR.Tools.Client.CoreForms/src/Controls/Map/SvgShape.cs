@@ -104,13 +104,16 @@ namespace PELMEDOR.Tools.Client.CoreForms.Controls.Map
               DrawBox = new Box(tail, first);
             else
               DrawBox.StretchTo(tail);
+            tail = first;
             isClosed = false;
             _path.StartFigure();
             break;
 
           case 'M':
             var aPoint = description[i + 1].Split(CommaSeparator, StringSplitOptions.RemoveEmptyEntries);
-            tail = new PointF(Convert.ToSingle(aPoint[0], CultureInfo.InvariantCulture), Convert.ToSingle(aPoint[1], CultureInfo.InvariantCulture));
+            // Lowercase commands give coordinates relative to the current point.
+            var moveOrigin = description[i][0] == 'm' ? tail : PointF.Empty;
+            tail = new PointF(moveOrigin.X + Convert.ToSingle(aPoint[0], CultureInfo.InvariantCulture), moveOrigin.Y + Convert.ToSingle(aPoint[1], CultureInfo.InvariantCulture));
             if (DrawBox == null)
               DrawBox = new Box(tail, tail);
             else
@@ -132,7 +135,8 @@ namespace PELMEDOR.Tools.Client.CoreForms.Controls.Map
               while (!_IsCommand(description[i + j]))
               {
                 var aPoint2 = description[i + j].Split(CommaSeparator, StringSplitOptions.RemoveEmptyEntries);
-                var newTail = new PointF(Convert.ToSingle(aPoint2[0], CultureInfo.InvariantCulture), Convert.ToSingle(aPoint2[1], CultureInfo.InvariantCulture));
+                var lineOrigin = description[i][0] == 'l' ? tail : PointF.Empty;
+                var newTail = new PointF(lineOrigin.X + Convert.ToSingle(aPoint2[0], CultureInfo.InvariantCulture), lineOrigin.Y + Convert.ToSingle(aPoint2[1], CultureInfo.InvariantCulture));
                 _path.AddLine(tail, newTail);
                 if (DrawBox == null)
                   DrawBox = new Box(tail, tail);
@@ -154,9 +158,10 @@ namespace PELMEDOR.Tools.Client.CoreForms.Controls.Map
                 var aPoint2 = description[i + j + 0].Split(CommaSeparator, StringSplitOptions.RemoveEmptyEntries);
                 var aPoint3 = description[i + j + 1].Split(CommaSeparator, StringSplitOptions.RemoveEmptyEntries);
                 var aPoint4 = description[i + j + 2].Split(CommaSeparator, StringSplitOptions.RemoveEmptyEntries);
-                var point2 = new PointF(Convert.ToSingle(aPoint2[0], CultureInfo.InvariantCulture), Convert.ToSingle(aPoint2[1], CultureInfo.InvariantCulture));
-                var point3 = new PointF(Convert.ToSingle(aPoint3[0], CultureInfo.InvariantCulture), Convert.ToSingle(aPoint3[1], CultureInfo.InvariantCulture));
-                var point4 = new PointF(Convert.ToSingle(aPoint4[0], CultureInfo.InvariantCulture), Convert.ToSingle(aPoint4[1], CultureInfo.InvariantCulture));
+                var curveOrigin = description[i][0] == 'c' ? tail : PointF.Empty;
+                var point2 = new PointF(curveOrigin.X + Convert.ToSingle(aPoint2[0], CultureInfo.InvariantCulture), curveOrigin.Y + Convert.ToSingle(aPoint2[1], CultureInfo.InvariantCulture));
+                var point3 = new PointF(curveOrigin.X + Convert.ToSingle(aPoint3[0], CultureInfo.InvariantCulture), curveOrigin.Y + Convert.ToSingle(aPoint3[1], CultureInfo.InvariantCulture));
+                var point4 = new PointF(curveOrigin.X + Convert.ToSingle(aPoint4[0], CultureInfo.InvariantCulture), curveOrigin.Y + Convert.ToSingle(aPoint4[1], CultureInfo.InvariantCulture));
                 _path.AddBezier(tail, point2, point3, point4);
                 tail = point4;
                 if (DrawBox == null)
@@ -176,7 +181,7 @@ namespace PELMEDOR.Tools.Client.CoreForms.Controls.Map
               isClosed = true;
               var sHor = description[i + 1];
               // A horizontal line keeps the current Y value; only X comes from the token.
-              var newTail = new PointF(Convert.ToSingle(sHor, CultureInfo.InvariantCulture), Convert.ToSingle(tail.Y, CultureInfo.InvariantCulture));
+              var newTail = new PointF((description[i][0] == 'h' ? tail.X : 0) + Convert.ToSingle(sHor, CultureInfo.InvariantCulture), Convert.ToSingle(tail.Y, CultureInfo.InvariantCulture));
               _path.AddLine(tail, newTail);
               if (DrawBox == null)
                 DrawBox = new Box(tail, tail);
@@ -190,7 +195,7 @@ namespace PELMEDOR.Tools.Client.CoreForms.Controls.Map
             {
               isClosed = true;
               var sVer = description[i + 1];
-              var newTail = new PointF(Convert.ToSingle(tail.X, CultureInfo.InvariantCulture), Convert.ToSingle(sVer, CultureInfo.InvariantCulture));
+              var newTail = new PointF(Convert.ToSingle(tail.X, CultureInfo.InvariantCulture), (description[i][0] == 'v' ? tail.Y : 0) + Convert.ToSingle(sVer, CultureInfo.InvariantCulture));
               _path.AddLine(tail, newTail);
               if (DrawBox == null)
                 DrawBox = new Box(tail, tail);
