@@ -196,5 +196,18 @@ namespace DRAMEVAN.Tests
             leaves.Load(new SafeXmlNode(doc.DocumentElement), "1", false);
             Assert.AreEqual("1", leaves["a"].Text);
         }
+
+        [TestMethod]
+        public void SimpleItem_LoadFromDataRowTakesTheNameAndDescriptionFromTheirColumns()
+        {
+            var t = new DataTable();
+            t.Columns.Add("NAME", typeof(string));
+            t.Columns.Add("DESCR", typeof(string));
+            var item = new SimpleIntItem(7, "");
+            item.LoadFromDataRow(t.Rows.Add("Москва", "столица"), "NAME", "DESCR");
+            Assert.AreEqual(7, item.ID);
+            Assert.AreEqual("Москва", item.Name);
+            Assert.AreEqual("столица", item.Description);
+        }
     }
 }

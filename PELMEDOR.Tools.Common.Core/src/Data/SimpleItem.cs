@@ -88,9 +88,9 @@ namespace PELMEDOR.Tools.Common.Core.Data
         {
             var item = new SafeDataRow(dr);
 
-            Init(item.ToObject<TKey>(nameField),
+            Init(ID,
+                item.ToString(nameField, ""),
                 item.ToString(descriptionField, ""),
-                "",
                 ItemState.Unchanged);
         }
 
