@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Drawing;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using System.Xml;
 using PELMEDOR.Tools.Client.CoreForms.Controls;
+using PELMEDOR.Tools.Client.CoreForms.Controls.Map;
 using PELMEDOR.Tools.Client.CoreForms.DataSource.Pagination;
 using PELMEDOR.Tools.Client.CoreForms.Helpers;
 using PELMEDOR.Tools.Client.DataSource.Pagination;
@@ -140,6 +143,26 @@ namespace DRAMEVAN.Tests
             var run = Task.Run(() => new StorageProxy<Row>(4, "DOCS", "ID", new FailingPages())[0]);
             Assert.IsTrue(run.Wait(10000), "the wait for the failed page load never ends");
             Assert.IsNull(run.Result);
+        }
+
+        [TestMethod]
+        public void Province_CopyOfAProvinceWithAStyle_GetsItsOwnCopyOfTheStyle()
+        {
+            var source = new Province("77") { ShapeStyle = new ShapeStyle(Color.Red, Color.Black) };
+            var copy = new Province(source);
+            Assert.AreEqual(source.ShapeStyle, copy.ShapeStyle);
+            Assert.AreNotSame(source.ShapeStyle, copy.ShapeStyle);
+        }
+
+        [TestMethod]
+        public void SvgPath_LowercaseCommandsMoveFromTheCurrentPoint()
+        {
+            var doc = new XmlDocument();
+            doc.LoadXml("<path id=\"77\" d=\"m 10,10 l 5,0 v 5 z m 20,0 h 5 c 0,5 5,5 5,0 z\" />");
+            var svgPath = typeof(Province).Assembly.GetType("PELMEDOR.Tools.Client.CoreForms.Controls.Map.SvgPath");
+            var shape = Activator.CreateInstance(svgPath, new SafeXmlNode(doc.DocumentElement));
+            var box = (Box)svgPath.GetProperty("DrawBox").GetValue(shape);
+            CollectionAssert.AreEqual(new[] { 10f, 10f, 40f, 15f }, new[] { box.Left, box.Top, box.Right, box.Bottom });
         }
     }
 }
