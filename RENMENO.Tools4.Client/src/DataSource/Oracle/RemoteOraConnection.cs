@@ -303,6 +303,7 @@ namespace RENMENO.Tools4.Client.DataSource.Oracle
 					paramNode.AddAttribute(CommandParameterName.ParameterValueAttr, SafeConvert.ToDecimal(parameter.Value, 0), Decimal.MinValue);
 					break;
 				case OraDbType.Float:
+				case OraDbType.BinaryDouble:
 					paramNode.AddAttribute(CommandParameterName.ParameterValueAttr, SafeConvert.ToDouble(parameter.Value, 0), Double.MinValue);
 					break;
 				case OraDbType.BinaryFloat:
@@ -322,8 +323,6 @@ namespace RENMENO.Tools4.Client.DataSource.Oracle
 				#region date params
 				case OraDbType.IntervalDS:
 				case OraDbType.IntervalYM:
-				// BinaryDouble is sent as a DateTime here, the same as on the output side.
-				case OraDbType.BinaryDouble:
 				case OraDbType.Date:
 					paramNode.AddAttribute(CommandParameterName.ParameterValueAttr, SafeConvert.ToDateTime(parameter.Value));
 					break;
@@ -458,6 +457,7 @@ namespace RENMENO.Tools4.Client.DataSource.Oracle
 					parameter.Value = paramNode.ToDecimalSqlParam(CommandParameterXPath.ParameterValueAttr);
 					break;
 				case OraDbType.Float:
+				case OraDbType.BinaryDouble:
 					parameter.Value = paramNode.ToDoubleSqlParam(CommandParameterXPath.ParameterValueAttr);
 					break;
 				case OraDbType.BinaryFloat:
@@ -478,7 +478,6 @@ namespace RENMENO.Tools4.Client.DataSource.Oracle
 				#endregion
 
 				#region date params
-				case OraDbType.BinaryDouble:
 				case OraDbType.Date:
 				case OraDbType.TimeStamp:
 				case OraDbType.TimeStampLTZ:
