@@ -181,7 +181,7 @@ namespace DRAMEVAN.Tests
                 Call(All((Control)page).OfType<ResponseFileRow>().Single(r => Get(r, "_responseFile") != null), "m_btnLoadFile_Click");
                 ((Control)Get(page, "m_edtComments")).Text = "Данные за квартал уточнены";
                 var response = (Response)Get(page, "_response");
-                ((Control)Get(page, "m_btnLeft")).Select();
+                ((Control)Get(page, "m_edtComments")).Focus();
                 MainForm.Global.NavigateTo(ResponsesPage.NavItem, true, new ResponsePageData(HeatRequest, new List<Response> { response }));
                 Assert.AreSame(ResponsesPage.NavItem, MainForm.Global.CurrentNavItem);
 

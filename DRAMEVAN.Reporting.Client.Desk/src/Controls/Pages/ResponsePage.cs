@@ -332,8 +332,10 @@ namespace DRAMEVAN.Reporting.Client.Desk.Controls.Pages
 
 		private void m_edtComments_Validated(object sender, EventArgs e)
 		{
-			// Unlike SaveResponseParameters, this copies the text untrimmed.
-			_response.Comments = m_edtComments.Text;
+			// Unlike SaveResponseParameters, this copies the text untrimmed. A page left with the focus here
+			// (a status bar link takes none) is validated after CanLeave saved it and let the response go.
+			if (_response != null)
+				_response.Comments = m_edtComments.Text;
 		}
 
 
