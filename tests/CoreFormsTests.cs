@@ -108,8 +108,7 @@ namespace DRAMEVAN.Tests
                     Assert.IsTrue(controller.IsAsyncTaskProcessing, "the second start leaves the running task");
 
                     release.Set();
-                    for (var until = DateTime.Now.AddSeconds(10); done.Count == 0 && DateTime.Now < until; Thread.Sleep(10))
-                        Application.DoEvents();
+                    DeskDriver.Wait(() => done.Count > 0, "the running task's done handler", 10);
                     Assert.AreEqual(1, done.Count);
                     Assert.AreEqual("нет связи", done[0].ResultException.Message);
                     Assert.IsFalse(controller.IsAsyncTaskProcessing);

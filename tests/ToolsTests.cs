@@ -119,8 +119,7 @@ namespace DRAMEVAN.Tests
                     Assert.ThrowsException<Exception>(() => control.StartTask(data => data.Done(), data => done++, null));
 
                     release.Set();
-                    for (var until = DateTime.Now.AddSeconds(10); done == 0 && DateTime.Now < until; System.Threading.Thread.Sleep(10))
-                        System.Windows.Forms.Application.DoEvents();
+                    DeskDriver.Wait(() => done > 0, "the running task's done handler", 10);
                     Assert.AreEqual(1, done, "the running task's done handler is called once");
                 }
             }
